@@ -1,0 +1,7 @@
+namespace MercuryCim
+{
+	public class TimerWithScpid : System.Timers.Timer
+	{
+		public short ScpId { get; set; }
+	}
+}
