@@ -526,8 +526,8 @@ namespace AviUtils.Avi {
 				(_fisheyeOptions.CenterX.ToString().Length > 0 ? sizeof_RIFFCHUNK + Util.RoundUpEven(centerXSize) : 0) +
 				(_fisheyeOptions.CenterY.ToString().Length > 0 ? sizeof_RIFFCHUNK + Util.RoundUpEven(centerYSize) : 0) +
 				(_fisheyeOptions.Radius.ToString().Length > 0 ? sizeof_RIFFCHUNK + Util.RoundUpEven(radiusSize) : 0) +
-				(lensCurveData.Length > 0 ? sizeof_RIFFCHUNK + Util.RoundUpEven(lensCurveSize) : 0) +
-				(lensProfileData.Length > 0 ? sizeof_RIFFCHUNK + Util.RoundUpEven(lensProfileSize) : 0) +
+				(lensCurveSize > 1 ? sizeof_RIFFCHUNK + Util.RoundUpEven(lensCurveSize) : 0) +
+				(lensProfileSize > 1 ? sizeof_RIFFCHUNK + Util.RoundUpEven(lensProfileSize) : 0) +
 				(HasVideo ? sizeof_RIFFCHUNK + videoListSize : 0) +
 				(HasAudio ? sizeof_RIFFCHUNK + audioListSize : 0) +
 				sizeof_RIFFCHUNK + odmlListSize +
