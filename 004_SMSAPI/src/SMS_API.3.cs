@@ -1,5 +1,5 @@
 using System;
-using SMS_API_SERVERLib;
+using SMS_API_SERVER;
 
 namespace SMS
 {

@@ -1,6 +1,5 @@
 using System.Data.SqlClient;
 using System.Data;
-using QueryTransactionBuilders;
 
 
 namespace SMS

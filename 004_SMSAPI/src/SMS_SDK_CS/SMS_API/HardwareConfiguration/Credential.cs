@@ -1,6 +1,5 @@
 using System.Data.SqlClient;
 using System.Data;
-using QueryTransactionBuilders;
 
 namespace SMS {
     /// <summary>
@@ -23,12 +22,12 @@ namespace SMS {
 
 		internal override string GetDefaultLoadSQL()
 		{
-			return "exec SPDLL_GetCardholders @aCardholderID = {0}";
+			return "exec SPDLL_GetCredentials @aBadgeID = {0}";
  		}
 
 		internal override int GetUniqueID()
 		{
-			return cardholderID;
+			return badgeID;
 		}
 
 		internal override void Initialize(SqlDataReader sqlDataReader)
@@ -44,7 +43,7 @@ namespace SMS {
 	
 		internal override void SetUniqueID(int uniqueID)
 		{
-			cardholderID = uniqueID;
+			badgeID = uniqueID;
 		}
 	}
 }
