@@ -929,7 +929,7 @@ namespace OEMCodeUtility
                         CommStatusEventArgs commStatus = new CommStatusEventArgs((int)SCPDLL.COMM_OFFLINE, (int)rpyObject.comm.error_code, rpyObject.SCPId);
 
                         _delegateMarshaller.Invoke(new Action<ReportingEventArgs>(InitProgressBar), new ReportingEventArgs(false));
-                        SetReportingMode(true);
+                        _delegateMarshaller.Invoke(new Action<bool>(SetReportingMode), true);
 
                         if (rpyObject.comm.status == SCPDLL.COMM_ONLINE)
                         {
@@ -974,7 +974,7 @@ namespace OEMCodeUtility
                 case SCPDLL.SCPD_REPLY_ID:
                     try
                     {
-                        SetReportingMode(true);
+                        _delegateMarshaller.Invoke(new Action<bool>(SetReportingMode), true);
                         SBDebugFormat.Remove(0, SBDebugFormat.Length);
                         SBDebugFormat = SBDebugFormat.AppendFormat("SCP-{0}, ID={1}, ver={2,2}.{3,2}.{4,3}, s/n={5}.{6:D7}, OEM={7}, id={8}, In1={9:X2}, In2={10:X2},",
                             rpyObject.SCPId, rpyObject.id.device_id, rpyObject.id.device_ver,
@@ -1797,7 +1797,15 @@ namespace OEMCodeUtility
 
             if (File.Exists(scpIdList.OemCodeConversionLicenseFilename))
             {
-                oemCodeConversionLicense = new OemCodeConversionRules(scpIdList.OemCodeConversionLicenseFilename);
+                try
+                {
+                    oemCodeConversionLicense = new OemCodeConversionRules(scpIdList.OemCodeConversionLicenseFilename);
+                }
+                catch (Exception ex)
+                {
+                    LogMsg(String.Format("{0}Unable to read OEM Code Conversion License file {1}: {2}", logPrefix, scpIdList.OemCodeConversionLicenseFilename, ex.Message));
+                    return false;
+                }
             }
             else
             {
@@ -1846,7 +1854,7 @@ namespace OEMCodeUtility
 
             uint codeComputed = SCPDLL.scpMakeAuthCode(argType, argValue, cmndAuthCode, productID, serialNumber);
 
-            int codeToSend = (int)((codeComputed <= Int32.MaxValue) ? codeComputed : (int.MaxValue - codeComputed));
+            int codeToSend = unchecked((int)codeComputed);
             string u = String.Format("authCodeUintFromSCPDLL={0}, authCodeToSend={1}", codeComputed, codeToSend);
             LogMsg(logPrefix + u, true, true);
 
@@ -1916,7 +1924,8 @@ namespace OEMCodeUtility
             {
                 tagNumber = SCPDLL.scpGetTagLastPosted(scpId);
             }
-            commandTrack.Add(scpId, tagNumber.Value, cfg.ToString(), logResult);
+            if (tagNumber.HasValue)
+                commandTrack.Add(scpId, tagNumber.Value, cfg.ToString(), logResult);
 
             logResult = "TagLastPosted: " + tagNumber.ToString() + " " + logResult;
 
@@ -2568,7 +2577,7 @@ namespace OEMCodeUtility
         {
             bool result = false;
             result = LinuxSock.Shutdown();
-            _isLinuxTestMode = true;
+            _isLinuxTestMode = false;
 
             return result;
         }

@@ -131,9 +131,9 @@ namespace OEMCodeUtility
                                         nCmndId.nDebugArg[0] = Convert.ToInt16(tokens[7]);
                                         if (11 <= nTokens)
                                         {
-                                            nCmndId.nDebugArg[0] = Convert.ToInt16(tokens[8]);
-                                            nCmndId.nDebugArg[1] = Convert.ToInt16(tokens[9]);
-                                            nCmndId.nDebugArg[2] = Convert.ToInt16(tokens[10]);
+                                            nCmndId.nDebugArg[1] = Convert.ToInt16(tokens[8]);
+                                            nCmndId.nDebugArg[2] = Convert.ToInt16(tokens[9]);
+                                            nCmndId.nDebugArg[3] = Convert.ToInt16(tokens[10]);
                                         }
                                     }
                                     fSuccess = cfg.scpCfgCmndEx(nCommand, nCmndId);
@@ -187,7 +187,7 @@ namespace OEMCodeUtility
                                     }
                                     else
                                     {
-                                        nCmndId.baud_rate = (short)Convert.ToInt32(tokens[4]);
+                                        nCmndId.baud_rate = Convert.ToInt32(tokens[4]);
                                     }
                                     fSuccess = cfg.scpCfgCmndEx(nCommand, nCmndId);
                                 }
@@ -219,11 +219,11 @@ namespace OEMCodeUtility
                                         nCmndId.poll_delay = Convert.ToInt32(tokens[5]);
                                         if (Convert.ToBoolean(string.Compare(tokens[6], "NULL", false)))
                                         {
-                                            tokens[6].CopyTo(0, nCmndId.cCommString, 0, tokens[6].Length);
+                                            tokens[6].CopyTo(0, nCmndId.cCommString, 0, Math.Min(nCmndId.cCommString.Length, tokens[6].Length));
                                         }
                                         if (Convert.ToBoolean(string.Compare(tokens[7], "NULL", false)))
                                         {
-                                            tokens[7].CopyTo(0, nCmndId.cPswdString, 0, tokens[7].Length);
+                                            tokens[7].CopyTo(0, nCmndId.cPswdString, 0, Math.Min(nCmndId.cPswdString.Length, tokens[7].Length));
                                         }
                                     }
                                     if (9 <= nTokens)

@@ -7,7 +7,7 @@ using System.Data;
 
 using JalsaZa;
 
-namespace DorviTra
+namespace MercuryCim
 {
     /// <summary>
     /// Provides a "database" of scp identity records
