@@ -18,15 +18,8 @@ namespace MercuryCim
     {
         #region data initialization members
 
-        public const string tnOutputs = "Outputs";
-        public const string tnACRs = "ACRs";
-        public const string tnElevatorAccessLevelSpec = "ElevatorAccessLevelSpec";
-        public const string tnElevatorAROsCompiled = "ElevatorAROsCompiled";
 
-        public ScpIdList scpIdList = null;
-        public SCPcommandTrack commandTrack;
 
-        private readonly ConcurrentDictionary<SCPReplyMessageKey, SCPReplyMessagePlus> StatusResponseDict;
 
         private DataTable PivotElevatorAROs(DataTable elevatorAROs, DataTable acrs, List<string> columnNames, List<string> skippedOverrideActions, int EALNoStarting)
         {
@@ -159,7 +152,7 @@ namespace MercuryCim
 
             DaylightSavingCalendar cal = new DaylightSavingCalendar();
 
-            TimeZoneInfo timeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById(scpIdList.TimeZoneIdentifier(scpId));
+            TimeZoneInfo timeZoneInfo = TimeZoneIds.FindSystemTimeZoneById(scpIdList.TimeZoneIdentifier(scpId));
             string dateStr;
             string delimiter = "yyyy M d H m s";
 
@@ -473,7 +466,7 @@ namespace MercuryCim
                 int model               = (int)     row1["oper_type"];
                 int nLanguages          = (int)     row1["nLanguages"];
 
-                TimeSpan utcOffset      = TimeZoneInfo.FindSystemTimeZoneById(timeZoneIdentifier).BaseUtcOffset;
+                TimeSpan utcOffset      = TimeZoneIds.FindSystemTimeZoneById(timeZoneIdentifier).BaseUtcOffset;
                 TimeSpan negatedOffset  = utcOffset.Negate();
                 int gmt                 = (int)negatedOffset.TotalSeconds;
 
@@ -669,7 +662,7 @@ namespace MercuryCim
             dict.TryGetValue("emSourceNumber", out string emSourceNumber);
             dict.TryGetValue("nExtFeaturePoint", out string nExtFeaturePoint);
 
-            int StatusRequestDeviceID = Convert.ToInt32(DeviceId);
+            int StatusRequestDeviceID = Convert.ToInt32(DeviceId.TrimEnd(';'));
             bool Descendants = (desc == "1");
             int DeviceType = Convert.ToInt32(TypeId);
             int ContDeviceID = Convert.ToInt32(controllerDeviceID);
@@ -722,7 +715,7 @@ namespace MercuryCim
 
             if (http)
             {
-                response = "<!DOCTYPE html><html lang=en><head><title>DeviceID " + WebUtility.HtmlEncode(DeviceId) + "</title></head><body>" + response.Replace("\"", "\\\"") + "</body></html>";
+                response = "<!DOCTYPE html><html lang=en><head><title>DeviceID " + WebUtility.HtmlEncode(DeviceId) + "</title></head><body>" + (response ?? "").Replace("\"", "\\\"") + "</body></html>";
             }
 
             return response;
@@ -756,7 +749,7 @@ namespace MercuryCim
             {
                 short wait = 10;
                 short interval = 1;
-                WaitForCmndStatus((short)scpId, (int)TagLastPosted, interval, wait, StatusRequestMessage + " " + StatusRequestCommand);
+                AwaitCmndStatus((short)scpId, (int)TagLastPosted, StatusRequestMessage + " " + StatusRequestCommand, wait);
 
                 #region Does the intercepted, processed status response indicate the controller is on-line
                 SCPReplyMessageKey returnedKey = new SCPReplyMessageKey(ContDeviceID, enSCPReplyType.SCP_MSG_SIO_COMM_STS, SourceNumber);

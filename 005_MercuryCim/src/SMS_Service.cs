@@ -639,45 +639,45 @@ namespace MercuryCim
                 //Send devices that depend on SIO inputs/outputs
                 bool RequestBasicFormat = false;
                 SendToScp(scpId, tnInputs, new TwoColumnComparer<int, int?>("SioNo", "InputNo"), "(SMS Contacts)",
-                    SendInputs, MyRetry: RequestBasicFormat, IncludesReaders: false);
+                    SendInputs, logThem: RequestBasicFormat, onAnyChangeSendAll: false);
                 SendToScp(scpId, tnMonitorPoints, new ColumnComparer<int>("MonitorNo"), "(SMS Contacts not part of Reader)",
-                    SendMonitorPoints, MyRetry: RequestBasicFormat, IncludesReaders: false);
+                    SendMonitorPoints, logThem: RequestBasicFormat, onAnyChangeSendAll: false);
                 SendToScp(scpId, tnOutputs, new TwoColumnComparer<int, int>("SioNo", "OutputNo"), "(SMS Relays)",
-                    SendOutputs, MyRetry: RequestBasicFormat, IncludesReaders: false);
+                    SendOutputs, logThem: RequestBasicFormat, onAnyChangeSendAll: false);
                 SendToScp(scpId, tnControlPoints, new ColumnComparer<int>("cp_number"), "(SMS Relays not part of a Reader)",
-                    SendControlPoints, MyRetry: RequestBasicFormat, IncludesReaders: false);
+                    SendControlPoints, logThem: RequestBasicFormat, onAnyChangeSendAll: false);
                 SendToScp(scpId, tnReaders, new TwoColumnComparer<int, int>("SioNo", "reader"), "(Physical Readers)",
-                    SendReaders, MyRetry: RequestBasicFormat, IncludesReaders: false);
+                    SendReaders, logThem: RequestBasicFormat, onAnyChangeSendAll: false);
 
                 SendToScp(scpId, tnAreas, new ColumnComparer<int>("area_number"), "(SMS Areas)",
-                    SendAreas, MyRetry: RequestBasicFormat, IncludesReaders: false);
+                    SendAreas, logThem: RequestBasicFormat, onAnyChangeSendAll: false);
                 SendToScp(scpId, tnACRs, new ColumnComparer<int>("acr_number"), "(SMS Reader Interface)",
-                    SendACRs, MyRetry: RequestBasicFormat, IncludesReaders: false);
+                    SendACRs, logThem: RequestBasicFormat, onAnyChangeSendAll: false);
                 SendToScp(scpId, tnForcedOpenMask, new ColumnComparer<int>("acr_number"), "(Forced Open Mask)",
-                    SendForcedOpenMask, MyRetry: RequestBasicFormat, IncludesReaders: false);
+                    SendForcedOpenMask, logThem: RequestBasicFormat, onAnyChangeSendAll: false);
 
                 //Turn back on SIO communications all at once, required for doing the following stuff
                 if (sendSios) HWMapSendSioPanels(scpId, true);
 
                 SendToScp(scpId, tnHolidays, new TwoColumnComparer<DateTime, DateTime>("HolidayStart", "HolidayStop"), "(Holidays)",
-                    SendHolidays, MyRetry: RequestBasicFormat, IncludesReaders: true);
+                    SendHolidays, logThem: RequestBasicFormat, onAnyChangeSendAll: true);
                 SendToScp(scpId, tnTimezonesCompiled, new ColumnComparer<int>("timezoneNo"), "Time Zone Specification (SMS Timezone Intervals)",
-                    SendCompiledTimezones, MyRetry: RequestBasicFormat, IncludesReaders: false);
+                    SendCompiledTimezones, logThem: RequestBasicFormat, onAnyChangeSendAll: false);
                 SendToScp(scpId, tnAccessCardFormats, new ColumnComparer<int>("FormatNo"), "CardFormatters (SMS Card Format Set x SMS Site Code Set)",
-                    SendAccessCardFormats, MyRetry: RequestBasicFormat, IncludesReaders: false);
+                    SendAccessCardFormats, logThem: RequestBasicFormat, onAnyChangeSendAll: false);
 
                 SendToScp(scpId, tnElevatorAccessLevels, new ColumnComparer<int>("ealNo"), "Elevator Access Levels (SMS Elevator Access)",
-                    SendElevatorAccess, MyRetry: true, IncludesReaders: false);
+                    SendElevatorAccess, logThem: true, onAnyChangeSendAll: false);
                 SendToScp(scpId, tnAccessLevelsCompiled, new ColumnComparer<int>("alvl_number"), "Access Levels (SMS Reader/Timezone combinations)",
-                    SendAccessLevels, MyRetry: RequestBasicFormat, IncludesReaders: false);
+                    SendAccessLevels, logThem: RequestBasicFormat, onAnyChangeSendAll: false);
                 SendToScp(scpId, tnAccessCardRecs, new ColumnComparer<Int64>("card_number"), "Access Card Records (SMS Badges having relevant access)",
-                    SendCardRecs, MyRetry: false, IncludesReaders: false);
+                    SendCardRecs, logThem: false, onAnyChangeSendAll: false);
                 SendToScp(scpId, tnAROs, new ColumnComparer<int>("aro_number"), "(SMS Automatic Relay Overrides)",
-                    SendAROs, MyRetry: RequestBasicFormat, IncludesReaders: false);
+                    SendAROs, logThem: RequestBasicFormat, onAnyChangeSendAll: false);
 
                 SendToScp(scpId, tnEventTriggers, new ColumnComparer<int>("trgr_number"),
                     "Contact Change of State Trigger (SMS Triggers, used in conjunction with Action Items)",
-                    SendTriggers, MyRetry: false, IncludesReaders: false);
+                    SendTriggers, logThem: false, onAnyChangeSendAll: false);
 
                 SendToScpActionItems(scpId);
 

@@ -182,7 +182,7 @@ namespace MercuryCim
 					try
 					{
 						msg = msg.Clear().AppendFormat("SCP-{0}, Command Rejected: {1} - {2}, cmnd: ", rpyObject.SCPId, NakReason(rpyObject.nak.reason), rpyObject.nak.data);
-						for (int k = 0; k < rpyObject.nak.command.GetUpperBound(0); k++)
+						for (int k = 0; k < rpyObject.nak.command.Length; k++)
 						{
 							msg = msg.AppendFormat(" {0:X2}", rpyObject.nak.command[k] & 255);
 						}
@@ -224,7 +224,7 @@ namespace MercuryCim
 							short scpId = (short)rpyObject.SCPId;
 							short nOemCode = rpyObject.id.nOemCode;
 							ScpAsyncActionKind? lastAction = scpIdList.LastAction(mudi);
-							ScpAsyncActionKind? pendingAction = scpIdList.LastAction(mudi);
+							ScpAsyncActionKind? pendingAction = scpIdList.PendingAction(mudi);
 							if (lastAction.HasValue || pendingAction.HasValue)
 							{
 								LogMsg(mudi, string.Format(">>> SCP-{0} ({1}): Last Action: {2},  Pending Action: {3}.  Both Cleared.", new object[] { scpId, mudi, lastAction, pendingAction }), false);

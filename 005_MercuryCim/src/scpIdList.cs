@@ -459,7 +459,7 @@ namespace MercuryCim
             }
         }
 
-        private readonly string emSerDev = "scpIdList.{0}: DeviceId {1}, DeviceVer {2} & SerialNo {3} not found";
+        private readonly string emSerDev = "scpIdList.{0}: {1} not found";
         private readonly string emSmsDev = "scpIdList.{0}: SmsDeviceId {1} not found";
         private readonly string emScpId = "scpIdList.{0}: SCP-{1} not found";
 
@@ -526,7 +526,7 @@ namespace MercuryCim
         // names the physical device backup file NOT its invariable contents (which may be loaded from file)
         internal string BackupFileName(ScpIdentity ident)
         {
-            var retval = String.Format("{0}\\id{1}ver{2}sn{3}.xml"
+            var retval = String.Format("{0}" + Path.DirectorySeparatorChar + "id{1}ver{2}sn{3}.xml"
                                       , DataPath, ident.MUDI.DeviceId, ident.MUDI.DeviceVersion, ident.MUDI.SerialNo);
             return retval;
         }
@@ -537,7 +537,7 @@ namespace MercuryCim
             string fn;
             do // to support versioning
             {
-                fn = String.Format("{0}\\id{1}ver{2}sn{3}_{4}.xml"
+                fn = String.Format("{0}" + Path.DirectorySeparatorChar + "id{1}ver{2}sn{3}_{4}.xml"
                                   , DataPath, ident.MUDI.DeviceId, ident.MUDI.DeviceVersion, ident.MUDI.SerialNo, ++n);
             } while (File.Exists(fn));
             return fn;
@@ -809,7 +809,7 @@ namespace MercuryCim
                 {
                     if(x.MUDI.SerialNo > y.MUDI.SerialNo)
                         return 1;
-                    return -1;
+                    return x.MUDI.SerialNo < y.MUDI.SerialNo ? -1 : 0;
                 }
                 if (x.IsEmulated)
                     return 1;

@@ -363,7 +363,7 @@ namespace MercuryCim
             }
             catch (SqlException ex)
             {
-                Lifecycle.ShowException(ex, procName, terminating: true);
+                Lifecycle.ShowException(ex, procName, isWarning: true);
             }
         }
         #endregion
@@ -398,7 +398,7 @@ namespace MercuryCim
             }
             catch (SqlException ex)
             {
-                Lifecycle.ShowException(ex, procName, terminating: true);
+                Lifecycle.ShowException(ex, procName, isWarning: true);
             }
         }
 
@@ -427,7 +427,7 @@ namespace MercuryCim
             catch (SqlException ex)
             {
                 // Stored proc (or this calling proc) failed
-                Lifecycle.ShowException(ex, procName, terminating: true);
+                Lifecycle.ShowException(ex, procName, isWarning: true);
             }
             return tot;
         }
@@ -465,7 +465,7 @@ namespace MercuryCim
             }
             catch (SqlException ex)
             {
-                Lifecycle.ShowException(ex, callingProcName, terminating: true);
+                Lifecycle.ShowException(ex, callingProcName, isWarning: true);
             }
             return numProcessed;
         }
@@ -504,7 +504,6 @@ namespace MercuryCim
                     return;
                 }
 
-                cmd.ExecuteNonQuery();
                 {
                     int returnValue = (int)cmd.Parameters["@ReturnValue"].Value;
                     if (returnValue != 0)
@@ -525,7 +524,7 @@ namespace MercuryCim
             }
             catch (SqlException ex)
             {
-                Lifecycle.ShowException(ex, callingProcName, terminating: true);
+                Lifecycle.ShowException(ex, callingProcName, isWarning: true);
             }
         }
         #endregion
@@ -559,7 +558,7 @@ namespace MercuryCim
             }
             catch (SqlException ex)
             {
-                Lifecycle.ShowException(ex, callingProcName, terminating: true);
+                Lifecycle.ShowException(ex, callingProcName, isWarning: true);
             }
         }
         #endregion
@@ -573,7 +572,7 @@ namespace MercuryCim
             }
             catch (SqlException ex)
             {
-                Lifecycle.ShowException(ex, procName, terminating: true);
+                Lifecycle.ShowException(ex, procName, isWarning: true);
                 return null;
             }
         }

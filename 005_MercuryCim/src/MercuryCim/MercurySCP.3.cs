@@ -12,19 +12,12 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
-using Mercury.ScpdNet.CSharp;
 using Mercury.ScpdNet.Wrapper;
-using Mercury.ScpdNet.Wrapper.Util;
-using MercuryCimCore;
 using MercuryOemCodeConversion;
-using MIPC;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using nsoftware.IPWorksEncrypt;
-using SCPWrap;
-using static MercuryCim.ScpId_Element_Threading;
 using static MercuryCim.ScpIdList;
-using static MercuryCim.SMSDBExceptions;
 
 namespace MercuryCim
 {
@@ -54,7 +47,7 @@ namespace MercuryCim
             {
                 int sioPortNo = (int)sioRow["SioPortNo"];
                 DataRow sioPortRow = scpIdList.Dset(scpId).Tables[tnSIOPort].Select($"SioPortNo = {sioPortNo}").First();
-                if (sioRow != null)
+                if (sioPortRow != null)
                 {
                     protocol = (int)sioPortRow["Protocol"];
                 }

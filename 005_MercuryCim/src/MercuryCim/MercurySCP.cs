@@ -58,7 +58,7 @@ namespace MercuryCim
             {
                 int MIN_SECONDS_FOR_SCP_COMMAND_STRING_WAIT = 1;
                 int MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT = 10 * 1; // set to larger number for debug
-                WaitForCmndStatus(scpId.Value, tracker.Value, MIN_SECONDS_FOR_SCP_COMMAND_STRING_WAIT, MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT, $"{logLabel} {mpCommandStr}");
+                AwaitCmndStatus(scpId.Value, tracker.Value, $"{logLabel} {mpCommandStr}", MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT);
                 SCPReplyMessagePlus cp = null;
                 SCPReplyMessageKey rm_key = new SCPReplyMessageKey(ContDeviceID, replyType, SourceNumber);
 
@@ -199,7 +199,7 @@ namespace MercuryCim
             {
                 int MIN_SECONDS_FOR_SCP_COMMAND_STRING_WAIT = 1;
                 int MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT = 10 * 1; // set to larger number for debug
-                WaitForCmndStatus(scpId.Value, tracker.Value, MIN_SECONDS_FOR_SCP_COMMAND_STRING_WAIT, MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT, $"{logLabel} {mpCommandStr}");
+                AwaitCmndStatus(scpId.Value, tracker.Value, $"{logLabel} {mpCommandStr}", MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT);
 
                 SCPReplyMessagePlus cp = null;
 
@@ -343,8 +343,8 @@ namespace MercuryCim
             {
                 int MIN_SECONDS_FOR_SCP_COMMAND_STRING_WAIT = 1;
                 int MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT = 10 * 1; // set to larger number for debug
-                WaitForCmndStatus(scpId.Value, trackingNumberAcr.Value, MIN_SECONDS_FOR_SCP_COMMAND_STRING_WAIT, MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT, $"for ACR status request {mpCommandStr}");
-                WaitForCmndStatus(scpId.Value, trackingNumber.Value, MIN_SECONDS_FOR_SCP_COMMAND_STRING_WAIT, MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT, $"for {(rdr_onboard ? "SCP" : tnSIO)} status request {mpCommandStr2}");
+                AwaitCmndStatus(scpId.Value, trackingNumberAcr.Value, $"for ACR status request {mpCommandStr}", MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT);
+                AwaitCmndStatus(scpId.Value, trackingNumber.Value, $"for {(rdr_onboard ? "SCP" : tnSIO)} status request {mpCommandStr2}", MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT);
 
                 SCPReplyMessagePlus rm_acr;
                 SCPReplyMessagePlus rm_parent;
@@ -388,7 +388,7 @@ namespace MercuryCim
         private int Fetch_Reader_Mode(short scpId, int acr_number)
         {
             // send request
-            int device = scpIdList.RalbetoDeviceID(scpId).Value;
+            int device = scpIdList.SmsDeviceID(scpId).Value;
             var mode = 0;
 
             string mpCommandStr = string.Format(ConfigCommandFormattingString(Mercury.ScpdNet.Wrapper.enCfgCmnd.enGetAcrSts, 3, false), scpId, acr_number, 1);
@@ -398,7 +398,7 @@ namespace MercuryCim
             {
                 int MIN_SECONDS_FOR_SCP_COMMAND_STRING_WAIT = 1;
                 int MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT = 10 * 1; // set to larger number for debug
-                WaitForCmndStatus(scpId, tracker.Value, MIN_SECONDS_FOR_SCP_COMMAND_STRING_WAIT, MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT, $"for ACR status request: {mpCommandStr}");
+                AwaitCmndStatus(scpId, tracker.Value, $"for ACR status request: {mpCommandStr}", MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT);
 
                 SCPReplyMessageKey rm_key = new SCPReplyMessageKey(device, Mercury.ScpdNet.Wrapper.enSCPReplyType.enSCPReplySrAcr, acr_number);
 

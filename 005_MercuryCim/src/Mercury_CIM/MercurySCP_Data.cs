@@ -63,7 +63,7 @@ namespace MercuryCim
                     U RightSecondaryColumnValue = right.Field<U>(columnNameSec);
                     return LeftSecondaryColumnValue.Equals(RightSecondaryColumnValue);
                 }
-                return true;
+                return false;
             }
             public int GetHashCode(DataRow row)
             {
@@ -285,7 +285,7 @@ namespace MercuryCim
             {
                 SCPReplyMessagePlus scpStatMsg = new SCPReplyMessagePlus(-1, smsDeviceID, DateTime.Now, null, false, null);
                 scpStatMsg.SetMessageIdandType(scpId, (int)enCommand.DETACH);
-                SMSTransaction scp_transaction = SCPCommStateChangeAsTrans(scpStatMsg, Mercury.ScpdNet.Wrapper.enSCPComm.detached);
+                SCPReplyMessagePlus scp_transaction = SCPCommStateChangeAsTrans(scpStatMsg, Mercury.ScpdNet.Wrapper.enSCPComm.detached);
                 EnqueuePreDBTran(scp_transaction);
             }
             catch (Exception e) 
@@ -311,7 +311,7 @@ namespace MercuryCim
             }
         }
 
-        public bool RefreshAssignedSCPs(string errorMessage)
+        public bool RefreshAssignedSCPs(ref string errorMessage)
         {
             var methodName = MethodBase.GetCurrentMethod().Name;
             try

@@ -6,13 +6,7 @@ using System.Data;
 using System.Threading;
 
 using SmsRegistry;
-using Lifecycle;
-using SmSlib;
-using SMS_DB_Utilities;
-using SMS_DB_Utilities.MercuryCIMDB;
 using MercuryCim;
-using static SmSlib.Sequence;
-using static SmSlib.Domain;
 using Mercury.ScpdNet.Wrapper;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -109,7 +103,7 @@ namespace MercuryCim
             }
             catch (Exception ex)
             {
-                ex.ShowException(FunctionName, false);
+                Lifecycle.ShowException(ex, FunctionName, false);
             }
         }
 
@@ -192,14 +186,14 @@ namespace MercuryCim
             }
             catch (Exception ex)
             {
-                ex.ShowException(FunctionName, false);
+                Lifecycle.ShowException(ex, FunctionName, false);
             }
         }
 
         private string ScpFirmwareFilename(short scpId, bool quiet = false)
         {
             string dataDirectory = SMSRegistryUtils.DataPath;
-            string firmwareDirectory = $"{dataDirectory}firmware\\{scpIdList.DeviceCapacityCaption(scpId, true)}";
+            string firmwareDirectory = $"{dataDirectory}firmware{Path.DirectorySeparatorChar}{scpIdList.DeviceCapacityCaption(scpId, true)}";
             string fileMask = "*.crc";   // This is where the filemask for SCP firmware is set
 
             string fileName = FirmwareFile(scpId, firmwareDirectory, fileMask, quiet);
@@ -223,7 +217,7 @@ namespace MercuryCim
                 }
 
                 string dataDirectory = SMSRegistryUtils.DataPath;
-                string firmwareDirectory = $"{dataDirectory}firmware\\{deviceCaption}";
+                string firmwareDirectory = $"{dataDirectory}firmware{Path.DirectorySeparatorChar}{deviceCaption}";
                 string fileMask = "*.aax";   // This is where the filemask for SIO firmware is set
 
                 string fileName = FirmwareFile(scpId, firmwareDirectory, fileMask);
@@ -242,7 +236,7 @@ namespace MercuryCim
             }
             catch (Exception ex)
             {
-                ex.ShowException(FunctionName, false);
+                Lifecycle.ShowException(ex, FunctionName, false);
             }
         }
 
@@ -281,7 +275,7 @@ namespace MercuryCim
                 }
                 catch(Exception ex)
                 { 
-                    ex.ShowException($"SCP-{scpId} may have disconnected in the midst of being loaded.  ", false);
+                    Lifecycle.ShowException(ex, $"SCP-{scpId} may have disconnected in the midst of being loaded.  ", false);
                 }
             }
             finally

@@ -10,7 +10,7 @@ using Timer = System.Timers.Timer;
 
 namespace MercuryCim {
 
-    public delegate void AppendLogCallbackType(string text, bool isWarning, bool isEmphasis = false);
+    public delegate void AppendLogCallbackType(string text, bool isWarning = false, bool isEmphasis = false);
     public delegate void ShowExceptionCallbackType(Exception except, string methodName = "", bool isWarning = false, bool isEmphasis = false);
 
     static class Lifecycle {
@@ -132,14 +132,15 @@ namespace MercuryCim {
                                                SPConnectionRetryCountdown.Interval / 1000), true);
                 return false;
             }
-            SMS.SMSAPIReturnCode lastReturnCode = SMS.SMSAPIReturnCode.SMSAPIReturnCodeOk; ;
+            SMS.SMSAPIReturnCode lastReturnCode = SMS.SMSAPIReturnCode.API_RETCODE_SUCCESS; ;
             while (!(SMSSystemProcessor._smsAPI.ConnectedToSP && SMSSystemProcessor._smsAPI.ConnectedToDB) && !ShuttingDown) {
                 SMS.SMSAPIReturnCode returnCode = SMSSystemProcessor._smsAPI.Connect();
-                if ((returnCode != SMS.SMSAPIReturnCode.SMSAPIReturnCodeOk) 
+                if ((returnCode != SMS.SMSAPIReturnCode.API_RETCODE_SUCCESS) 
                     && (returnCode != lastReturnCode)) {
                     AppendLog.Invoke("SMSAPIReturnCode: " + returnCode.ToString(), false);
                     lastReturnCode = returnCode;
                 }
+                if (returnCode != SMS.SMSAPIReturnCode.API_RETCODE_SUCCESS) Thread.Sleep(1000);
             }
             #endregion
             if (ShuttingDown) {
@@ -165,7 +166,7 @@ namespace MercuryCim {
             //--------------------------------------------------------------
             // Update local data structures
             //-------------------------------------------------------------
-            if (!exceptionOccurred & !MercuryScp.RefreshAssignedSCPs(wRet)) {
+            if (!exceptionOccurred & !MercuryScp.RefreshAssignedSCPs(ref wRet)) {
                 MercuryScp.LogMsg(wRet);
                 exceptionOccurred = true;
             }
@@ -187,6 +188,7 @@ namespace MercuryCim {
 
                 if (HeartbeatTimerSeconds > 0) {
                     HeartbeatCountdown.Interval = HeartbeatTimerSeconds * 1000;
+                    HeartbeatCountdown.Start();
                     AppendLog.Invoke(string.Format(" Heartbeat Timer Period: {0} seconds", HeartbeatTimerSeconds), false);
                 } else {
                     AppendLog.Invoke(string.Format(" Heartbeat Timer is disabled"), false);
@@ -263,7 +265,7 @@ namespace MercuryCim {
         // listen on port used by Legacy's SCPCOMM32H to receive messages from PICLASS MRO
         public static void SetUpAndListenforMRO() {
             string serviceName = "geo_cm_am";
-            string serviceFileName = Environment.SystemDirectory + "\\drivers\\etc\\services";
+            string serviceFileName = Path.DirectorySeparatorChar == '\\' ? Environment.SystemDirectory + "\\drivers\\etc\\services" : "/etc/services";
             int? serviceListenPort = GetServicesPortByName(serviceName, serviceFileName);
 
             if (serviceListenPort == null) {
@@ -284,6 +286,7 @@ namespace MercuryCim {
         private static int? GetServicesPortByName(string serviceName, string serviceFileName) {
             const byte svcNameField = 0;
             const byte portNumberField = 1;
+            if (!File.Exists(serviceFileName)) return null;
             var lines = File.ReadAllLines(serviceFileName);
 
             char[] fieldDelims = { ' ', '\t', '/' };
@@ -328,7 +331,7 @@ namespace MercuryCim {
         public static void ShutDown() {
             ShuttingDown = true;
             try {
-                MroListener.CloseSocket();
+                MroListener?.CloseSocket();
                 MercuryScp.GetMercuryMessages("ShutDown - Gather Only");
                 MercuryScp.DetachAllSCPs();
                 MercuryScp.GetMercuryMessages("ShutDown - Gather & Process");
@@ -356,7 +359,7 @@ namespace MercuryCim {
 
         internal static void RefreshSCPs() {
             string wRet = null;
-            if (!MercuryScp.RefreshAssignedSCPs(wRet)) {
+            if (!MercuryScp.RefreshAssignedSCPs(ref wRet)) {
                 MercuryScp.LogMsg(wRet);
             }
         }

@@ -1,10 +1,8 @@
 namespace MercuryCim
 {
   using Mercury.ScpdNet.Wrapper;
-  using MercuryDotNet_Service;
   using Newtonsoft.Json;
   using Newtonsoft.Json.Linq;
-  using SCPWrap;
   using SMS;
   using System;
   using System.Collections.Concurrent;
@@ -163,7 +161,7 @@ namespace MercuryCim
           catch (Exception argEx)
           {
             errorMessage = argEx.Message;
-            LogMsg(scpId, $"{methodName} - Stored procedure {storedProcName} returned exception message ({errorMessage})", Verbose: true, StatusTicker: true);
+            LogMsg(scpId, $"{methodName} - Stored procedure {storedProcName} returned exception message ({errorMessage})");
             return false;
           }
 
@@ -173,7 +171,7 @@ namespace MercuryCim
           errorMessage = cmdStoreAndDigest.Parameters["@ErrorMessage"].Value.ToString();
           if (rtnValue != 0)
           {
-            LogMsg(scpId, $"{methodName} - Stored procedure {storedProcName} returned value {rtnValue} with message ({errorMessage})", Verbose: true, StatusTicker: true);
+            LogMsg(scpId, $"{methodName} - Stored procedure {storedProcName} returned value {rtnValue} with message ({errorMessage})");
             return rtnValue == 86;
           }
 
@@ -204,7 +202,7 @@ namespace MercuryCim
         errorMessage = string.Format("{0}: {1}: {2}", methodName, prefix, argEx.Message);
         ShowException(argEx, errorMessage, true, false);
       }
-      if (detailed) LogMsg(scpId, methodName + " DONE", Verbose: true);
+      if (detailed) LogMsg(scpId, methodName + " DONE");
 
       return true;
     }
@@ -224,7 +222,7 @@ namespace MercuryCim
       if (extFeatureType == -3)
       {
         int accessMode = Fetch_Reader_Mode(scpId, idx);
-        LogMsg(scpId, $"IPB Pressed on ACR not having IPB Extended Feature template.    Mode: {accessMode}", Verbose: true);
+        LogMsg(scpId, $"IPB Pressed on ACR not having IPB Extended Feature template.    Mode: {accessMode}");
         int? rdrId = LookupAcrDeviceID(scpId, idx);
         if (rdrId != null)
         {
@@ -235,7 +233,7 @@ namespace MercuryCim
           }
           else ResetAcr(scpId, rdrId.Value);
         }
-        else LogMsg(scpId, $"Error processing IPB active from SCP-{scpId} ACR-{idx}: {nameof(LookupAcrDeviceID)} returned a null", Verbose: true);
+        else LogMsg(scpId, $"Error processing IPB active from SCP-{scpId} ACR-{idx}: {nameof(LookupAcrDeviceID)} returned a null");
       }
     }
 
@@ -283,7 +281,7 @@ namespace MercuryCim
     void SendProcedureExecute(short scpId, int procedureNo, string context)
     {
       string cmd = string.Format(ConfigCommandFormattingString(enCfgCmnd.PROC, 3), scpId, procedureNo, 2);
-      SendAndTrackConfigCommand(scpId, cmd, $"{context}: Procedure-{procedureNo} executed on SCP-{scpId}: {cmd}", verbose: true, mudiIsKnown: false);
+      SendAndTrackConfigCommand(scpId, cmd, $"{context}: Procedure-{procedureNo} executed on SCP-{scpId}: {cmd}");
     }
 
     private void PostTransactionsFromDataTableToSP(string context, System.Data.DataTable dt)
@@ -339,7 +337,7 @@ namespace MercuryCim
       var tranUtc = TranTimeUtc(rpyObject);
       var scpId = (short)rpyObject.SCPId;
       var tzId = scpIdList.TimeZoneIdentifier(scpId);
-      TimeZoneInfo tz = tzId is null ? TimeZoneInfo.Local : TimeZoneInfo.FindSystemTimeZoneById(tzId);
+      TimeZoneInfo tz = tzId is null ? TimeZoneInfo.Local : TimeZoneIds.FindSystemTimeZoneById(tzId);
       DateTime localTime = TimeZoneInfo.ConvertTimeFromUtc(tranUtc, tz);
       return localTime;
     }
@@ -415,7 +413,7 @@ namespace MercuryCim
         catch (Exception argEx)
         {
           var errorMessage = argEx.Message;
-          LogMsg(string.Format(methodName + " - Stored procedure {0} returned exception message ({1})", spName, errorMessage), Verbose: true, StatusTicker: true);
+          LogMsg(string.Format(methodName + " - Stored procedure {0} returned exception message ({1})", spName, errorMessage));
           return;
         }
 
@@ -424,7 +422,7 @@ namespace MercuryCim
         int rtnValue = (int)cmdInsertStatusTran.Parameters["@returnValue"].Value;
         if (rtnValue != 0)
         {
-          LogMsg(string.Format(methodName + " - Stored procedure {0} returned value {1}", spName, rtnValue), Verbose: true, StatusTicker: true);
+          LogMsg(string.Format(methodName + " - Stored procedure {0} returned value {1}", spName, rtnValue));
           return;
         }
 
@@ -464,10 +462,11 @@ namespace MercuryCim
         // SmsTransactionBuf is thread-safe
         SmsTransactionBuf.TryPeek(out var sqlTran);
         if (detailed) AppendLog("ProcessSPBoundTransactionQueue - 2");
+        SmsTransactionTrackingDict.TryAdd(sqlTran.trnHisID, sqlTran);   // before sending: the SP's acknowledgement may come first
         var rtnValue = SendTransactionToSP(sqlTran);
         if (rtnValue != 0) AppendLog("ProcessSPBoundTransactionQueue - ReturnCode: " + rtnValue);
-        if (rtnValue == SMSAPIReturnCode.BufferFull) bufferFull = true;
-        else if (SmsTransactionBuf.TryDequeue(out sqlTran)) SmsTransactionTrackingDict.TryAdd(sqlTran.trnHisID, sqlTran);
+        if (rtnValue == SMSAPIReturnCode.API_RETCODE_ERROR_SP_NOT_CONNECTED) bufferFull = SmsTransactionTrackingDict.TryRemove(sqlTran.trnHisID, out _);
+        else SmsTransactionBuf.TryDequeue(out sqlTran);
       }
       if (detailed) AppendLog("ProcessSPBoundTransactionQueue - 4");
       var remainingCnt = SmsTransactionBuf.Count;

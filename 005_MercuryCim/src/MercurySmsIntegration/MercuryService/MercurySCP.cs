@@ -6,7 +6,6 @@ using System.Reflection;
 using Newtonsoft.Json;
 using System.Linq;
 using Mercury.ScpdNet.Wrapper;
-using ccms3.MercIntTypes;
 using System.Windows.Forms;
 
 
@@ -24,7 +23,7 @@ namespace MercuryCim {
             string methodName = MethodBase.GetCurrentMethod().Name;
             string commandSMS = null;
             try {
-                int? controllerDeviceID = scpIdList.SmsDeviceID(mudi).Value;
+                int? controllerDeviceID = scpIdList.SmsDeviceID(mudi);
                 if (controllerDeviceID != null) {
                     commandSMS = "UPDATE Controller SET LastUpdate = @LastUpdate WHERE DeviceID = @DeviceID";
                     using var sqlConnection = Lifecycle.SmsDbConnection(); using var cmd = Lifecycle.SmsSqlCommand(commandSMS, sqlConnection);

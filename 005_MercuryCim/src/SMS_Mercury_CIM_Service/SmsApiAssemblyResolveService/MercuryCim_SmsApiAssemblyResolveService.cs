@@ -1,4 +1,3 @@
-using MercuryCim.Utility;
 using System;
 using System.ServiceProcess;
 using System.Timers;

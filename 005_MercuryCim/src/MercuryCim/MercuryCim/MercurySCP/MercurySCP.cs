@@ -69,7 +69,7 @@ namespace MercuryCim
         private void SendStatusRequest(short scpId, int acrNumber, enCfgCmnd cmd)
         {
             var cfgStatReqCmnd = string.Format(ConfigCommandFormattingString(cmd, 3), scpId, acrNumber, 1);
-            SendAndTrackConfigCommand(scpId, cfgStatReqCmnd, $"Status Report Request {cmd} Sent to SCP-{scpId}: {cfgStatReqCmnd}", instantlyDeclareCmndStatus: true);
+            SendAndTrackConfigCommand(scpId, cfgStatReqCmnd, $"Status Report Request {cmd} Sent to SCP-{scpId}: {cfgStatReqCmnd}");
         }
 
         private bool FetchMroActions(int overrideTaskID, out DataTable dt)
@@ -172,7 +172,7 @@ namespace MercuryCim
                 hashHex += string.Format("{0:X16}", digestElement);
 
             var cmndStatusTimeoutval = Properties.Settings.Default.RemoteMemoryStorageWriteCmndStatusTimeoutSeconds;
-            var rmsAllocationCommand = string.Format(ConfigCommandFormattingString(enCfgCmnd.RETURN_ADDITIONAL_INFORMATION, 5, requiringScpIpPort: false), scpId, SCPBlockAssignment, 0, 0, 0);
+            var rmsAllocationCommand = string.Format(ConfigCommandFormattingString(enCfgCmnd.RETURN_ADDITIONAL_INFORMATION, 5, brackets: false), scpId, SCPBlockAssignment, 0, 0, 0);
 
             var rmsAllocateCommandTag = SendAndTrackConfigCommand(scpId, rmsAllocationCommand, $"Remote Memory Storage (RMS) SCP-{scpId} {SCPBlockAssignment} bytes allocated: {rmsAllocationCommand}", true);
             if (rmsAllocateCommandTag == null)
@@ -184,7 +184,7 @@ namespace MercuryCim
                 LogMsg_IfCSL(scpId, $"{callingRoutine}: CmndStatus received from SCP-{scpId} for CommandTag value: {rmsAllocateCommandTag}");
             }
 
-            rmsAllocationCommand = string.Format(ConfigCommandFormattingString(enCfgCmnd.RETURN_ADDITIONAL_INFORMATION, 5, requiringScpIpPort: false), scpId, 0, 0, SCPBlockAssignment, hashHex);
+            rmsAllocationCommand = string.Format(ConfigCommandFormattingString(enCfgCmnd.RETURN_ADDITIONAL_INFORMATION, 5, brackets: false), scpId, 0, 0, SCPBlockAssignment, hashHex);
 
             var rmsWriteCommandTag = SendAndTrackConfigCommand(scpId, rmsAllocationCommand, $"Remote Memory Storage (RMS) SCP-{scpId} {SCPBlockAssignment} bytes written: {rmsAllocationCommand}", true);
             if (rmsWriteCommandTag == null)
@@ -428,7 +428,7 @@ namespace MercuryCim
         {
             try
             {
-                await System.Threading.Tasks.Task.Factory.StartNew(Lifecycle.ListenerService.ProcessListenerMessageQueue);
+                await myTask;
             }
             catch (Exception e) { Lifecycle.ShowException(e, "Method AsynchronouslyProcessSocketListener. ListenerService task has faulted or been canceled.", true, true); }
         }
@@ -437,7 +437,7 @@ namespace MercuryCim
         {
             try
             {
-                await System.Threading.Tasks.Task.Factory.StartNew(Lifecycle.MercuryScp.ProcessPreDBTranQueue);
+                await myTask;
             }
             catch (Exception e) { Lifecycle.ShowException(e, "Method AsynchronouslyProcessPreDBTranQueue. ProcessPreDBTranQueue task has faulted or been canceled.", true, true); }
         }
@@ -446,7 +446,7 @@ namespace MercuryCim
         {
             try
             {
-                await System.Threading.Tasks.Task.Factory.StartNew(Lifecycle.SmsSystemProcessor.ProcessNewReplyMessages);
+                await System.Threading.Tasks.Task.Factory.StartNew(SMSSystemProcessor.ProcessNewReplyMessages);
             }
             catch (Exception e) { Lifecycle.ShowException(e, "Method AsynchronouslyProcessRawReplyMessageQueues. ProcessNewReplyMessages task has faulted or been canceled.", true, true); }
         }
@@ -455,7 +455,7 @@ namespace MercuryCim
         {
             try
             {
-                await System.Threading.Tasks.Task.Factory.StartNew(Lifecycle.SmsSystemProcessor.ProcessDeferredReplyMessagesToDigest);
+                await myTask;
             }
             catch (Exception e) { Lifecycle.ShowException(e, "Method AsynchronouslyDigestDeferredReplyMessages. ProcessDeferredReplyMessagesToDigest task has faulted or been canceled.", true, true); }
         }
@@ -513,6 +513,7 @@ namespace MercuryCim
                         else
                         {
                             Lifecycle.AppendLog($"ReplyMessage SCP-{_replyMessage.SCPId} ser_num {_replyMessage.tran.ser_num} failed to be digested: {errorMessage}", false);
+                            if (!dbLost) PreDBTranQueue.TryDequeue(out _replyMessage);   // rejected by the database: not retried
                         }
                         CheckIfThrottlingShouldChange("ProcessPreDBTranQueue - MID");
                     }
