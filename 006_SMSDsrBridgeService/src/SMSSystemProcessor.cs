@@ -53,7 +53,7 @@ namespace DSRBridge
                     _smsAPI.OnDatabaseChange += HandleSPDatabaseChange;
                 }
 
-                success = Connect(out exceptionOccurred) == SMSAPIReturnCode.Success;
+                success = Connect(out exceptionOccurred) == SMSAPIReturnCode.API_RETCODE_SUCCESS;
             }
             catch (Exception ex)
             {
@@ -67,14 +67,14 @@ namespace DSRBridge
         public static SMSAPIReturnCode Connect(out bool exceptionOccurred)
         {
             exceptionOccurred = false;
-            var iReturn = SMSAPIReturnCode.UnspecifiedError;
+            var iReturn = SMSAPIReturnCode.API_RETCODE_ERROR_UNKNOWN;
 
             if (_smsAPI == null)
                 return iReturn;
 
             // skip reconnecting when already connected
             if (ConnectedToSP)
-                return SMSAPIReturnCode.Success;
+                return SMSAPIReturnCode.API_RETCODE_SUCCESS;
 
             try
             {
@@ -92,7 +92,7 @@ namespace DSRBridge
         public static SMSAPIReturnCode Disconnect(out bool exceptionOccurred)
         {
             exceptionOccurred = false;
-            var iReturn = SMSAPIReturnCode.UnspecifiedError;
+            var iReturn = SMSAPIReturnCode.API_RETCODE_ERROR_UNKNOWN;
 
             if (_smsAPI == null)
                 return iReturn;
@@ -163,7 +163,7 @@ namespace DSRBridge
 
             var transaction = new Transaction(_smsAPI, null)
                                   {
-                                      SPMessageType = SPMessageType.DatabaseChangeEvent
+                                      SPMessageType = SPMessageType.SPMT_DATABASE_CHANGE_NOTICE
                                   };
             Lifecycle.SPCOMM_TransactionQueue.Enqueue(transaction);
         }
@@ -193,7 +193,7 @@ namespace DSRBridge
         //Miscellaneous SMS Database change notification.  Allow DB Changes go through the SMS API for consistency.
         public static SMSAPIReturnCode SendDatabaseChange(DatabaseChangeTables.DatabaseChangeTable databaseChangeTable)
         {
-            var iReturn = SMSAPIReturnCode.UnspecifiedError;
+            var iReturn = SMSAPIReturnCode.API_RETCODE_ERROR_UNKNOWN;
             if (_smsAPI != null)
                 iReturn = _smsAPI.SendDatabaseChange(databaseChangeTable);
             return iReturn;
@@ -204,7 +204,7 @@ namespace DSRBridge
                                                        int cardReadData, int keyboardData, int floorNumber,
                                                        int workstationID, uint encodedID, DateTime systemTime)
         {
-            var iReturn = SMSAPIReturnCode.UnspecifiedError;
+            var iReturn = SMSAPIReturnCode.API_RETCODE_ERROR_UNKNOWN;
             if (_smsAPI != null)
                 iReturn = _smsAPI.SendTransaction(trnHisID, transactionCodeID, systemID, areaID, controllerID, deviceID,
                                                   cardholderID, issueCode, cardReadData, keyboardData, floorNumber,

@@ -1,5 +1,4 @@
 using SMS;
-using SMS_DSR_Bridge_Service;
 using System;
 using System.Collections.Concurrent;
 using System.Reflection;

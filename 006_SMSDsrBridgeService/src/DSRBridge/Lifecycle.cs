@@ -1,7 +1,6 @@
 using DSRBridge.AccessControlWS;
 using DSRBridge.ManagementWS;
 using SMS;
-using SMS_DSR_Bridge_Service;
 using SmsRegistry;
 using System;
 using System.Collections.Concurrent;

@@ -16,6 +16,12 @@ namespace DSRBridge
         [STAThread]
         static void Main(string[] args)
         {
+            if (args.Length > 0 && args[0].ToLower() == "-console")
+            {
+                // No service manager (e.g. Mono): the same OnStart/OnStop, with the C/L/N flags after -console
+                new SMS_DSR_Bridge_Service().RunConsole(args);
+                return;
+            }
             if (args.Length == 0)
             {
                 // Run as normal service

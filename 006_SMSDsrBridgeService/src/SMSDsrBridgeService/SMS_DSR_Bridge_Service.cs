@@ -139,6 +139,20 @@ namespace DSRBridge
             }
         }
 
+        // Console start: stops on Enter, on SIGTERM (Mono's UnixSignal, where there is one) or when the service stops itself
+        public void RunConsole(string[] args)
+        {
+            OnStart(args);
+            var enter = new ManualResetEvent(false);
+            new Thread(() => { if (Console.ReadLine() != null) enter.Set(); }) { IsBackground = true }.Start();
+            Type unixSignal = Type.GetType("Mono.Unix.UnixSignal, Mono.Posix, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756");
+            WaitHandle sigterm = unixSignal == null ? new ManualResetEvent(false)
+                : (WaitHandle)Activator.CreateInstance(unixSignal, Enum.Parse(unixSignal.Assembly.GetType("Mono.Unix.Native.Signum"), "SIGTERM"));
+            while (_serviceClass != null && !enter.WaitOne(0) && !sigterm.WaitOne(200)) { }
+            OnStop();
+            new Thread(() => { Thread.Sleep(20000); Environment.Exit(1); }) { IsBackground = true }.Start(); // a start still retrying SQL
+        }
+
         private void StopServiceClass()
         {
             if (!(_serviceClass is null))

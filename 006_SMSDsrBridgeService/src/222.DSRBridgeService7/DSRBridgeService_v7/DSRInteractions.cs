@@ -43,7 +43,7 @@ namespace DSRBridge
 				metadataBehaviour = new ServiceMetadataBehavior();
 			}
 			metadataBehaviour.HttpGetEnabled = true;
-			metadataBehaviour.MetadataExporter.PolicyVersion = PolicyVersion.Policy15;
+			try { new Action(() => metadataBehaviour.MetadataExporter.PolicyVersion = PolicyVersion.Policy15)(); } catch (MissingMethodException) { } // Mono 6.8 lacks it
 			serviceHost.Description.Behaviors.Add(metadataBehaviour);
 
 			serviceHost.AddServiceEndpoint(typeof(DsrCallbackInterface), binding, baseAndPath);
@@ -242,7 +242,7 @@ namespace DSRBridge
 			{
 				if (context != null)
 				{
-					Lifecycle.AppendLog(string.Format("{0} - SQL Server ({1} on {2}) Connection Broken", context, SMSRegistryUtils.DbName, SMSRegistryUtils.SqlServerHostName), logRetainOverride: true);
+					Lifecycle.AppendLog(string.Format("{0} - SQL Server ({1} on {2}) Connection Broken", context, SMSRegistryUtils.DbName, SMSRegistryUtils.SqlServerHostName), logToWindows: true);
 				}
 			}
 
@@ -256,7 +256,7 @@ namespace DSRBridge
 			try
 			{
 				info = Lifecycle.MgmtClient.getVersionInfo();
-				Lifecycle.AppendLog("     Version " + info.serverVersion, logRetainOverride: true);
+				Lifecycle.AppendLog("     Version " + info.serverVersion, logToWindows: true);
 			}
 			catch (Exception exc)
 			{
@@ -294,7 +294,7 @@ namespace DSRBridge
 					double intervalSeconds = Lifecycle.SecondsToNextCleanups();
 					Lifecycle.timerGrowingTablesCleanup.Interval = intervalSeconds * 1000;
 					Lifecycle.timerGrowingTablesCleanup.Start();
-					Lifecycle.AppendLog(String.Format("Next Growing Tables Cleanup: {0}", DateTime.Now.AddSeconds(intervalSeconds)), logRetainOverride: true);
+					Lifecycle.AppendLog(String.Format("Next Growing Tables Cleanup: {0}", DateTime.Now.AddSeconds(intervalSeconds)), logToWindows: true);
 				}
 				catch (Exception exc)
 				{
@@ -392,11 +392,8 @@ namespace DSRBridge
 				{
 					switch (tran.SPMessageType)
 					{
-						case SPMessageType.SSP_DATABASESTART:
-						case SPMessageType.SSP_DATABASEDONE:
-							break;
 						// yes to:
-						case SPMessageType.SSP_DBRESYNCIS:
+						case SPMessageType.SPMT_DATABASE_CHANGE_NOTICE:
 							doSync = true;
 							break;
 						default:
@@ -449,13 +446,13 @@ namespace DSRBridge
 
 				if (!dsrStatus.lastTimeDsrGotOnlineSpecified)
 				{
-					Lifecycle.AppendLog("*** DSR Not Available ***", logRetainOverride: true);
+					Lifecycle.AppendLog("*** DSR Not Available ***", logToWindows: true);
 					return;
 				}
 			}
 			catch
 			{
-				Lifecycle.AppendLog("*** DSR Not Available ***", logRetainOverride: true);
+				Lifecycle.AppendLog("*** DSR Not Available ***", logToWindows: true);
 				return;
 			}
 
@@ -481,7 +478,7 @@ namespace DSRBridge
 
 			catch (System.ServiceModel.FaultException<AccessControlWS.DoorServiceRouterException> exc)
 			{
-				Lifecycle.ShowException(new Exception("DoorServiceRouterException occurred while sending SMS Deltas Into DSR", exc), noContinueIfException: Lifecycle.NoContinueIfExceptionDuringRemove);
+				Lifecycle.ShowException(new Exception("DoorServiceRouterException occurred while sending SMS Deltas Into DSR", exc), terminateService: Lifecycle.NoContinueIfExceptionDuringRemove);
 				if (!Lifecycle.NoContinueIfExceptionDuringRemove)
 				{
 					Lifecycle.Internal_ResyncQueue.Enqueue(true);
@@ -1445,20 +1442,20 @@ namespace DSRBridge
                     dsrUser.userFlags = new UserFlag[1] { UserFlag.EXTENDED }; // "Extended Open Time"
                 }
 
-				var baseCredential = new Credential();
+				var baseCredential = new AccessControlWS.Credential();
 				baseCredential.format = SMSBadgeTechnologyIDToDSRCredentialFormat((int)row["badgeTechnologyID"]);
 
 				baseCredential.value = new CredentialValue();
 				string val;
 				switch (baseCredential.format)
 				{
-					case CredentialFormat.PIN_CODE:
+					case AccessControlWS.CredentialFormat.PIN_CODE:
 						val = 	row["encodedID"].ToString();
 						break;
-					case CredentialFormat.PROX_RAW:
+					case AccessControlWS.CredentialFormat.PROX_RAW:
 						val = row["valueHex"].ToString().PadLeft(12, '0');
 						break;
-					case CredentialFormat.MAGNETIC_TRACK_2:
+					case AccessControlWS.CredentialFormat.MAGNETIC_TRACK_2:
 						val = row["valueOct"].ToString();
 						break;
 					default:
@@ -1469,19 +1466,19 @@ namespace DSRBridge
 				bool hasSecondCredential = !row.IsNull("auxPIN");
 				if (hasSecondCredential)
 				{
-					var secondCredential = new Credential();
-					secondCredential.format = CredentialFormat.PIN_CODE;
+					var secondCredential = new AccessControlWS.Credential();
+					secondCredential.format = AccessControlWS.CredentialFormat.PIN_CODE;
 					secondCredential.value = new CredentialValue();
 					secondCredential.value.stringValue = row["auxPIN"].ToString();
 
 					baseCredential.ordinal = 0;
 					secondCredential.ordinal = 1;
 
-					dsrUser.credentials = new Credential[2] { baseCredential, secondCredential };
+					dsrUser.credentials = new AccessControlWS.Credential[2] { baseCredential, secondCredential };
 				}
 				else
 				{
-					dsrUser.credentials = new Credential[1] { baseCredential };
+					dsrUser.credentials = new AccessControlWS.Credential[1] { baseCredential };
 				}
 
                 try
@@ -1640,17 +1637,17 @@ namespace DSRBridge
 			return time;
 		}
 
-		private static CredentialFormat SMSBadgeTechnologyIDToDSRCredentialFormat(int badgeTechnologyID)
+		private static AccessControlWS.CredentialFormat SMSBadgeTechnologyIDToDSRCredentialFormat(int badgeTechnologyID)
 		{
 			switch (badgeTechnologyID)
 			{
 				case 2: // 133 bit OMB4 Mag Stripe
-					return CredentialFormat.MAGNETIC_TRACK_2;
+					return AccessControlWS.CredentialFormat.MAGNETIC_TRACK_2;
 				case 3: // 37 bit Wiegand (11 bit Facility Code, 24 bit Card Number)
 				case 6: // HID Prox 35 Bit (Corp 1000)
-					return CredentialFormat.PROX_RAW;
+					return AccessControlWS.CredentialFormat.PROX_RAW;
 				case 4: // 4 Bit Keypad
-					return CredentialFormat.PIN_CODE;
+					return AccessControlWS.CredentialFormat.PIN_CODE;
 				default:
 					throw new Exception(string.Format("SMS CardFormatID {0} Not Defined in Bridge", badgeTechnologyID));
 			}
@@ -2438,7 +2435,7 @@ namespace DSRBridge
                             workstationID,
                             (uint)encodedID,
                             systemTime);
-                        if (rc != SMSAPIReturnCode.SMS_SERVICE_OK)
+                        if (rc != SMSAPIReturnCode.API_RETCODE_SUCCESS)
                         {
                             Lifecycle.AppendLog(SMS.SMS_API.ReturnCodeToString(rc));
                         }
