@@ -128,6 +128,7 @@ namespace DSRBridge
 
                     if (!_firstConnectionAttempt)
                         Lifecycle.Internal_ResyncQueue.Enqueue(false);
+                    _firstConnectionAttempt = false;
                 }
                 else
                 {

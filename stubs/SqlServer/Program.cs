@@ -1,5 +1,5 @@
 // Stand-in for Microsoft SQL Server (the SMS database), for running and testing 004, 005 and 006 where no SQL Server can be had.
-// It speaks as much TDS 7.4 on loopback as System.Data.SqlClient needs (pre-login without encryption and without MARS, login
+// It speaks as much TDS 7.4 on loopback as System.Data.SqlClient needs (pre-login without encryption, MARS when asked for, login
 // with any user/password, SQL batches, RPC calls with output parameters and return value, several result sets, errors) and hands
 // the SQL work to SQLite (Microsoft.Data.Sqlite). It is not SQL Server: the tables and stored procedures that the callers use are
 // written for it as SQLite files under sql/, and only the T-SQL forms those callers send as text are translated (Sql.cs, Translations).
@@ -23,6 +23,8 @@
 //   sets those parameters, later statements see the new values, output parameters return them to the caller, and the column
 //   [@RETURN_VALUE] sets the return value (0 if never set). So a procedure ends with e.g.
 //   `SELECT last_insert_rowid() AS [@AssaLogEntryID], 0 AS [@RETURN_VALUE];`. Output parameters never set return their input value.
+// - While the parameter @SKIP_RESULT_SETS is non-zero (set like any other, e.g. `SELECT @Flag AS [@SKIP_RESULT_SETS];`), statements
+//   with columns run but send no result set (as T-SQL `IF @Flag = 0 BEGIN SELECT ... END`). NEWID() gives a new upper-case GUID text.
 // - RAISERROR('text') (an SQLite function here) fails the statement, as does any SQLite error: the caller gets a SqlException
 //   (number 50000, class 16, the text as message), e.g. `SELECT RAISERROR('no such row') AS [@e] WHERE NOT EXISTS (...);`.
 // Column types sent to the reader: the declared type of the table column a result column comes from (int, smallint, tinyint,

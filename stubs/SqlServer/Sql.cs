@@ -43,6 +43,7 @@ namespace SqlServerStandIn {
 			_connection.CreateFunction("GETDATE", () => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture));
 			_connection.CreateFunction("HOST_NAME", () => _hostName);
 			_connection.CreateFunction<string, object>("RAISERROR", message => throw new Exception(message));
+			_connection.CreateFunction("NEWID", () => Guid.NewGuid().ToString().ToUpperInvariant());
 			string[] parts = Directory.GetDirectories(sqlFolder).OrderBy(p => p, StringComparer.Ordinal).ToArray();
 			foreach (string name in new[] { "schema.sql", "seed.sql" }) {
 				foreach (string part in parts.Where(p => File.Exists(Path.Combine(p, name)))) {
@@ -161,7 +162,7 @@ namespace SqlServerStandIn {
 						response.Done(doneToken, (ushort)(Tokens.DoneMore | (dml ? Tokens.DoneCount : 0)), Tokens.CmdInsert, dml ? raw.sqlite3_changes(_db) : 0);
 					} else if (names.All(n => n.StartsWith("@"))) {
 						for (int c = 0; c < columns && rows.Count > 0; c++) values[names[c]] = rows[0][c];
-					} else {
+					} else if (!(values.TryGetValue("@SKIP_RESULT_SETS", out object skip) && Convert.ToInt64(skip ?? 0L) != 0)) {
 						SendResultSet(statement, names, rows, response);
 						response.Done(doneToken, Tokens.DoneMore | Tokens.DoneCount, Tokens.CmdSelect, rows.Count);
 					}

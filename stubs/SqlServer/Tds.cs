@@ -1,11 +1,13 @@
 // SQL Server stand-in: the TDS 7.4 side (packets, pre-login, login, batches, RPC requests, tokens), from the MS-TDS specification.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Net.Sockets;
 using System.Numerics;
 using System.Text;
+using System.Threading;
 
 namespace SqlServerStandIn {
 	sealed class RpcParam {
@@ -15,29 +17,33 @@ namespace SqlServerStandIn {
 		public object Value;
 	}
 
-	// A connection: reads messages, answers each with one tabular-result message.
+	// A connection (or one MARS session of it): reads messages, answers each with one tabular-result message.
 	sealed class TdsSession {
 		const byte Batch = 0x01, Rpc = 0x03, Attention = 0x06, TransactionManager = 0x0E, Login7 = 0x10, PreLogin = 0x12;
-		readonly TcpClient _client;
+		readonly Action _close;
 		readonly Stream _stream;
 		readonly Database _db;
+		readonly object _frames = new object();
 		int _packetSize = 4096;
 		string _hostName = "";
 
-		public TdsSession(TcpClient client, Database db) {
-			_client = client;
-			_stream = client.GetStream();
+		public TdsSession(TcpClient client, Database db) : this(client.GetStream(), db, client.Close) { }
+
+		TdsSession(Stream stream, Database db, Action close) {
+			_stream = stream;
 			_db = db;
+			_close = close;
 		}
 
 		public void Run() {
 			try {
 				byte type;
 				byte[] message;
+				bool mars = false;
 				while ((message = ReadMessage(out type)) != null) {
 					Tokens response = new Tokens();
 					switch (type) {
-						case PreLogin: SendPreLoginResponse(); continue;
+						case PreLogin: mars = SendPreLoginResponse(message); continue;
 						case Login7: DoLogin(message, response); break;
 						case Batch: {
 							int p = BitConverter.ToInt32(message, 0); // ALL_HEADERS
@@ -52,11 +58,56 @@ namespace SqlServerStandIn {
 							break;
 					}
 					Send(response.ToArray());
+					if (type == Login7 && mars) { RunMars(); return; }
 				}
 			} catch (IOException) {
 			} catch (SocketException) {
+			} catch (ObjectDisposedException) { // a MARS session whose connection has closed
 			} finally {
-				_client.Close();
+				_close();
+			}
+		}
+
+		// MARS, when the pre-login asked for it: after the login each TDS packet travels in a frame of the Session Multiplexing Protocol
+		// (MC-SMP: a 16-byte header 0x53, flags SYN 1 / ACK 2 / FIN 4 / DATA 8, session id, length, sequence number, window). Each
+		// session is a TDS conversation of its own, run by a TdsSession over an SmpStream, with the connection's login.
+		void RunMars() {
+			Dictionary<ushort, SmpStream> sessions = new Dictionary<ushort, SmpStream>();
+			byte[] header = new byte[16];
+			try {
+				while (ReadExactly(header)) {
+					ushort id = BitConverter.ToUInt16(header, 2);
+					byte[] data = new byte[BitConverter.ToInt32(header, 4) - 16];
+					if (!ReadExactly(data)) break;
+					SmpStream s;
+					if (header[1] == 1) {
+						TdsSession session = new TdsSession(sessions[id] = new SmpStream(this, id), _db, () => { }) { _hostName = _hostName, _packetSize = _packetSize };
+						new Thread(session.Run) { IsBackground = true }.Start();
+					} else if (sessions.TryGetValue(id, out s) && header[1] == 8) {
+						s.Received(data);
+						SendFrame(2, id, s.Sent, s.Window, data, 0, 0); // ACK: the client may send 4 packets more
+					} else if (s != null && header[1] == 4) {
+						s.Received(null);
+						sessions.Remove(id);
+					}
+				}
+			} finally {
+				foreach (SmpStream s in sessions.Values) s.Received(null);
+			}
+		}
+
+		internal void SendFrame(byte flags, ushort id, uint sequence, uint window, byte[] data, int offset, int count) {
+			byte[] frame = new byte[16 + count];
+			frame[0] = 0x53;
+			frame[1] = flags;
+			BitConverter.GetBytes(id).CopyTo(frame, 2);
+			BitConverter.GetBytes(16 + count).CopyTo(frame, 4);
+			BitConverter.GetBytes(sequence).CopyTo(frame, 8);
+			BitConverter.GetBytes(window).CopyTo(frame, 12);
+			Buffer.BlockCopy(data, offset, frame, 16, count);
+			lock (_frames) {
+				_stream.Write(frame, 0, frame.Length);
+				_stream.Flush();
 			}
 		}
 
@@ -102,9 +153,12 @@ namespace SqlServerStandIn {
 			_stream.Flush();
 		}
 
-		void SendPreLoginResponse() {
-			// options: VERSION 15.0.2000, ENCRYPTION = not supported, INSTOPT ok, THREADID empty, MARS off
-			byte[][] data = { new byte[] { 15, 0, 0x07, 0xD0, 0, 0 }, new byte[] { 2 }, new byte[] { 0 }, new byte[0], new byte[] { 0 } };
+		bool SendPreLoginResponse(byte[] request) {
+			bool mars = false; // the client's MARS option (token 4)
+			for (int i = 0; i + 4 < request.Length && request[i] != 0xFF; i += 5)
+				if (request[i] == 4) mars = request[request[i + 1] << 8 | request[i + 2]] == 1;
+			// options: VERSION 15.0.2000, ENCRYPTION = not supported, INSTOPT ok, THREADID empty, MARS as asked
+			byte[][] data = { new byte[] { 15, 0, 0x07, 0xD0, 0, 0 }, new byte[] { 2 }, new byte[] { 0 }, new byte[0], new byte[] { (byte)(mars ? 1 : 0) } };
 			MemoryStream ms = new MemoryStream();
 			int offset = data.Length * 5 + 1;
 			for (int i = 0; i < data.Length; i++) {
@@ -114,6 +168,7 @@ namespace SqlServerStandIn {
 			ms.WriteByte(0xFF);
 			foreach (byte[] d in data) ms.Write(d, 0, d.Length);
 			Send(ms.ToArray());
+			return mars;
 		}
 
 		void DoLogin(byte[] m, Tokens response) {
@@ -148,6 +203,45 @@ namespace SqlServerStandIn {
 			}
 			_db.Rpc(name, parameters, _hostName, response);
 		}
+	}
+
+	// One MARS session's TDS packets: reads the DATA frames received for it, writes each packet as one DATA frame.
+	sealed class SmpStream : Stream {
+		readonly TdsSession _connection;
+		readonly ushort _id;
+		readonly BlockingCollection<byte[]> _received = new BlockingCollection<byte[]>();
+		byte[] _current = new byte[0];
+		int _position;
+		public uint Sent, Window = 4;
+
+		public SmpStream(TdsSession connection, ushort id) { _connection = connection; _id = id; }
+
+		public void Received(byte[] data) { // null: the session or connection ended
+			if (data != null) Window++;
+			_received.Add(data);
+		}
+
+		public override int Read(byte[] buffer, int offset, int count) {
+			if (_current != null && _position == _current.Length) { _current = _received.Take(); _position = 0; }
+			if (_current == null) return 0;
+			int n = Math.Min(count, _current.Length - _position);
+			Buffer.BlockCopy(_current, _position, buffer, offset, n);
+			_position += n;
+			return n;
+		}
+
+		public override void Write(byte[] buffer, int offset, int count) {
+			lock (this) _connection.SendFrame(8, _id, Sent++, Window, buffer, offset, count);
+		}
+
+		public override void Flush() { }
+		public override bool CanRead => true;
+		public override bool CanSeek => false;
+		public override bool CanWrite => true;
+		public override long Length => throw new NotSupportedException();
+		public override long Position { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
+		public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
+		public override void SetLength(long value) => throw new NotSupportedException();
 	}
 
 	sealed class Reader {

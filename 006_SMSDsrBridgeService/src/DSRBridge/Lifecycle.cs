@@ -85,7 +85,7 @@ namespace DSRBridge
                 SPConnectionRetryCountdown.Start();
             }
 
-            if (!initializeException)
+            if (!initializeException || SPConnectionRetryCountdown.Enabled) // the SP may come later: the DSR need not wait
                 initiateLateConfigureSPDevices = DsrInteractions.Initialize(clearAllOnStart);
 
             if (GrowingTablesCleanupDailyTime != null)

@@ -9,6 +9,7 @@ namespace Program.Tests.DsrBridge
 {
     // The bridge started as README starts it (registry seeded by stubs/seed-sms-registry.csx, SMSDsrBridgeService.exe -console),
     // read through its log. No DSR runs here, so the start ends at registerCallback and the service stops itself.
+    [Collection("DsrBridge")]
     public class ServiceStartTests : IClassFixture<SqlServerFixture>
     {
         readonly SqlServerFixture _sql;

@@ -416,7 +416,7 @@ namespace DSRBridge
 				if (!SMSSystemProcessor.ConnectedToSP)
 				{
 					bool connected;
-					SMSSystemProcessor.Connect(out connected);
+					SMSSystemProcessor.Initialize(out connected); // creates the SMS API too when that failed at start
 				}
 			}
 			finally
@@ -805,7 +805,7 @@ namespace DSRBridge
 
 				if (retire)
 				{
-					Lifecycle.AcClient.getNewLogs(door.id); // sweep last ones
+					PushLogEntriesToSMS(Lifecycle.AcClient.getNewLogs(door.id)); // sweep last ones
 					Lifecycle.MgmtClient.removeAccessPoint(door.id);
 					doorListChanged = true;
 					door.confirmed = false;
@@ -2129,8 +2129,8 @@ namespace DSRBridge
                 {
                     ldCmd.Parameters["@Seq"].Value = ++sequenceNumber; ;
                     ldCmd.Parameters["@Name"].Value = ld.name;
-                    ldCmd.Parameters["@IntValueSpecified"].Value = ld.value.intValueSpecified;
-                    ldCmd.Parameters["@IntValue"].Value = (int)ld.value.intValue;
+                    ldCmd.Parameters["@IntValueSpecified"].Value = ld.value?.intValueSpecified ?? false;
+                    ldCmd.Parameters["@IntValue"].Value = ld.value != null ? (object)(int)ld.value.intValue : System.DBNull.Value;
                     if (ld.value != null)
                     {
                         ldCmd.Parameters["@StringValue"].Value = ld.value.stringValue;
@@ -2289,8 +2289,8 @@ namespace DSRBridge
 				{
 					ldCmd.Parameters["@Seq"].Value = ++sequenceNumber;
 					ldCmd.Parameters["@Name"].Value = ld.name;
-                    ldCmd.Parameters["@IntValueSpecified"].Value = ld.value.intValueSpecified;
-                    ldCmd.Parameters["@IntValue"].Value = (int)ld.value.intValue;
+                    ldCmd.Parameters["@IntValueSpecified"].Value = ld.value?.intValueSpecified ?? false;
+                    ldCmd.Parameters["@IntValue"].Value = ld.value != null ? (object)(int)ld.value.intValue : System.DBNull.Value;
 					if (ld.value != null)
 					{
 						ldCmd.Parameters["@StringValue"].Value = ld.value.stringValue;
