@@ -19,6 +19,7 @@ namespace SMS
     {
         API_RETCODE_SUCCESS = 0,
         API_RETCODE_ERROR_UNKNOWN = -1,
+        BufferFull = -2, // the System Processor cannot take more transactions now (MercuryCim keeps them queued)
         API_RETCODE_ERROR_DB = -3,
         API_RETCODE_ERROR_CIM = -4,
         API_RETCODE_ERROR_SP_NOT_CONNECTED = -5,

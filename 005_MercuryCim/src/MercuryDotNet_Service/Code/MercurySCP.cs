@@ -465,7 +465,7 @@ namespace MercuryCim
         SmsTransactionTrackingDict.TryAdd(sqlTran.trnHisID, sqlTran);   // before sending: the SP's acknowledgement may come first
         var rtnValue = SendTransactionToSP(sqlTran);
         if (rtnValue != 0) AppendLog("ProcessSPBoundTransactionQueue - ReturnCode: " + rtnValue);
-        if (rtnValue == SMSAPIReturnCode.API_RETCODE_ERROR_SP_NOT_CONNECTED) bufferFull = SmsTransactionTrackingDict.TryRemove(sqlTran.trnHisID, out _);
+        if (rtnValue == SMSAPIReturnCode.BufferFull) bufferFull = SmsTransactionTrackingDict.TryRemove(sqlTran.trnHisID, out _);
         else SmsTransactionBuf.TryDequeue(out sqlTran);
       }
       if (detailed) AppendLog("ProcessSPBoundTransactionQueue - 4");
