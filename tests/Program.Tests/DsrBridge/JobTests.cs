@@ -19,16 +19,13 @@ namespace Program.Tests.DsrBridge
         public readonly SqlServerFixture Sql = new SqlServerFixture();
         public readonly string Registry = Path.Combine(Path.GetTempPath(), "dsrbridge-registry-" + Guid.NewGuid().ToString("N"));
         public readonly string Exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SMSDsrBridgeService.exe");
-        public readonly string Root;
+        public readonly string Root = SqlServerFixture.Root;
         readonly Process _dsr;
         readonly List<string> _said = new List<string>();
         public Process Bridge;
 
         public DsrBridgeRun()
         {
-            Root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(Root, "stubs")))
-                Root = Path.GetDirectoryName(Root.TrimEnd(Path.DirectorySeparatorChar));
             Execute("INSERT INTO LMSettings VALUES ('AssaR3', 'AutoSyncTimerSeconds', '2');" +
                     "UPDATE LMSettings SET Value = '" + DateTime.Now.AddSeconds(20).ToString("HH:mm:ss") + "' WHERE Section = 'AssaR3' AND Ident = 'GrowingTablesCleanupDailyTime'");
             string dsr = Directory.GetFiles(Path.Combine(Root, "stubs", "Dsr", "bin"), "Dsr.exe", SearchOption.AllDirectories).OrderByDescending(File.GetLastWriteTimeUtc).First();
@@ -38,7 +35,7 @@ namespace Program.Tests.DsrBridge
             Assert.True(WaitFor(() => Said().Contains("listening on")));
             Dsr("lock SN-EAST-0001");
             Dsr("lock SN-STORE-0002");
-            Start("csharp", "-s \"" + Path.Combine(Root, "stubs", "seed-sms-registry.csx") + "\" " + Sql.Host + " SMS sa pw localhost").WaitForExit();
+            Sql.SeedRegistry(Registry);
             StartBridge("C");
             Assert.True(WaitFor(() => Log().Contains("DSR Entities 23 Added")), Log());
         }

@@ -18,9 +18,6 @@ namespace Program.Tests.DsrBridge
         [Fact]
         public void StartConnectsToSqlAndSpOpensTheCallbackHostAndStopsWhenTheDsrCannotBeReached()
         {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "stubs")))
-                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
             string registry = Path.Combine(Path.GetTempPath(), "dsrbridge-registry-" + Guid.NewGuid().ToString("N"));
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SMSDsrBridgeService.exe");
             string logFile = Path.ChangeExtension(exe, "log");
@@ -28,8 +25,7 @@ namespace Program.Tests.DsrBridge
             string log = "";
             try
             {
-                using (Process seed = Start("csharp", "-s \"" + Path.Combine(root, "stubs", "seed-sms-registry.csx") + "\" " + _sql.Host + " SMS sa pw localhost", registry))
-                    seed.WaitForExit();
+                _sql.SeedRegistry(registry);
                 using (Process service = Start("mono", "\"" + exe + "\" -console", registry))
                 {
                     for (int i = 0; i < 600 && !log.Contains("Service Stopping"); i++)

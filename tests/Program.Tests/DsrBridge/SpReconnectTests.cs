@@ -24,13 +24,8 @@ namespace Program.Tests.DsrBridge
         [Fact]
         public void SpReconnectAndSmsDatabaseChangeEachAskForADeltaSync()
         {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "stubs")))
-                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
             string registry = Path.Combine(Path.GetTempPath(), "dsrbridge-registry-" + Guid.NewGuid().ToString("N"));
-            var seed = new ProcessStartInfo("csharp", "-s \"" + Path.Combine(root, "stubs", "seed-sms-registry.csx") + "\" " + _sql.Host + " SMS sa pw localhost") { UseShellExecute = false };
-            seed.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry;
-            Process.Start(seed).WaitForExit();
+            _sql.SeedRegistry(registry);
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
             var log = new List<string>();
             Func<string, int> logged = text => { lock (log) return log.Count(l => l.Contains(text)); };

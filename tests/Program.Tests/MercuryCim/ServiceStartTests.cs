@@ -22,20 +22,17 @@ namespace Program.Tests.MercuryCimService
         [Fact]
         public void StartRegistersTheHostConfiguresTheDriverListensAndStopsCleanly()
         {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "stubs")))
-                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
             string temp = Path.Combine(Path.GetTempPath(), "mercurycim-" + Guid.NewGuid().ToString("N"));
             string registry = Path.Combine(temp, "registry"), sim = Path.Combine(temp, "sim");
             Directory.CreateDirectory(sim);
-            string exe = Directory.GetFiles(Path.Combine(root, "005_MercuryCim", "bin"), "MercuryCim.exe", SearchOption.AllDirectories)
+            string exe = Directory.GetFiles(Path.Combine(SqlServerFixture.Root, "005_MercuryCim", "bin"), "MercuryCim.exe", SearchOption.AllDirectories)
                 .OrderByDescending(File.GetLastWriteTimeUtc).First();
             File.Copy(Path.Combine(Path.GetDirectoryName(exe), "scpd_sim_controllers.txt"), Path.Combine(sim, "scpd_sim_controllers.txt"));
             string logFile = Path.ChangeExtension(exe, "log");
             File.Delete(logFile);
             try
             {
-                Start("csharp", "-s \"" + Path.Combine(root, "stubs", "seed-sms-registry.csx") + "\" " + _sql.Host + " SMS sa pw localhost", registry, sim).WaitForExit();
+                _sql.SeedRegistry(registry);
                 using (Process service = Start("mono", "\"" + exe + "\" -console", registry, sim))
                 {
                     string log = WaitForLog(logFile, "MRO listener started on port 5370", "-> SPMessage SPMT_TRANSACTION");

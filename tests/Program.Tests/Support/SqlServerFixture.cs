@@ -11,12 +11,19 @@ namespace Program.Tests.Support
     {
         readonly Process _process;
 
-        public SqlServerFixture()
+        // The checkout's top folder: the one that holds stubs/.
+        public static readonly string Root = FindRoot(AppDomain.CurrentDomain.BaseDirectory);
+
+        static string FindRoot(string dir)
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!Directory.Exists(Path.Combine(dir, "stubs", "SqlServer")))
                 dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar)) ?? throw new DirectoryNotFoundException("stubs/SqlServer");
-            string dll = Directory.GetFiles(Path.Combine(dir, "stubs", "SqlServer", "bin"), "SqlServer.dll", SearchOption.AllDirectories)
+            return dir;
+        }
+
+        public SqlServerFixture()
+        {
+            string dll = Directory.GetFiles(Path.Combine(Root, "stubs", "SqlServer", "bin"), "SqlServer.dll", SearchOption.AllDirectories)
                 .OrderByDescending(File.GetLastWriteTimeUtc).First();
             _process = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" 127.0.0.1,0 --until-stdin-closes")
             {
@@ -34,6 +41,17 @@ namespace Program.Tests.Support
         public string Database => "SMS";
         public string User => "sa";
         public string Password => "stand-in";
+        // Writes the SMS registry values (this stand-in as the database, SP host localhost) into the registry folder given, as
+        // README does with stubs/seed-sms-registry.csx; programs started with MONO_REGISTRY_PATH = that folder read them.
+        public void SeedRegistry(string registry, string dataPath = null)
+        {
+            var seed = new ProcessStartInfo("csharp", "-s \"" + Path.Combine(Root, "stubs", "seed-sms-registry.csx") + "\" " + Host + " SMS sa pw localhost" +
+                (dataPath == null ? "" : " \"" + dataPath + "\"")) { UseShellExecute = false };
+            seed.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry;
+            using (Process process = Process.Start(seed))
+                process.WaitForExit();
+        }
+
         public string ConnectionString => "Data Source=" + Host + ";Initial Catalog=" + Database + ";User ID=" + User + ";Password=" + Password;
 
         public void Dispose()
