@@ -18,9 +18,6 @@ namespace MercuryCim
     {
         #region data initialization members
 
-
-
-
         private DataTable PivotElevatorAROs(DataTable elevatorAROs, DataTable acrs, List<string> columnNames, List<string> skippedOverrideActions, int EALNoStarting)
         {
             string MethodName = System.Reflection.MethodBase.GetCurrentMethod().Name;
@@ -152,7 +149,7 @@ namespace MercuryCim
 
             DaylightSavingCalendar cal = new DaylightSavingCalendar();
 
-            TimeZoneInfo timeZoneInfo = TimeZoneIds.FindSystemTimeZoneById(scpIdList.TimeZoneIdentifier(scpId));
+            TimeZoneInfo timeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById(scpIdList.TimeZoneIdentifier(scpId));
             string dateStr;
             string delimiter = "yyyy M d H m s";
 
@@ -466,7 +463,7 @@ namespace MercuryCim
                 int model               = (int)     row1["oper_type"];
                 int nLanguages          = (int)     row1["nLanguages"];
 
-                TimeSpan utcOffset      = TimeZoneIds.FindSystemTimeZoneById(timeZoneIdentifier).BaseUtcOffset;
+                TimeSpan utcOffset      = TimeZoneInfo.FindSystemTimeZoneById(timeZoneIdentifier).BaseUtcOffset;
                 TimeSpan negatedOffset  = utcOffset.Negate();
                 int gmt                 = (int)negatedOffset.TotalSeconds;
 

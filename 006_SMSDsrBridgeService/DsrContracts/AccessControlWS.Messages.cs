@@ -22,8 +22,7 @@ namespace DSRBridge.AccessControlWS
     [MessageContract(WrapperName = "findSchedulesResponse", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class findSchedulesResponse
     {
-        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public Schedule[] schedules { get => _schedules ?? new Schedule[0]; set => _schedules = value; }
-        Schedule[] _schedules;
+        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public Schedule[] schedules;
     }
     [MessageContract(WrapperName = "removeSchedule", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class removeSchedule
@@ -82,8 +81,7 @@ namespace DSRBridge.AccessControlWS
     [MessageContract(WrapperName = "findAuthorizationsResponse", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class findAuthorizationsResponse
     {
-        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public Authorization[] authorizations { get => _authorizations ?? new Authorization[0]; set => _authorizations = value; }
-        Authorization[] _authorizations;
+        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public Authorization[] authorizations;
     }
     [MessageContract(WrapperName = "removeAccessPointsFromAuthorization", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class removeAccessPointsFromAuthorization
@@ -132,8 +130,7 @@ namespace DSRBridge.AccessControlWS
     [MessageContract(WrapperName = "getLogsByDateResponse", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class getLogsByDateResponse
     {
-        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public LogEntry[] logEntry { get => _logEntry ?? new LogEntry[0]; set => _logEntry = value; }
-        LogEntry[] _logEntry;
+        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public LogEntry[] logEntry;
     }
     [MessageContract(WrapperName = "getNewLogs", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class getNewLogs
@@ -162,8 +159,7 @@ namespace DSRBridge.AccessControlWS
     [MessageContract(WrapperName = "findDayExceptionGroupsResponse", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class findDayExceptionGroupsResponse
     {
-        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public DayExceptionGroup[] dayExceptionGroups { get => _dayExceptionGroups ?? new DayExceptionGroup[0]; set => _dayExceptionGroups = value; }
-        DayExceptionGroup[] _dayExceptionGroups;
+        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public DayExceptionGroup[] dayExceptionGroups;
     }
     [MessageContract(WrapperName = "removeDayException", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class removeDayException
@@ -181,8 +177,7 @@ namespace DSRBridge.AccessControlWS
     [MessageContract(WrapperName = "findDayPeriodsResponse", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class findDayPeriodsResponse
     {
-        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public DayPeriod[] dayPeriods { get => _dayPeriods ?? new DayPeriod[0]; set => _dayPeriods = value; }
-        DayPeriod[] _dayPeriods;
+        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public DayPeriod[] dayPeriods;
     }
     [MessageContract(WrapperName = "findAccessPointModes", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class findAccessPointModes
@@ -192,8 +187,7 @@ namespace DSRBridge.AccessControlWS
     [MessageContract(WrapperName = "findAccessPointModesResponse", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class findAccessPointModesResponse
     {
-        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public AccessPointMode[] accessPointModes { get => _accessPointModes ?? new AccessPointMode[0]; set => _accessPointModes = value; }
-        AccessPointMode[] _accessPointModes;
+        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public AccessPointMode[] accessPointModes;
     }
     [MessageContract(WrapperName = "deleteAllOrphanEntities", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class deleteAllOrphanEntities
@@ -203,8 +197,7 @@ namespace DSRBridge.AccessControlWS
     [MessageContract(WrapperName = "deleteAllOrphanEntitiesResponse", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class deleteAllOrphanEntitiesResponse
     {
-        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public orphanedEntities[] @return { get => _return ?? new orphanedEntities[0]; set => _return = value; }
-        orphanedEntities[] _return;
+        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public orphanedEntities[] @return;
     }
     [MessageContract(WrapperName = "setAuthorizationTypeForAuthorization", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class setAuthorizationTypeForAuthorization
@@ -244,8 +237,7 @@ namespace DSRBridge.AccessControlWS
     [MessageContract(WrapperName = "findUsersResponse", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class findUsersResponse
     {
-        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public User[] users { get => _users ?? new User[0]; set => _users = value; }
-        User[] _users;
+        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public User[] users;
     }
     [MessageContract(WrapperName = "deviceSpecificCommand", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class deviceSpecificCommand
@@ -316,8 +308,7 @@ namespace DSRBridge.AccessControlWS
     [MessageContract(WrapperName = "findEntityIdsForAccessPointResponse", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class findEntityIdsForAccessPointResponse
     {
-        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public string[] entity { get => _entity ?? new string[0]; set => _entity = value; }
-        string[] _entity;
+        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public string[] entity;
     }
     [MessageContract(WrapperName = "getAuthorizationIds", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class getAuthorizationIds { }
@@ -426,8 +417,7 @@ namespace DSRBridge.AccessControlWS
     [MessageContract(WrapperName = "removeAllAuthorizationsFromAccessPointResponse", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class removeAllAuthorizationsFromAccessPointResponse
     {
-        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public string[] @return { get => _return ?? new string[0]; set => _return = value; }
-        string[] _return;
+        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public string[] @return;
     }
     [MessageContract(WrapperName = "removeDayExceptionFromDayExceptionGroup", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class removeDayExceptionFromDayExceptionGroup
@@ -579,8 +569,7 @@ namespace DSRBridge.AccessControlWS
     [MessageContract(WrapperName = "findDayExceptionsResponse", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class findDayExceptionsResponse
     {
-        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public DayException[] dayExceptions { get => _dayExceptions ?? new DayException[0]; set => _dayExceptions = value; }
-        DayException[] _dayExceptions;
+        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public DayException[] dayExceptions;
     }
     [MessageContract(WrapperName = "lock", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class @lock

@@ -14,8 +14,7 @@ namespace DSRBridge.ManagementWS
     [MessageContract(WrapperName = "getSupportedCredentialFormatsResponse", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class getSupportedCredentialFormatsResponse
     {
-        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public CredentialFormat[] @return { get => _return ?? new CredentialFormat[0]; set => _return = value; }
-        CredentialFormat[] _return;
+        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public CredentialFormat[] @return;
     }
     [MessageContract(WrapperName = "listAccessPointsOnline", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class listAccessPointsOnline
@@ -25,8 +24,7 @@ namespace DSRBridge.ManagementWS
     [MessageContract(WrapperName = "listAccessPointsOnlineResponse", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class listAccessPointsOnlineResponse
     {
-        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public AccessPoint[] accessPoints { get => _accessPoints ?? new AccessPoint[0]; set => _accessPoints = value; }
-        AccessPoint[] _accessPoints;
+        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public AccessPoint[] accessPoints;
     }
     [MessageContract(WrapperName = "removeAccessPoint", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class removeAccessPoint
@@ -64,8 +62,7 @@ namespace DSRBridge.ManagementWS
     [MessageContract(WrapperName = "getAccessPointTypesResponse", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class getAccessPointTypesResponse
     {
-        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public AccessPointType[] @return { get => _return ?? new AccessPointType[0]; set => _return = value; }
-        AccessPointType[] _return;
+        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public AccessPointType[] @return;
     }
     [MessageContract(WrapperName = "listAllAccessPoints", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class listAllAccessPoints { }
@@ -80,8 +77,7 @@ namespace DSRBridge.ManagementWS
     [MessageContract(WrapperName = "listCallbackEndpointsResponse", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class listCallbackEndpointsResponse
     {
-        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public CallbackEndpoint[] accessPoints { get => _accessPoints ?? new CallbackEndpoint[0]; set => _accessPoints = value; }
-        CallbackEndpoint[] _accessPoints;
+        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public CallbackEndpoint[] accessPoints;
     }
     [MessageContract(WrapperName = "disableEnhancedMode", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class disableEnhancedMode
@@ -138,8 +134,7 @@ namespace DSRBridge.ManagementWS
     [MessageContract(WrapperName = "listAccessPointsResponse", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class listAccessPointsResponse
     {
-        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public AccessPoint[] accessPoints { get => _accessPoints ?? new AccessPoint[0]; set => _accessPoints = value; }
-        AccessPoint[] _accessPoints;
+        [MessageBodyMember(Namespace = "http://xml.assaabloy.com/dsr/2.0", Order = 0), XmlElement(Form = XmlSchemaForm.Unqualified)] public AccessPoint[] accessPoints;
     }
     [MessageContract(WrapperName = "replaceAccessPoint", WrapperNamespace = "http://xml.assaabloy.com/dsr/2.0", IsWrapped = true)]
     public class replaceAccessPoint

@@ -1797,15 +1797,7 @@ namespace OEMCodeUtility
 
             if (File.Exists(scpIdList.OemCodeConversionLicenseFilename))
             {
-                try
-                {
-                    oemCodeConversionLicense = new OemCodeConversionRules(scpIdList.OemCodeConversionLicenseFilename);
-                }
-                catch (Exception ex)
-                {
-                    LogMsg(String.Format("{0}Unable to read OEM Code Conversion License file {1}: {2}", logPrefix, scpIdList.OemCodeConversionLicenseFilename, ex.Message));
-                    return false;
-                }
+                oemCodeConversionLicense = new OemCodeConversionRules(scpIdList.OemCodeConversionLicenseFilename);
             }
             else
             {
@@ -1854,7 +1846,7 @@ namespace OEMCodeUtility
 
             uint codeComputed = SCPDLL.scpMakeAuthCode(argType, argValue, cmndAuthCode, productID, serialNumber);
 
-            int codeToSend = unchecked((int)codeComputed);
+            int codeToSend = (int)((codeComputed <= Int32.MaxValue) ? codeComputed : (int.MaxValue - codeComputed));
             string u = String.Format("authCodeUintFromSCPDLL={0}, authCodeToSend={1}", codeComputed, codeToSend);
             LogMsg(logPrefix + u, true, true);
 

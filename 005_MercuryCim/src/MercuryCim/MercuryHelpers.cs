@@ -149,32 +149,3 @@ namespace XmlCleanUp
         }
     }
 }
-
-namespace MercuryCim
-{
-    /// <summary>
-    /// The time zone of an SMS time zone identifier (a Windows id); where the system knows only IANA ids (Mono on Linux)
-    /// through the Windows-to-IANA table WindowsZones.txt.
-    /// </summary>
-    public static class TimeZoneIds
-    {
-        private static readonly Lazy<System.Collections.Generic.Dictionary<string, string>> ianaIds = new Lazy<System.Collections.Generic.Dictionary<string, string>>(() =>
-        {
-            using (var reader = new StreamReader(typeof(TimeZoneIds).Assembly.GetManifestResourceStream("WindowsZones.txt")))
-                return reader.ReadToEnd().Split('\n').Where(line => line.Contains('\t') && !line.StartsWith("#"))
-                             .Select(line => line.TrimEnd('\r').Split('\t')).ToDictionary(fields => fields[0], fields => fields[1]);
-        });
-
-        public static TimeZoneInfo FindSystemTimeZoneById(string id)
-        {
-            try
-            {
-                return TimeZoneInfo.FindSystemTimeZoneById(id);
-            }
-            catch (TimeZoneNotFoundException) when (ianaIds.Value.ContainsKey(id))
-            {
-                return TimeZoneInfo.FindSystemTimeZoneById(ianaIds.Value[id]);
-            }
-        }
-    }
-}

@@ -265,7 +265,7 @@ namespace MercuryCim {
         // listen on port used by Legacy's SCPCOMM32H to receive messages from PICLASS MRO
         public static void SetUpAndListenforMRO() {
             string serviceName = "geo_cm_am";
-            string serviceFileName = Path.DirectorySeparatorChar == '\\' ? Environment.SystemDirectory + "\\drivers\\etc\\services" : "/etc/services";
+            string serviceFileName = Environment.SystemDirectory + "\\drivers\\etc\\services";
             int? serviceListenPort = GetServicesPortByName(serviceName, serviceFileName);
 
             if (serviceListenPort == null) {
@@ -331,7 +331,7 @@ namespace MercuryCim {
         public static void ShutDown() {
             ShuttingDown = true;
             try {
-                MroListener?.CloseSocket();
+                MroListener.CloseSocket();
                 MercuryScp.GetMercuryMessages("ShutDown - Gather Only");
                 MercuryScp.DetachAllSCPs();
                 MercuryScp.GetMercuryMessages("ShutDown - Gather & Process");

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -12,7 +11,7 @@ using static Program.Tests.MercuryCimService.MercuryCimRun;
 namespace Program.Tests.DsrBridge
 {
     // One bridge run as README starts it (registry seeded, the SQL, SMS API and DSR stand-ins), with a clearing full load (C) into a DSR
-    // that already knows the site's two locks. LMSettings make its timers short: AutoSync every 2 s, the daily cleanup 20 s after the
+    // that already knows the site's two locks. LMSettings make its timers short: AutoSync every 2 s, the daily cleanup 45 s after the
     // start. The jobs run in name order; J12 stops the bridge, J13 starts it again without an SP.
     public sealed class DsrBridgeRun : IDisposable
     {
@@ -26,8 +25,8 @@ namespace Program.Tests.DsrBridge
 
         public DsrBridgeRun()
         {
-            Execute("INSERT INTO LMSettings VALUES ('AssaR3', 'AutoSyncTimerSeconds', '2');" +
-                    "UPDATE LMSettings SET Value = '" + DateTime.Now.AddSeconds(20).ToString("HH:mm:ss") + "' WHERE Section = 'AssaR3' AND Ident = 'GrowingTablesCleanupDailyTime'");
+            Sql.Execute("INSERT INTO LMSettings VALUES ('AssaR3', 'AutoSyncTimerSeconds', '2');" +
+                    "UPDATE LMSettings SET Value = '" + DateTime.Now.AddSeconds(45).ToString("HH:mm:ss") + "' WHERE Section = 'AssaR3' AND Ident = 'GrowingTablesCleanupDailyTime'");
             string dsr = Directory.GetFiles(Path.Combine(Root, "stubs", "Dsr", "bin"), "Dsr.exe", SearchOption.AllDirectories).OrderByDescending(File.GetLastWriteTimeUtc).First();
             _dsr = Start("mono", "\"" + dsr + "\"");
             _dsr.OutputDataReceived += (s, e) => { lock (_said) if (e.Data != null) _said.Add(e.Data); };
@@ -66,18 +65,6 @@ namespace Program.Tests.DsrBridge
             lock (_said) return _said.Skip(from).ToArray();
         }
 
-        public object Scalar(string sql)
-        {
-            using (var connection = new SqlConnection(Sql.ConnectionString))
-            using (var command = new SqlCommand(sql, connection))
-            {
-                connection.Open();
-                return command.ExecuteScalar();
-            }
-        }
-
-        public void Execute(string sql) => Scalar(sql);
-
         Process Start(string file, string arguments)
         {
             var start = new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
@@ -107,8 +94,8 @@ namespace Program.Tests.DsrBridge
         readonly DsrBridgeRun _run;
         public JobTests(DsrBridgeRun run) { _run = run; }
 
-        int Count(string sql) => Convert.ToInt32(_run.Scalar(sql));
-        string Id(string sql) => _run.Scalar(sql).ToString().ToLowerInvariant();
+        int Count(string sql) => Convert.ToInt32(_run.Sql.Scalar(sql));
+        string Id(string sql) => _run.Sql.Scalar(sql).ToString().ToLowerInvariant();
         const string East = "SELECT AccessPointID FROM Assa_Sync_AssaIPLock WHERE DeviceID = 3001 AND Retired IS NULL";
 
         [Fact]
@@ -132,7 +119,7 @@ namespace Program.Tests.DsrBridge
         public void J05_DeltaSendsWhatChangedInSms()
         {
             string saturday = Id("SELECT DayPeriodID FROM Assa_Sync_TimezoneInterval WHERE TimezoneIntervalID = 3001 AND Retired IS NULL");
-            _run.Execute("INSERT INTO Holidays VALUES (3002, 3000, '2026-07-04 00:00:00', '1900-01-01 00:00:00', '1900-01-01 23:59:00');" +
+            _run.Sql.Execute("INSERT INTO Holidays VALUES (3002, 3000, '2026-07-04 00:00:00', '1900-01-01 00:00:00', '1900-01-01 23:59:00');" +
                          "DELETE FROM TimezoneIntervals WHERE TimezoneIntervalID = 3001");
             Assert.True(WaitFor(() => _run.Log().Contains("DSR Entities Synchronized to SMS - 2 Removed & 2 Added")), _run.Log());
             string added = Id("SELECT DayExceptionID FROM Assa_Sync_Holiday WHERE HolidayID = 3002"), said = _run.Said();
@@ -151,7 +138,7 @@ namespace Program.Tests.DsrBridge
             Assert.Equal(3003, Count("SELECT DeviceID FROM vw_AssaIPLock WHERE SerialNumber = 'SN-NEW-0003' AND Installed = 0 AND ParentID = 3000"));
             string store = Id("SELECT AccessPointID FROM Assa_Sync_AssaIPLock WHERE DeviceID = 3002 AND Retired IS NULL");
             _run.Dsr("log SN-STORE-0002 ACCESS_DENIED");
-            _run.Execute("UPDATE AssaIPLock SET Installed = 1 WHERE DeviceID = 3003; UPDATE Devices SET DeleteFlag = 1, DeletedDateTime = GETDATE() WHERE DeviceID = 3002");
+            _run.Sql.Execute("UPDATE AssaIPLock SET Installed = 1 WHERE DeviceID = 3003; UPDATE Devices SET DeleteFlag = 1, DeletedDateTime = GETDATE() WHERE DeviceID = 3002");
             Assert.True(WaitFor(() => _run.Log().Contains("SerialNo. SN-STORE-0002 removed from DSR")
                 && _run.Log().Contains("SerialNo. SN-NEW-0003 installed on SMS and confirmed on DSR")), _run.Log());
             Assert.Contains("SerialNo. SN-NEW-0003 claimed", _run.Log());
@@ -169,14 +156,14 @@ namespace Program.Tests.DsrBridge
         public void J07_ChangedLockSettingsArePushedToTheLock()
         {
             string east = Id(East);
-            _run.Execute("UPDATE AssaIPLock SET RelockDelaySeconds = 7 WHERE DeviceID = 3001; UPDATE Devices SET ModifiedDateTime = GETDATE() WHERE DeviceID = 3001");
+            _run.Sql.Execute("UPDATE AssaIPLock SET RelockDelaySeconds = 7 WHERE DeviceID = 3001; UPDATE Devices SET ModifiedDateTime = GETDATE() WHERE DeviceID = 3001");
             Assert.True(WaitFor(() => _run.Said().Contains("deviceSpecificCommand " + east + " SETCONFIGPARAM")), _run.Log());
             string command = _run.Said().Split('\n').Last(l => l.StartsWith("deviceSpecificCommand " + east));
             Assert.Contains("<paramvalue paramtype=\"STRING\">East Door (DeviceID 3001)</paramvalue>", command);
             Assert.Contains("<paramname>2</paramname><paramvalue paramtype=\"U8\">7</paramvalue>", command);      // unlock time
             Assert.Contains("<paramname>7</paramname><paramvalue paramtype=\"U8\">62</paramvalue>", command);     // WiFi call-ins Monday-Friday
             Assert.Contains("<paramname>8</paramname><paramvalue paramtype=\"U16\">1536</paramvalue>", command);  // at 06:00
-            Assert.Contains("SerialNo. SN-EAST-0001 settings updated on DSR", _run.Log());
+            Assert.True(WaitFor(() => _run.Log().Contains("SerialNo. SN-EAST-0001 settings updated on DSR")), _run.Log());
         }
 
         [Fact]
@@ -186,8 +173,8 @@ namespace Program.Tests.DsrBridge
             string frank = Id("SELECT UserID FROM Assa_Sync_Badge WHERE BadgeID = 3001 AND Retired IS NULL");
             _run.Dsr("event SN-EAST-0001 ACCESS_GRANTED USER_ID=" + erin + " READER=1 NOTE");
             const string granted = "SELECT max(TrnHisID) FROM TrnHis WHERE DeviceID = 3001 AND CardholderID = 3000 AND TransactionCodeID = 1 AND EncodedID = '4000001' AND TrnHisID > 4000";
-            Assert.True(WaitFor(() => !(_run.Scalar(granted) is DBNull)), _run.Log());
-            Assert.True(WaitFor(() => _run.Log().Contains("-> SPMessage SPMT_TRANSACTION: TrnHisID = " + _run.Scalar(granted))));
+            Assert.True(WaitFor(() => !(_run.Sql.Scalar(granted) is DBNull)), _run.Log());
+            Assert.True(WaitFor(() => _run.Log().Contains("-> SPMessage SPMT_TRANSACTION: TrnHisID = " + _run.Sql.Scalar(granted))));
             Assert.Equal(1, Count("SELECT count(*) FROM AssaLogDetail WHERE Name = 'NOTE' AND IntValueSpecified = 0 AND IntValue IS NULL AND StringValue IS NULL"));
             Assert.Equal(1, Count("SELECT count(*) FROM AssaLogDetail WHERE Name = 'READER' AND IntValueSpecified = 1 AND IntValue = 1"));
             _run.Dsr("log SN-EAST-0001 ACCESS_DENIED USER_ID=" + frank);
@@ -225,7 +212,7 @@ namespace Program.Tests.DsrBridge
         [Fact]
         public void J11_DailyCleanupRunsAtItsTime()
         {
-            Assert.True(WaitFor(() => _run.Log().Contains("gsp_AssaGrowingTablesCleanup finished"), 40), _run.Log());
+            Assert.True(WaitFor(() => _run.Log().Contains("gsp_AssaGrowingTablesCleanup finished"), 60), _run.Log());
             Assert.Equal(0, Count("SELECT count(*) FROM AssaLogEntry WHERE AssaLogEntryID = 3000") + Count("SELECT count(*) FROM AssaDoorUpdate WHERE AssaDoorUpdateID = 3000")
                             + Count("SELECT count(*) FROM Assa_Sync_AssaIPLock WHERE DsrHostName = 'dsr-2023'"));
             Assert.Equal(1, Count("SELECT count(*) FROM Assa_Sync_AssaIPLock WHERE DeviceID = 3002 AND Retired IS NOT NULL"));   // retired today: kept

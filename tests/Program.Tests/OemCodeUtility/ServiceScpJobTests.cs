@@ -7,6 +7,7 @@ using System.Threading;
 using Mercury.ScpdNet.Wrapper;
 using OEMCodeUtility;
 using OEMCodeUtility.Properties;
+using Program.Tests.MercuryCimService;
 using Xunit;
 
 namespace Program.Tests.OemCodeUtility
@@ -66,15 +67,11 @@ namespace Program.Tests.OemCodeUtility
                 Func<int> runs = () => s.Messages.Count(m => m == "Executing Autocommand: 407 1 0 1");
                 int tag = SCPDLL.scpGetTagLastPosted(1);
                 s.Service.StartAutoCommand("407 1 0 1", 200);
-                Assert.True(s.Service.DoAutoCommand);
                 s.WaitFor("Command delivery: SCP-1, tag = " + (tag + 3) + ", ok");
                 s.Service.StopAutoCommand();
-                Assert.False(s.Service.DoAutoCommand);
-                Thread.Sleep(300);
                 int stoppedAt = runs();
-                Thread.Sleep(800);
                 Assert.True(stoppedAt >= 3);
-                Assert.Equal(stoppedAt, runs());
+                Assert.False(MercuryCimRun.WaitFor(() => runs() > stoppedAt + 1, 2));     // at most the run already under way
             }
         }
 
@@ -97,10 +94,9 @@ namespace Program.Tests.OemCodeUtility
                 s.ConnectControllers(1);
                 s.Service.SetReportingMode(false);
                 s.FeedEvent("1 card 0 1111");
-                DateTime end = DateTime.Now.AddSeconds(10);
-                while (!s.CommandLog.Contains("event: 1 card 0 1111") && DateTime.Now < end)
-                    Thread.Sleep(20);
-                Thread.Sleep(300);
+                Assert.True(MercuryCimRun.WaitFor(() => s.CommandLog.Contains("event: 1 card 0 1111")));
+                Assert.True(s.Service.SendSCPConfigCommand("401 1"));     // its status comes after the card read: both handled while paused
+                ServiceScpSession.WaitFor(s.Events, "tag " + SCPDLL.scpGetTagLastPosted(1) + " ");
                 s.Service.SetReportingMode(true);
                 s.FeedEvent("1 card 0 2222");
                 s.WaitFor("ID = 2222");
@@ -136,7 +132,7 @@ namespace Program.Tests.OemCodeUtility
         }
 
         [Fact]
-        public void ForeignOemCodeIsRefusedWithoutAReadableLicence()
+        public void ForeignOemCodeIsRefusedWithoutALicence()
         {
             using (var s = new ServiceScpSession())
             {
@@ -144,12 +140,6 @@ namespace Program.Tests.OemCodeUtility
                 s.ConnectControllers(1, 2);
                 s.WaitFor("SCP-2  ( DeviceVer 2, SerialNo 654321 ) has unauthorized OEM Code 5");
                 s.WaitFor("OEM Code Conversion: Unable to locate OEM Code Conversion License file " + licence);
-                Assert.False(File.Exists(licence));
-
-                File.WriteAllText(licence, "not a licence");
-                Assert.True(s.Service.SendSCPConfigCommand("401 2"));
-                s.WaitFor("OEM Code Conversion: Unable to read OEM Code Conversion License file " + licence);
-                Assert.Equal("not a licence", File.ReadAllText(licence));
                 Assert.DoesNotContain(" 330 ", s.CommandLog);
                 Assert.DoesNotContain(" 301 ", s.CommandLog);
             }

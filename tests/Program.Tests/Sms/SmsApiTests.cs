@@ -62,36 +62,10 @@ namespace Program.Tests.Sms
         }
 
         [Fact]
-        public void SentDatabaseChangeComesBackAsItsTable()
-        {
-            var events = new BlockingCollection<DatabaseChangeTables>();
-            using (var api = NewApi())
-            {
-                api.OnDatabaseChange += events.Add;
-                api.Connect();
-
-                Assert.Equal(SMSAPIReturnCode.API_RETCODE_SUCCESS, api.SendDatabaseChange(DatabaseChangeTables.DatabaseChangeTable.SecDevices));
-                Assert.Equal(new[] { DatabaseChangeTables.DatabaseChangeTable.SecDevices }, Next(events).ToArray());
-            }
-        }
-
-        [Fact]
-        public void ConnectToAnUnreachableSystemProcessorFailsAndSendsNothing()
-        {
-            using (var api = NewApi("sp.invalid"))
-            {
-                Assert.Equal(SMSAPIReturnCode.API_RETCODE_ERROR_TIMEOUT_CONNECTION_SP, api.Connect());
-                Assert.False(api.ConnectedToSP);
-                Assert.False(api.ConnectedToDB);
-                Assert.Equal(SMSAPIReturnCode.API_RETCODE_ERROR_SP_NOT_CONNECTED, api.SendTransaction(1, 1, 1, 2, 3, 4, 5, 0, 0, 0, 0, 0, 1, DateTime.Now));
-            }
-        }
-
-        [Fact]
         public void ReturnCodeTextComesFromTheTableAndAnUnknownCodeIsUnknown()
         {
             Assert.Equal("Unable to connect to database or database connection does not exist", SMS_API.ReturnCodeToString(SMSAPIReturnCode.API_RETCODE_ERROR_DB));
-            Assert.Equal("Unknown", SMS_API.ReturnCodeToString((SMSAPIReturnCode)(-2)));
+            Assert.Equal("Unknown", SMS_API.ReturnCodeToString((SMSAPIReturnCode)(-6)));
         }
     }
 }

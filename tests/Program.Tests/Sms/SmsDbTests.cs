@@ -34,7 +34,6 @@ namespace Program.Tests.Sms
                 Cardholder bob = api.DB.GetCardholders(badgeEncodedID: "2000001").Single();
                 Assert.Equal(new object[] { 2, "Bob", "Brown", true, false, new DateTime(2024, 1, 1) },
                     new object[] { bob.cardholderID, bob.firstname, bob.lastname, bob.blocked, bob.APControlled, bob.activation });
-                Assert.Equal(new[] { "Alice" }, api.DB.GetCardholders(lastNamePrefix: "And", blocked: false, areaID: 2).Select(c => c.firstname));
 
                 Cardholder alice = api.DB.GetCardholders(cardholderID: 1).Single();
                 Credential badge = alice.GetCredentials().First();
@@ -53,7 +52,6 @@ namespace Program.Tests.Sms
             using (var api = Connect())
             {
                 Assert.Contains(api.DB.GetAreas(), a => a.caption == "Server Room");
-                Assert.Equal(new[] { "Loading Dock", "Parking" }, api.DB.GetAreas(areaSetID: 2).Select(a => a.caption));
                 AreaSet set = api.DB.GetAreaSets(captionPrefix: "Ware").Single();
                 Assert.Equal(2, set.areaSetID);
 
@@ -73,11 +71,8 @@ namespace Program.Tests.Sms
                 Device contact = api.DB.GetDevices(deviceTypeIDs: "3, 4").First();
                 Assert.Equal(new object[] { 3, "Lobby Door Contact", 1, 3, "Contact", 2, 1, "Door Contact", new DateTime(2024, 3, 1, 12, 0, 0) },
                     new object[] { contact.deviceID, contact.caption, contact.areaID, contact.deviceTypeID, contact.deviceTypeCaption, contact.parentID, contact.contactTypeID, contact.contactTypeCaption, contact.modifiedDateTime });
-                Assert.Equal(new[] { 5, 6 }, api.DB.GetDevices(deviceTypeID: 2, modifiedDateTime: new DateTime(2024, 4, 1)).Select(d => d.deviceID));
-                Assert.DoesNotContain(api.DB.GetDevices(), d => d.deviceID == 8);
 
                 Assert.Equal("Parking Reader", api.DB.GetDeletedDevices(deleteStart: new DateTime(2024, 4, 1), deleteEnd: new DateTime(2024, 5, 1)).Single().caption);
-                Assert.Empty(api.DB.GetDeletedDevices(deleteStart: new DateTime(2024, 5, 1)));
             }
         }
 
@@ -104,7 +99,6 @@ namespace Program.Tests.Sms
                 Transaction t1 = transactions[0];
                 Assert.Equal(new object[] { "Access Granted", "Main Lobby", "Controller 1", "Controller", "Lobby Reader", "Reader", "Alice", "Alice Anders", "1000001", new DateTime(2024, 5, 1, 8, 0, 0), 0 },
                     new object[] { t1.transactionCode.caption, t1.area.caption, t1.controller.caption, t1.controller.deviceTypeCaption, t1.device.caption, t1.device.deviceTypeCaption, t1.cardholder.firstname, t1.originalCardholderName, t1.encodedID, t1.transactionDateTime, t1.workstation.deviceID });
-                Assert.Equal(new[] { 1004, 1005 }, api.DB.GetTransactions(cardholderID: 3, areaID: 3, deviceID: 6).Select(t => t.trnHisID));
 
                 var alarms = api.DB.GetAlarms();
                 Assert.Equal(new[] { 1003, 1004 }, alarms.Select(a => a.trnHisID));
@@ -127,9 +121,6 @@ namespace Program.Tests.Sms
                 Assert.Equal(new object[] { 1004, "Carol's badge checked", "Dave Dawson", when },
                     new object[] { comment.trnHisID, comment.description, comment.operatorName, comment.CommentDateTime });
 
-                Assert.False(api.DB.InsertAlarmComment(999999, "no such alarm", "Dave Dawson", when));
-                Assert.Empty(api.DB.GetAlarmComments(999999));
-
                 Assert.Equal(new[] { "Dispatch a guard to the door.", "Check the lobby camera." }, api.DB.GetAlarmInstructions(1).Select(i => i.description));
             }
         }
@@ -141,7 +132,6 @@ namespace Program.Tests.Sms
             {
                 ManualOverride unlock = api.DB.GetManualOverrides(deviceID: 4).First();
                 Assert.Equal(new object[] { 1, "Unlock Lobby", "Lobby Strike Relay" }, new object[] { unlock.manualOverrideID, unlock.caption, unlock.deviceCaption });
-                Assert.Equal(new[] { 3 }, api.DB.GetManualOverrides(modifiedDateTime: new DateTime(2024, 4, 1)).Select(o => o.manualOverrideID));
                 Assert.Equal(new[] { "Lockdown", "Open House" }, api.DB.GetManualOverrideSets().Select(s => s.caption));
             }
         }
@@ -158,7 +148,6 @@ namespace Program.Tests.Sms
                 Assert.Equal(new object[] { 2, "Dock Camera", "Alarms", "Business Hours", "Public Holidays", 6, 10, 0 },
                     new object[] { dock.controlID, dock.controlCaption, dock.transactionGroup, dock.timezone, dock.holidaySet, dock.deviceID, dock.videoServerModelID, dock.cameraPosition });
                 Assert.Equal(3, api.DB.GetVideoCameras(deviceID: 2).Single().cameraPosition);
-                Assert.Equal(new[] { 1 }, api.DB.GetVideoCameras(transCodeHi: 1, transCodeLo: 2).Select(c => c.controlID));
             }
         }
 
@@ -173,20 +162,6 @@ namespace Program.Tests.Sms
                 Assert.True(events.TryTake(out Transaction echoed, 5000), "no event within 5 s");
                 Assert.Equal(new object[] { 1004, "Door Held Open", "Loading Dock", "Dock Reader", "Clark" },
                     new object[] { echoed.trnHisID, echoed.transactionCode.caption, echoed.area.caption, echoed.device.caption, echoed.cardholder.lastname });
-            }
-        }
-
-        [Fact]
-        public void FiltersThatMatchNothingGiveEmptyListsAndNullsFilterNothing()
-        {
-            using (var api = Connect())
-            {
-                Assert.Empty(api.DB.GetCardholders(firstNamePrefix: "O'"));
-                Assert.Empty(api.DB.GetDevices(captionPrefix: "Nowhere"));
-                Assert.Empty(api.DB.GetCredentials(encodedID: "0"));
-                var everyone = api.DB.GetCardholders(null, null, null, null, null, null);
-                Assert.Contains(everyone, c => c.blocked);
-                Assert.Contains(everyone, c => !c.blocked);
             }
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -53,6 +54,18 @@ namespace Program.Tests.Support
         }
 
         public string ConnectionString => "Data Source=" + Host + ";Initial Catalog=" + Database + ";User ID=" + User + ";Password=" + Password;
+
+        public object Scalar(string sql)
+        {
+            using (var connection = new SqlConnection(ConnectionString))
+            using (var command = new SqlCommand(sql, connection))
+            {
+                connection.Open();
+                return command.ExecuteScalar();
+            }
+        }
+
+        public void Execute(string sql) => Scalar(sql);
 
         public void Dispose()
         {

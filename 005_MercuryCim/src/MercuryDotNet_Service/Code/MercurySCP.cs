@@ -337,7 +337,7 @@ namespace MercuryCim
       var tranUtc = TranTimeUtc(rpyObject);
       var scpId = (short)rpyObject.SCPId;
       var tzId = scpIdList.TimeZoneIdentifier(scpId);
-      TimeZoneInfo tz = tzId is null ? TimeZoneInfo.Local : TimeZoneIds.FindSystemTimeZoneById(tzId);
+      TimeZoneInfo tz = tzId is null ? TimeZoneInfo.Local : TimeZoneInfo.FindSystemTimeZoneById(tzId);
       DateTime localTime = TimeZoneInfo.ConvertTimeFromUtc(tranUtc, tz);
       return localTime;
     }

@@ -5,7 +5,7 @@ INSERT INTO mCIMPort (DeviceID, ParentDeviceID, ipc_e_max, ipc_poll_delay, ipc_o
     VALUES (1001, 1000, 32, 100, 15000, 7, 3001, 1);
 INSERT INTO DeviceCapacity (DeviceCapacityID, Caption) VALUES (1000, 'EP1502');
 INSERT INTO Controller (DeviceID, PortDeviceID, scpDeviceId, scpDeviceVer, scpSerialNo, Installed, TimeZoneIdentifier)
-    VALUES (1100, 1001, 2, 7, 123456, 1, 'Eastern Standard Time');
+    VALUES (1100, 1001, 2, 7, 123456, 1, 'America/New_York');
 INSERT INTO Areas (AreaID, Caption) VALUES (1000, 'mCIM');
 INSERT INTO DeviceTypes (DeviceTypeID, Caption) VALUES (1000, 'mCIM'), (1001, 'mCIM Port');
 INSERT INTO Devices (DeviceID, Caption, AreaID, DeviceTypeID, ParentID, ModifiedDateTime) VALUES
