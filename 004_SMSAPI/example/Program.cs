@@ -12,7 +12,7 @@ static class Program
         var lastEvent = new AutoResetEvent(false);
         using (var api = new SMS_API(Arg(0, "localhost"), Arg(1, "localhost"), Arg(2, "SMS"), Arg(3, "sa"), Arg(4, ""), "", false, "SmsApiExample", false, "SmsApiExample"))
         {
-            api.OnConnectionStatusChange += a => { Console.WriteLine("event: connection, ConnectedToSP = {0}", a.ConnectedToSP); lastEvent.Set(); };
+            api.OnConnectionStatusChange += a => { Console.WriteLine("event: connection, ConnectedToSP = {0}, ConnectedToDB = {1}", a.ConnectedToSP, a.ConnectedToDB); lastEvent.Set(); };
             api.OnTransaction += t => Console.WriteLine("event: {0}, TrnHisID = {1}", t.SPMessageType, t.trnHisID);
             api.OnDatabaseChange += tables => { foreach (var table in tables) Console.WriteLine("event: database change, table {0}", table.ToString("G")); lastEvent.Set(); };
             api.OnException += e => Console.WriteLine("event: exception, {0}", e.ExceptionMessage);

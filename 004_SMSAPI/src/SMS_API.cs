@@ -116,7 +116,7 @@ namespace SMS
         }
 
         /// <summary>
-        /// Connects to the System Processor, then to the database. Returns API_RETCODE_ERROR_LOAD_LIBRARY when the
+        /// Connects to the database, then to the System Processor. Returns API_RETCODE_ERROR_LOAD_LIBRARY when the
         /// server cannot be created, the server's code when it refuses, and API_RETCODE_ERROR_DB when the System
         /// Processor is connected but the database is not (a later Connect tries the database again).
         /// </summary>
@@ -143,15 +143,7 @@ namespace SMS
                 _server.OnMROExecutionComplete += HandleMROExecutionComplete;
             }
 
-            if (!_connectedToSP)
-            {
-                SMSAPIReturnCode returnCode = (SMSAPIReturnCode)_server.Connect(_spHostName, _sqlServerHostName, _dbName, _dbLoginName, _dbPassword,
-                    _verboseDebugging, _eventLogSource, DBConnectionLostNotifyKind, _trustedConnection, _applicationName);
-                if (returnCode != SMSAPIReturnCode.API_RETCODE_SUCCESS)
-                    return returnCode;
-                _connectedToSP = true;
-            }
-
+            // the database first: the connection event of the System Processor tells both states
             try
             {
                 if (DB == null)
@@ -161,7 +153,15 @@ namespace SMS
             }
             catch (Exception)
             {
-                return SMSAPIReturnCode.API_RETCODE_ERROR_DB;
+            }
+
+            if (!_connectedToSP)
+            {
+                SMSAPIReturnCode returnCode = (SMSAPIReturnCode)_server.Connect(_spHostName, _sqlServerHostName, _dbName, _dbLoginName, _dbPassword,
+                    _verboseDebugging, _eventLogSource, DBConnectionLostNotifyKind, _trustedConnection, _applicationName);
+                if (returnCode != SMSAPIReturnCode.API_RETCODE_SUCCESS)
+                    return returnCode;
+                _connectedToSP = true;
             }
             return ConnectedToDB ? SMSAPIReturnCode.API_RETCODE_SUCCESS : SMSAPIReturnCode.API_RETCODE_ERROR_DB;
         }

@@ -1,6 +1,6 @@
 // Stand-in for Microsoft SQL Server (the SMS database), for running and testing 004, 005 and 006 where no SQL Server can be had.
 // It speaks as much TDS 7.4 on loopback as System.Data.SqlClient needs (pre-login without encryption, MARS when asked for, login
-// with any user/password, SQL batches, RPC calls with output parameters and return value, several result sets, errors) and hands
+// with any user/password to the database SMS (or master), SQL batches, RPC calls with output parameters and return value, several result sets, errors) and hands
 // the SQL work to SQLite (Microsoft.Data.Sqlite). It is not SQL Server: the tables and stored procedures that the callers use are
 // written for it as SQLite files under sql/, and only the T-SQL forms those callers send as text are translated (Sql.cs, Translations).
 //

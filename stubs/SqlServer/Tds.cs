@@ -44,7 +44,7 @@ namespace SqlServerStandIn {
 					Tokens response = new Tokens();
 					switch (type) {
 						case PreLogin: mars = SendPreLoginResponse(message); continue;
-						case Login7: DoLogin(message, response); break;
+						case Login7: mars &= DoLogin(message, response); break;
 						case Batch: {
 							int p = BitConverter.ToInt32(message, 0); // ALL_HEADERS
 							_db.Batch(Encoding.Unicode.GetString(message, p, message.Length - p), null, _hostName, response);
@@ -171,11 +171,17 @@ namespace SqlServerStandIn {
 			return mars;
 		}
 
-		void DoLogin(byte[] m, Tokens response) {
+		// The one database held here is SMS (master may be named too); a login to any other fails as on SQL Server (error 4060).
+		bool DoLogin(byte[] m, Tokens response) {
 			_packetSize = Math.Max(512, Math.Min(32767, BitConverter.ToInt32(m, 8)));
 			Func<int, string> field = pos => Encoding.Unicode.GetString(m, BitConverter.ToUInt16(m, pos), BitConverter.ToUInt16(m, pos + 2) * 2);
 			_hostName = field(36);
 			string database = field(68);
+			if (!(database == "" || database.Equals("master", StringComparison.OrdinalIgnoreCase) || database.Equals("SMS", StringComparison.OrdinalIgnoreCase))) {
+				response.Error(4060, "Cannot open database \"" + database + "\" requested by the login. The login failed.");
+				response.Done(Tokens.DONE, Tokens.DoneError, 0, 0);
+				return false;
+			}
 			response.EnvChange(1, database == "" ? "master" : database, "master");
 			response.Token(0xE3, w => { w.Write((byte)7); w.Write((byte)5); w.Write(Tokens.Collation); w.Write((byte)0); });
 			response.Token(0xAD, w => { // LOGINACK: SQL_TSQL, TDS 7.4, program name and version
@@ -186,6 +192,7 @@ namespace SqlServerStandIn {
 			});
 			response.EnvChange(4, _packetSize.ToString(CultureInfo.InvariantCulture), "4096");
 			response.Done(Tokens.DONE, 0, 0, 0);
+			return true;
 		}
 
 		void DoRpc(byte[] m, Tokens response) {

@@ -104,13 +104,9 @@ namespace AviUtils.Avi {
 			_videoSuperIndex.dwChunkId = FourCC.Compose("00dc");
 
 			_audioHeader.fccType = new FourCC("auds");
-			_audioSuperIndex.dwChunkId = FourCC.Compose("01wb");
 
 			_videoIndex.fcc = new FourCC("ix00");
 			_videoIndex.dwChunkId = FourCC.Compose("00dc");
-
-			_audioIndex.fcc = new FourCC("ix01");
-			_audioIndex.dwChunkId = FourCC.Compose("01wb");
 		}
 
 		/// <summary>
@@ -201,7 +197,7 @@ namespace AviUtils.Avi {
 
 		private String StartString {
 			get {
-				return _start.ToString("ddd MMM dd HH:mm:ss yyyy\n\0");
+				return _start.ToString("ddd MMM dd HH:mm:ss yyyy\n\0", System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 
@@ -214,6 +210,13 @@ namespace AviUtils.Avi {
 		private Boolean HasVideo {
 			get {
 				return (_videoProperties != null);
+			}
+		}
+
+		// The audio stream follows the video stream, or is stream 00 when there is no video
+		private String AudioStreamNumber {
+			get {
+				return HasVideo ? "01" : "00";
 			}
 		}
 
@@ -250,6 +253,10 @@ namespace AviUtils.Avi {
 
 			_stream = stream;
 			_startPosition = _stream.Position;
+
+			_audioSuperIndex.dwChunkId = FourCC.Compose(AudioStreamNumber + "wb");
+			_audioIndex.fcc = new FourCC("ix" + AudioStreamNumber);
+			_audioIndex.dwChunkId = FourCC.Compose(AudioStreamNumber + "wb");
 
 			WriteHeaders();						// Write an AVI header and AVIX headers
 		}
@@ -460,19 +467,19 @@ namespace AviUtils.Avi {
 			Seek(0);
 
 			String startString = StartString;
-			UInt32 startSize = (UInt32) startString.Length;
+			UInt32 startSize = (UInt32) Encoding.UTF8.GetByteCount(startString);
 
 			String cameraNameData = _cameraName + '\0';
-			UInt32 cameraNameSize = (UInt32) cameraNameData.Length;
+			UInt32 cameraNameSize = (UInt32) Encoding.UTF8.GetByteCount(cameraNameData);
 
 			String serverNameData = _serverName + '\0';
-			UInt32 serverNameSize = (UInt32) serverNameData.Length;
+			UInt32 serverNameSize = (UInt32) Encoding.UTF8.GetByteCount(serverNameData);
 
 			String serverTimeZoneData = _serverTimeZone + '\0';
-			UInt32 serverTimeZoneSize = (UInt32) serverTimeZoneData.Length;
+			UInt32 serverTimeZoneSize = (UInt32) Encoding.UTF8.GetByteCount(serverTimeZoneData);
 
 			String cameraTimeZoneData = _cameraTimeZone + '\0';
-			UInt32 cameraTimeZoneSize = (UInt32) cameraTimeZoneData.Length;
+			UInt32 cameraTimeZoneSize = (UInt32) Encoding.UTF8.GetByteCount(cameraTimeZoneData);
 
 			String lensTypeData = _fisheyeOptions.LensType.ToString("D") + '\0';
 			UInt32 lensTypeSize = (UInt32) lensTypeData.Length;
@@ -507,7 +514,7 @@ namespace AviUtils.Avi {
 			if (_fisheyeOptions.LensProfileData != null) {
 				lensProfileData = _fisheyeOptions.LensProfileData + '\0';
 			}
-			UInt32 lensProfileSize = (UInt32) lensProfileData.Length;
+			UInt32 lensProfileSize = (UInt32) Encoding.UTF8.GetByteCount(lensProfileData);
 
 			UInt32 videoListSize = sizeof_FOURCC + sizeof_RIFFCHUNK + _videoHeader.cb + sizeof_RIFFCHUNK + BitmapInfoHeader.SizeOf() + sizeof_RIFFCHUNK + (32 - sizeof_RIFFCHUNK + _videoSuperIndex.nEntriesInUse * SuperIndex.Entry.SizeOf());
 			UInt32 audioListSize = sizeof_FOURCC + sizeof_RIFFCHUNK + _audioHeader.cb + sizeof_RIFFCHUNK + WaveFormatEx.SizeOf() + sizeof_RIFFCHUNK + (32 - sizeof_RIFFCHUNK + _audioSuperIndex.nEntriesInUse * SuperIndex.Entry.SizeOf());
@@ -1036,7 +1043,7 @@ namespace AviUtils.Avi {
 
 			BinaryWriter writer = new BinaryWriter(_stream);
 
-			FourCC_ExtensionMethods.Write(writer, new FourCC("01wb"));
+			FourCC_ExtensionMethods.Write(writer, new FourCC(AudioStreamNumber + "wb"));
 			writer.Write(dataSize);
 
 			writer.Write(data);
@@ -1053,7 +1060,7 @@ namespace AviUtils.Avi {
 
 			if (_riffOffsets.Count == 0) {
 				IndexEntry indexEntry = new IndexEntry();
-				indexEntry.ckid = new FourCC("01wb").Value;
+				indexEntry.ckid = new FourCC(AudioStreamNumber + "wb").Value;
 				indexEntry.dwChunkOffset = GetMOVISize(0);
 				indexEntry.dwChunkLength = dataSize;
 				_legacyIndex.Add(indexEntry);

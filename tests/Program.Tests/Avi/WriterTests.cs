@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using AviUtils.Avi;
@@ -29,22 +30,34 @@ namespace Program.Tests.Avi
             Assert.Equal(end, off);
         }
 
-        [Fact]
-        public void VideoAndAudioWithDefaultFisheyeOptionsMakeAWellFormedFile()
+        // With a non-ASCII camera name, under a culture whose day and month names are not English; with video and audio-only.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void VideoAndAudioWithDefaultFisheyeOptionsMakeAWellFormedFile(bool withVideo)
         {
             var video = new BitmapInfoHeader { biWidth = 8, biHeight = 4, biBitCount = 24, biCompression = BI.RGB, biSizeImage = 96 };
             var audio = new WaveFormatEx { wFormatTag = WAVE_FORMAT.PCM, nChannels = 1, nSamplesPerSec = 8000, wBitsPerSample = 16, nBlockAlign = 2, nAvgBytesPerSec = 16000 };
-            var writer = new Writer(cameraName: "cam", fisheyeOptions: new FisheyeOptions());
-            writer.SetVideoProperties(video, 10, 1, new DateTime(2024, 1, 2, 3, 4, 5));
+            var writer = new Writer(cameraName: "Caméra", fisheyeOptions: new FisheyeOptions());
+            if (withVideo) writer.SetVideoProperties(video, 10, 1, new DateTime(2024, 1, 2, 3, 4, 5));
             writer.SetAudioProperties(audio);
             var stream = new MemoryStream();
-            writer.Open(stream);
-            for (int i = 0; i < 3; i++)
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
             {
-                writer.WriteVideoFrame(new byte[96], i, true);
-                writer.WriteAudioSamples(new byte[1600]);
+                writer.Open(stream);
+                for (int i = 0; i < 3; i++)
+                {
+                    if (withVideo) writer.WriteVideoFrame(new byte[96], i, true);
+                    writer.WriteAudioSamples(new byte[1600]);
+                }
+                writer.Close(false);
             }
-            writer.Close(false);
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             byte[] d = stream.ToArray();
 
             Assert.Equal("RIFF", Encoding.ASCII.GetString(d, 0, 4));
@@ -54,11 +67,13 @@ namespace Program.Tests.Avi
             Walk(d, 12, d.Length, seen);
 
             Assert.Equal(new[] { "LIST:hdrl", "avih", "IDIT", "ISRC" }, seen.GetRange(0, 4));
+            int idit = Encoding.ASCII.GetString(d).IndexOf("IDIT");
+            Assert.Equal(withVideo ? "Tue Jan 02 03:04:05 2024\n\0" : "Mon Jan 01 00:00:00 0001\n\0", Encoding.ASCII.GetString(d, idit + 8, BitConverter.ToInt32(d, idit + 4)));
             int movi = seen.IndexOf("LIST:movi");
             Assert.True(movi > seen.IndexOf("JUNK") && seen.IndexOf("JUNK") > seen.IndexOf("LIST:odml"));
             Assert.DoesNotContain("ILPD", seen);
-            Assert.Equal(new[] { "00dc", "01wb", "00dc", "01wb", "00dc", "01wb", "ix00", "ix01", "idx1" }, seen.GetRange(movi + 1, 9));
-            Assert.Equal(movi + 10, seen.Count);
+            string[] chunks = withVideo ? new[] { "00dc", "01wb", "00dc", "01wb", "00dc", "01wb", "ix00", "ix01", "idx1" } : new[] { "00wb", "00wb", "00wb", "ix00", "idx1" };
+            Assert.Equal(chunks, seen.GetRange(movi + 1, seen.Count - movi - 1));
         }
     }
 }

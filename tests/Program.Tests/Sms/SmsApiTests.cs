@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
+using Program.Tests.Support;
 using SMS;
 using Xunit;
 
@@ -12,12 +13,15 @@ namespace Program.Tests.Sms
 
     // Through SMS_API as 005/006 join it, with the SMS API server stand-in that App.config's "SMS_API.ServerType" names.
     [Collection("SMS_API")]
-    public class SmsApiTests
+    public class SmsApiTests : IClassFixture<SqlServerFixture>
     {
+        readonly SqlServerFixture _sql;
+        public SmsApiTests(SqlServerFixture sql) { _sql = sql; }
+
         // No SQL Server named: Connect reaches the System Processor and reports the database as not connected at once.
-        static SMS_API NewApi(string spHostName = "localhost")
+        static SMS_API NewApi(string sqlServerHostName = "", string dbName = "SMS")
         {
-            return new SMS_API(spHostName, "", "SMS", "sa", "", "", false, "Program.Tests", false, "Program.Tests");
+            return new SMS_API("localhost", sqlServerHostName, dbName, "sa", "", "", false, "Program.Tests", false, "Program.Tests");
         }
 
         static T Next<T>(BlockingCollection<T> events)
@@ -26,18 +30,20 @@ namespace Program.Tests.Sms
             return item;
         }
 
+        // A database that the SQL Server does not hold: the login fails, the System Processor connects.
         [Fact]
         public void ConnectReachesTheSystemProcessorReportsTheDatabaseAndDisconnectEndsIt()
         {
             var events = new BlockingCollection<ConnectionChangeArgs>();
-            using (var api = NewApi())
+            using (var api = NewApi(_sql.Host, "NoSuchDatabase"))
             {
                 api.OnConnectionStatusChange += events.Add;
 
                 Assert.Equal(SMSAPIReturnCode.API_RETCODE_ERROR_DB, api.Connect());
                 Assert.True(api.ConnectedToSP);
                 Assert.False(api.ConnectedToDB);
-                Assert.True(Next(events).ConnectedToSP);
+                ConnectionChangeArgs connected = Next(events);
+                Assert.True(connected.ConnectedToSP && !connected.ConnectedToDB);
 
                 Assert.Equal(SMSAPIReturnCode.API_RETCODE_SUCCESS, api.Disconnect());
                 Assert.False(api.ConnectedToSP);

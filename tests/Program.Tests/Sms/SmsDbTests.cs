@@ -18,9 +18,10 @@ namespace Program.Tests.Sms
             _sql = sql;
         }
 
-        SMS_API Connect()
+        SMS_API Connect(Action<SMS_API> subscribe = null)
         {
             var api = new SMS_API("localhost", _sql.Host, _sql.Database, _sql.User, _sql.Password, "", false, "Program.Tests", false, "Program.Tests");
+            subscribe?.Invoke(api);
             Assert.Equal(SMSAPIReturnCode.API_RETCODE_SUCCESS, api.Connect());
             Assert.True(api.ConnectedToDB);
             return api;
@@ -90,7 +91,7 @@ namespace Program.Tests.Sms
         }
 
         [Fact]
-        public void TransactionsAndAlarmsAreComposedFromTheirRows()
+        public void TransactionsAndAlarmsAreComposedFromTheirRowsWithTheirInstructions()
         {
             using (var api = Connect())
             {
@@ -102,6 +103,7 @@ namespace Program.Tests.Sms
 
                 var alarms = api.DB.GetAlarms();
                 Assert.Equal(new[] { 1003, 1004 }, alarms.Select(a => a.trnHisID));
+                Assert.Equal(new[] { "Dispatch a guard to the door.", "Check the lobby camera." }, api.DB.GetAlarmInstructions(alarms[0].alarmCriteriaID).Select(i => i.description));
                 Alarm forced = alarms[0];
                 Assert.True(forced.isSecured && forced.isAcknowledged);
                 Assert.Equal(new object[] { "Dave Dawson", new DateTime(2024, 5, 1, 9, 2, 0), "Guard Workstation", "Door Contact", 0 },
@@ -111,7 +113,7 @@ namespace Program.Tests.Sms
         }
 
         [Fact]
-        public void AlarmCommentsAreInsertedAndReadAndInstructionsRead()
+        public void AlarmCommentsAreInsertedAndRead()
         {
             using (var api = Connect())
             {
@@ -120,8 +122,6 @@ namespace Program.Tests.Sms
                 AlarmComment comment = api.DB.GetAlarmComments(1004).Single();
                 Assert.Equal(new object[] { 1004, "Carol's badge checked", "Dave Dawson", when },
                     new object[] { comment.trnHisID, comment.description, comment.operatorName, comment.CommentDateTime });
-
-                Assert.Equal(new[] { "Dispatch a guard to the door.", "Check the lobby camera." }, api.DB.GetAlarmInstructions(1).Select(i => i.description));
             }
         }
 
@@ -155,9 +155,10 @@ namespace Program.Tests.Sms
         public void LiveTransactionIsLoadedFromItsHistoryRow()
         {
             var events = new BlockingCollection<Transaction>();
-            using (var api = Connect())
+            var connection = new BlockingCollection<ConnectionChangeArgs>();
+            using (var api = Connect(a => { a.OnTransaction += events.Add; a.OnConnectionStatusChange += connection.Add; }))
             {
-                api.OnTransaction += events.Add;
+                Assert.True(connection.TryTake(out ConnectionChangeArgs connected, 5000) && connected.ConnectedToSP && connected.ConnectedToDB);
                 api.SendTransaction(1004, 4, 1, 3, 1, 6, 3, 0, 0, 0, 0, 0, 3000001, DateTime.Now);
                 Assert.True(events.TryTake(out Transaction echoed, 5000), "no event within 5 s");
                 Assert.Equal(new object[] { 1004, "Door Held Open", "Loading Dock", "Dock Reader", "Clark" },

@@ -34,7 +34,7 @@ namespace SMS
          { 
              get
              {
-                return API.DataDirectoryPath + @"\Portraits\" + System.Convert.ToString(cardholderID % 64) + @"\" + System.Convert.ToString(cardholderID) + (@".jpg");
+                return Path.Combine(API.DataDirectoryPath, "Portraits", System.Convert.ToString(cardholderID % 64), System.Convert.ToString(cardholderID) + (@".jpg"));
              }
          } 
         

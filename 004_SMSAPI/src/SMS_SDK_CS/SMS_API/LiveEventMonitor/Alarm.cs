@@ -38,6 +38,8 @@ namespace SMS {
             if (!sqlDataReader.IsDBNull(sqlDataReader.GetOrdinal("AcknowledgeDateTime"))) 
                 acknowledgedDateTime = sqlDataReader.GetDateTime(sqlDataReader.GetOrdinal("AcknowledgeDateTime"));
             acknowledgerName = sqlDataReader.GetString(sqlDataReader.GetOrdinal("AcknowledgerName"));
+            if (!sqlDataReader.IsDBNull(sqlDataReader.GetOrdinal("AlarmLabelID")))
+                alarmCriteriaID = sqlDataReader.GetInt32(sqlDataReader.GetOrdinal("AlarmLabelID"));
             acknowledger = new Operator(API, null);
             acknowledger.InitializeFromAlarm(sqlDataReader);
 		}
