@@ -16,7 +16,8 @@
 // 208 detach, 1 batch file, 203 shutdown. Any other known command for a
 // created SCP gets the next tag of that SCP and a command-status reply: SEQ_STS_OK, or NAK when the SCP is offline, the command unknown
 // or its file missing. Replies after the ACK: 401 ID report; 301 reset and 206 firmware reconnect the controller half a second later (an OEM code set by
-// 330 with arg type 13 takes effect then); 405/406/407/404 status; 1852/1851 remote memory write/read; 328 SIO firmware progress.
+// 330 with arg type 13 takes effect then); 405/406/407/404 status (407: the ACR's mode, as 115 configured it or a 308 temporary mode set it,
+// else card only); 1852/1851 remote memory write/read; 328 SIO firmware progress.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -45,6 +46,8 @@ namespace Mercury.ScpdNet.Wrapper
             public DateTime? Rebooting;   // a controller that restarts (206, 301) comes back online then, half a second later
             public byte[] Rms = new byte[0];
             public Dictionary<int, int> MpStatus = new Dictionary<int, int>();
+            public Dictionary<int, int> AcrMode = new Dictionary<int, int>();     // ACR -> its default mode (115)
+            public Dictionary<int, Tuple<int, DateTime?>> AcrTempMode = new Dictionary<int, Tuple<int, DateTime?>>();   // ACR -> 308 mode, until
         }
 
         class Reply
@@ -293,6 +296,14 @@ namespace Mercury.ScpdNet.Wrapper
                 case 1107:
                     scp.ConfigNeeded = false;
                     break;
+                case 115:
+                    scp.AcrMode[Num(t, 3)] = Num(t, 32, SCPDLL.ACR_MODE_CARD);
+                    break;
+                case 308:   // a temporary mode for a number of seconds (0: until cleared); mode 0 clears it
+                    int seconds = t.Length > 4 && int.TryParse(t[4], out int secs) ? secs : 0;
+                    if (Num(t, 3) == 0) scp.AcrTempMode.Remove(first);
+                    else scp.AcrTempMode[first] = Tuple.Create((int)Num(t, 3), seconds == 0 ? (DateTime?)null : DateTime.UtcNow.AddSeconds(seconds));
+                    break;
                 case 328:
                     if (!File.Exists(t.Length > 3 ? t[3] : "")) return SCPDLL.NAKC_DatErr;
                     int records = File.ReadLines(t[3]).Count();
@@ -327,7 +338,9 @@ namespace Mercury.ScpdNet.Wrapper
                     after.Add(() => Enqueue(SCPDLL.SCPD_REPLY_SR_CP, scp, r => r.sts_cp = new SCPReplyMessage.SCPReplySrCp { first = first, count = count }));
                     break;
                 case 407:
-                    after.Add(() => Enqueue(SCPDLL.SCPD_REPLY_SR_ACR, scp, r => r.sts_acr = new SCPReplyMessage.SCPReplySrAcr { number = first, mode = SCPDLL.ACR_MODE_CARD }));
+                    short acrMode = (short)(scp.AcrTempMode.TryGetValue(first, out var temp) && !(temp.Item2 < DateTime.UtcNow) ? temp.Item1
+                        : scp.AcrMode.TryGetValue(first, out int configured) ? configured : SCPDLL.ACR_MODE_CARD);
+                    after.Add(() => Enqueue(SCPDLL.SCPD_REPLY_SR_ACR, scp, r => r.sts_acr = new SCPReplyMessage.SCPReplySrAcr { number = first, mode = acrMode }));
                     break;
                 case 416:
                     after.Add(() => Enqueue(39, scp, r => r.elev_relay_info = new SCPReplyMessage.SCPReplyElevRelayInfo { acr_number = first }));

@@ -50,12 +50,16 @@ INSERT INTO mAccessLevels (ContDeviceID, alvl_number, acr_number, tzOealNo) VALU
 INSERT INTO Cardholders (CardholderID, FirstName, LastName, Activation, Expiration) VALUES (1000, 'Morgan', 'Mercury', '2025-01-01 00:00:00', '2035-12-31 23:59:59');
 INSERT INTO Badges (BadgeID, CardholderID, EncodedID, StampedID, BadgeTechnologyID) VALUES (1000, 1000, '5001', 5001, 3), (1001, 1000, '5002', 5002, 3);
 INSERT INTO mCardRecs (ContDeviceID, card_number, alvlCount, avlCombined, act_time) VALUES (1100, 5001, 1, '3', '2025-01-01 00:00:00'), (1100, 5002, 1, '2', NULL);
--- Mercury transactions the SMS keeps: card reads (Access Granted), controller on/off line (999, enSCPComm), OEM code violation (2/3);
--- the Schlage IPB press (0x41/4) is handled at the mCIM only
+-- Mercury transactions the SMS keeps: card reads (6: the granted codes 7, 8, 10-13 Access Granted, the denials Access Denied; 21, access
+-- being granted, is followed by its used/not-used code), an input's change of state (7: alarm 4, secure 3), controller on/off line
+-- (999, enSCPComm), OEM code violation (2/3); the Schlage IPB press (0x41/4) is handled at the mCIM only
 INSERT INTO TransactionCodes (TransactionCodeID, TransactionCodeHi, TransactionCodeLo, Caption) VALUES (1002, 512, 3, 'OEM Code Violation'),
-    (1003, 512, 4, 'Clutch Relaxed');
-INSERT INTO mTranCode (tran_type, tran_code, TransactionCodeID, IgnoreAtCim) VALUES (6, NULL, 1, 0), (999, 1, 5, 0), (999, 2, 6, 0), (2, 3, 1002, 0),
-    (65, 4, NULL, 1);
+    (1003, 512, 4, 'Clutch Relaxed'), (1004, 512, 5, 'Input Alarm'), (1005, 512, 6, 'Input Secure');
+INSERT INTO mTranCode (tran_type, tran_code, TransactionCodeID, IgnoreAtCim) VALUES (6, 7, 1, 0), (6, 8, 1, 0), (6, 10, 1, 0), (6, 11, 1, 0),
+    (6, 12, 1, 0), (6, 13, 1, 0), (7, 4, 1004, 0), (7, 3, 1005, 0), (999, 1, 5, 0), (999, 2, 6, 0), (2, 3, 1002, 0), (65, 4, NULL, 1);
+INSERT INTO mTranCode (tran_type, tran_code, TransactionCodeID, IgnoreAtCim) VALUES (6, 1, 2, 0), (6, 2, 2, 0), (6, 3, 2, 0), (6, 4, 2, 0), (6, 5, 2, 0), (6, 6, 2, 0), (6, 9, 2, 0),
+    (6, 14, 2, 0), (6, 15, 2, 0), (6, 16, 2, 0), (6, 17, 2, 0), (6, 18, 2, 0), (6, 19, 2, 0), (6, 20, 2, 0), (6, 22, 2, 0),
+    (6, 23, 2, 0), (6, 24, 2, 0), (6, 25, 2, 0), (6, 26, 2, 0), (6, 27, 2, 0), (6, 28, 2, 0), (6, 29, 2, 0);
 INSERT INTO TrnHis (TrnHisID, TransactionCodeID, AreaID, ControllerID, DeviceID, TransactionDateTime) VALUES (2000, 1003, 1000, 1100, 1102, '2025-01-01 08:00:00');
 -- override tasks: 1000 unlocks the front door for 5 s (temporary ACR mode 4); 1001 loads the SCP firmware (206)
 INSERT INTO mOverrideAction (OverrideActionID, OverrideTaskID, ContDeviceID, DeviceID, target_number, temp_acr_mode, seconds, cfg_cmnd) VALUES
