@@ -3,7 +3,8 @@ using System.Threading;
 using SMS;
 
 // Connects to the System Processor and the SMS database, sends one transaction and one database change, prints the events
-// that come back, and disconnects. Usage: mono SmsApiExample.exe [spHost [sqlServerHost [dbName [dbLogin [dbPassword]]]]]
+// that come back (for listenSeconds more, e.g. alarms from the System Processor), and disconnects.
+// Usage: mono SmsApiExample.exe [spHost [sqlServerHost [dbName [dbLogin [dbPassword [listenSeconds]]]]]]
 static class Program
 {
     static int Main(string[] args)
@@ -16,6 +17,8 @@ static class Program
             api.OnTransaction += t => Console.WriteLine("event: {0}, TrnHisID = {1}", t.SPMessageType, t.trnHisID);
             api.OnDatabaseChange += tables => { foreach (var table in tables) Console.WriteLine("event: database change, table {0}", table.ToString("G")); lastEvent.Set(); };
             api.OnException += e => Console.WriteLine("event: exception, {0}", e.ExceptionMessage);
+            api.OnAlarm += a => Console.WriteLine("event: alarm, TrnHisID = {0}, {1} at {2}", a.trnHisID, a.transactionCode.caption, a.device.caption);
+            api.OnAlarmKill += trnHisID => Console.WriteLine("event: alarm kill, TrnHisID = {0}", trnHisID);
 
             SMSAPIReturnCode rc = api.Connect();
             Console.WriteLine("Connect: {0} ({1}); ConnectedToSP = {2}, ConnectedToDB = {3}", rc, SMS_API.ReturnCodeToString(rc), api.ConnectedToSP, api.ConnectedToDB);
@@ -35,6 +38,7 @@ static class Program
             rc = api.SendDatabaseChange(DatabaseChangeTables.DatabaseChangeTable.Device);
             Console.WriteLine("SendDatabaseChange(Device): {0}", SMS_API.ReturnCodeToString(rc));
             lastEvent.WaitOne(5000);
+            Thread.Sleep(int.Parse(Arg(5, "0")) * 1000);
 
             rc = api.Disconnect();
             Console.WriteLine("Disconnect: {0}; ConnectedToSP = {1}", SMS_API.ReturnCodeToString(rc), api.ConnectedToSP);

@@ -55,6 +55,9 @@ namespace Program.Tests.DsrBridge
 
         public void Dsr(string command) => _dsr.StandardInput.WriteLine(command);
 
+        // A line of the System Processor (the SMS API server stand-in's events file)
+        public void Sp(string line) => File.AppendAllText(Path.Combine(Registry, "sms_sp_events.txt"), line + "\n");
+
         // The DSR stand-in's store: its "dump" lines.
         public string[] Dump()
         {
@@ -69,6 +72,7 @@ namespace Program.Tests.DsrBridge
         {
             var start = new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
             start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Registry;
+            start.EnvironmentVariables["SMS_SP_DIR"] = Registry;
             return Process.Start(start);
         }
 
@@ -217,6 +221,23 @@ namespace Program.Tests.DsrBridge
                             + Count("SELECT count(*) FROM Assa_Sync_AssaIPLock WHERE DsrHostName = 'dsr-2023'"));
             Assert.Equal(1, Count("SELECT count(*) FROM Assa_Sync_AssaIPLock WHERE DeviceID = 3002 AND Retired IS NOT NULL"));   // retired today: kept
             Assert.Contains("Next Growing Tables Cleanup: ", _run.Log().Substring(_run.Log().IndexOf("gsp_AssaGrowingTablesCleanup finished")));   // re-armed
+        }
+
+        [Fact]
+        public void J11_SpLinkLostAndRestoredLeadsToAResync()
+        {
+            // AutoSync every 10 minutes from the next delta sync on, which reads the setting: then only the reconnect resyncs
+            _run.Sql.Execute("UPDATE LMSettings SET Value = '600' WHERE Section = 'AssaR3' AND Ident = 'AutoSyncTimerSeconds'");
+            Func<string, string> after = text => { string log = _run.Log(); int at = log.LastIndexOf(text); return at < 0 ? "" : log.Substring(at); };
+            int autoSync = _run.Log().LastIndexOf("* AutoSync by Timer *");
+            Assert.True(WaitFor(() => _run.Log().LastIndexOf("* AutoSync by Timer *") > autoSync && after("* AutoSync by Timer *").Contains("DSR Entities are in agreement with SMS")), _run.Log());
+
+            _run.Sp("down");
+            Assert.True(WaitFor(() => after("SMS System Processor: Disconnected") != ""), _run.Log());
+            _run.Sp("up");
+            Assert.True(WaitFor(() => after("SMS System Processor: Disconnected").Contains("SMS System Processor: Connected")), _run.Log());
+            Assert.True(WaitFor(() => after("SMS System Processor: Connected").Contains("DSR Entities are in agreement with SMS")), _run.Log());
+            Assert.DoesNotContain("* AutoSync by Timer *", after("SMS System Processor: Connected"));
         }
 
         [Fact]
