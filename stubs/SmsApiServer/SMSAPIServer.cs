@@ -1,17 +1,11 @@
 // Stand-in for the SMS API server (COM class SMS_API_SERVER.SMSAPIIntfClass) and the System Processor behind it, which do not run here.
 // SMS.SMS_API creates it when the appSettings key "SMS_API.ServerType" is "SmsApiServer.SMSAPIServer, SmsApiServer".
-//
-// One System Processor for every program on this machine: the file sms_sp_events.txt in the folder named by the environment variable
-// SMS_SP_DIR (without it, a folder of this process's own). Each connected client appends what it broadcasts, one line each, and every
-// client follows the file, raising each line as its event in order, the sender included. Lines (also to be appended by hand):
-//   transaction <TrnHisID>                 SPMT_TRANSACTION            alarm <TrnHisID>        SPMT_ALARM_TRANSACTION
-//   alarmkill <TrnHisID>                   SPMT_KILL_ALARM             acknowledge <TrnHisID> <acknowledger name>
-//   dbchange <tables>                      SPMT_DATABASE_CHANGE_NOTICE (a DatabaseChangeTable mask or names: 1, Device, SecDevices)
-//   status <DeviceID> <StatusRequestType> <bitmap>                     mrocomplete <TrnHisID> <return code>
-//   exception <text>                       the server's OnException
-//   down | up                              the System Processor link is lost (each connected client gets the connection event,
-//                                          calls return SP_NOT_CONNECTED, Connect fails) | restored (each client that was connected
-//                                          gets the connection event again)
+// One System Processor for every program on this machine: the file sms_sp_events.txt in the folder SMS_SP_DIR (without it, a folder
+// of this process's own). A connected client appends what it sends as a line; every client follows the file and raises each line as
+// its event, in order, the sender included. Lines (by hand too): transaction|alarm|alarmkill <TrnHisID>, acknowledge <TrnHisID> <name>,
+// dbchange <DatabaseChangeTable mask or names>, status <DeviceID> <StatusRequestType> <bitmap>, mrocomplete <TrnHisID> <return code>,
+// exception <text>, down (the link is lost: connected clients get the connection event, calls and Connect fail), up (the link is back:
+// the clients that were connected get the connection event again).
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -24,10 +18,8 @@ using SMS_API_SERVER;
 namespace SmsApiServer
 {
     /// <summary>
-    /// A client of the System Processor on this machine: Connect succeeds for this machine's names (localhost, ".", 127.0.0.1, the host
-    /// name) while the link is up and times out for any other System Processor. While connected it broadcasts what its client sends:
-    /// each transaction with its TrnHisID, each database change, each alarm acknowledgement; RequestStatus gets a device status and
-    /// ExecuteOverride* a completion. Events are raised in order on a pool thread, after the call returns.
+    /// A client of the System Processor: Connect succeeds for this machine's names (localhost, ".", 127.0.0.1, the host name) while the
+    /// link is up and times out for any other. Events are raised in order on a pool thread, after the call returns.
     /// </summary>
     public class SMSAPIServer : SMSAPIIntf
     {
