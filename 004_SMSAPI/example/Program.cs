@@ -17,7 +17,7 @@ static class Program
             api.OnTransaction += t => Console.WriteLine("event: {0}, TrnHisID = {1}", t.SPMessageType, t.trnHisID);
             api.OnDatabaseChange += tables => { foreach (var table in tables) Console.WriteLine("event: database change, table {0}", table.ToString("G")); lastEvent.Set(); };
             api.OnException += e => Console.WriteLine("event: exception, {0}", e.ExceptionMessage);
-            api.OnAlarm += a => Console.WriteLine("event: alarm, TrnHisID = {0}, {1} at {2}", a.trnHisID, a.transactionCode.caption, a.device.caption);
+            api.OnAlarm += a => Console.WriteLine("event: alarm, TrnHisID = {0}, {1} at {2}", a.trnHisID, a.transactionCode?.caption, a.device?.caption);
             api.OnAlarmKill += trnHisID => Console.WriteLine("event: alarm kill, TrnHisID = {0}", trnHisID);
 
             SMSAPIReturnCode rc = api.Connect();

@@ -331,10 +331,12 @@ namespace MercuryCim {
         public static void ShutDown() {
             ShuttingDown = true;
             try {
-                MroListener.CloseSocket();
+                MroListener?.CloseSocket();
+                SettingsFileWatcher.EnableRaisingEvents = false;
                 MercuryScp.GetMercuryMessages("ShutDown - Gather Only");
                 MercuryScp.DetachAllSCPs();
                 MercuryScp.GetMercuryMessages("ShutDown - Gather & Process");
+                MercuryScp.SendStatusTransaction("* mCIM Shutdown Transaction Sent *", 2);
                 Thread.Sleep(2000);     // wait for things to settle out
 
                 MercurySCP.ProcessSPBoundTransactionQueue();
@@ -351,7 +353,6 @@ namespace MercuryCim {
 
                 MscDriverInteractions.UnloadMercuryDriver();
             } finally {
-                MercuryScp.SendStatusTransaction("* mCIM Shutdown Transaction Sent *", 2);
                 SMSSystemProcessor.Disconnect(out bool _);
                 SMSSystemProcessor._smsAPI.Dispose();
             }
