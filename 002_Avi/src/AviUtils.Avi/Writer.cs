@@ -360,7 +360,7 @@ namespace AviUtils.Avi {
 				throw new InvalidOperationException("No stream is attached -- Open must be called before writing audio data.");
 			}
 
-			if (_buffering) {
+			if (HasVideo && _buffering) {
 				UInt32 bufferedDataSize = 0;
 
 				Double firstAudioSampleTime = -1.0d;

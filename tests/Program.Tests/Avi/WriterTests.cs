@@ -75,5 +75,21 @@ namespace Program.Tests.Avi
             string[] chunks = withVideo ? new[] { "00dc", "01wb", "00dc", "01wb", "00dc", "01wb", "ix00", "ix01", "idx1" } : new[] { "00wb", "00wb", "00wb", "ix00", "idx1" };
             Assert.Equal(chunks, seen.GetRange(movi + 1, seen.Count - movi - 1));
         }
+
+        // A buffering writer with a buffer span and no video to interleave with takes every audio write.
+        [Fact]
+        public void BufferedAudioOnlyTakesEveryWrite()
+        {
+            var writer = new Writer(buffering: true, bufferSeconds: 0.1, cameraName: "Camera");
+            writer.SetAudioProperties(new WaveFormatEx { wFormatTag = WAVE_FORMAT.PCM, nChannels = 1, nSamplesPerSec = 8000, wBitsPerSample = 16, nBlockAlign = 2, nAvgBytesPerSec = 16000 });
+            var stream = new MemoryStream();
+            writer.Open(stream);
+            for (int i = 0; i < 5; i++)
+                Assert.True(writer.WriteAudioSamples(new byte[1600]), "audio write " + i);
+            writer.Close(false);
+            var seen = new List<string>();
+            Walk(stream.ToArray(), 12, stream.ToArray().Length, seen);
+            Assert.Equal(5, seen.FindAll(id => id == "00wb").Count);
+        }
     }
 }
