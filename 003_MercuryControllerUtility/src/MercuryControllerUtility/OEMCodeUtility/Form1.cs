@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
@@ -58,7 +59,7 @@ namespace OEMCodeUtility
             // "Microsoft Sans Serif, 8.25" (default) or "Name,8.25" (as UserSettings writes it)
             int comma = setting.LastIndexOf(',');
             float size;
-            if (comma > 0 && float.TryParse(setting.Substring(comma + 1), out size) && size > 0)
+            if (comma > 0 && float.TryParse(setting.Substring(comma + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out size) && size > 0)
                 return new Font(setting.Substring(0, comma).Trim(), size);
             return SystemFonts.DefaultFont;
         }
