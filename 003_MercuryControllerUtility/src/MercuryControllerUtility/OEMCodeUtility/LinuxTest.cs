@@ -43,6 +43,7 @@ namespace OEMCodeUtility
         {
             bool ret = false;
             IPHostEntry IPHost = null;
+            SocketException lastError = null;
             try
             {
                 GetTcpConnections();
@@ -53,7 +54,16 @@ namespace OEMCodeUtility
                 {
                     var ipEndPoint = new IPEndPoint(ip, 4001);
                     var socket = new Socket(ipEndPoint.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
-                    socket.Connect(ipEndPoint);
+                    try
+                    {
+                        socket.Connect(ipEndPoint);
+                    }
+                    catch (SocketException ce)
+                    {
+                        socket.Close();
+                        lastError = ce;
+                        continue;
+                    }
                     socket.Blocking = false;        // non-blocking mode
                     if (socket.Connected)
                     {
@@ -62,6 +72,8 @@ namespace OEMCodeUtility
                         break;                      // break from the loop
                     }
                 }
+                if (!ret && lastError != null)
+                    throw lastError;
             }
             catch (SocketException se)
             {
