@@ -1992,6 +1992,10 @@ namespace OEMCodeUtility
                                     {
                                         if (4 <= nTokens)
                                         {
+                                            if (tokens[3].StartsWith("0x", System.StringComparison.OrdinalIgnoreCase))
+                                            {
+                                                tokens[3] = tokens[3].Substring(2);
+                                            }
                                             for (index =0; index <=  (tokens[3].Length - 1); index++, index++)
                                             {
                                                 string strAesKey = tokens[3].Substring(index, 2);
@@ -2535,8 +2539,6 @@ namespace OEMCodeUtility
                                     nCmndId.use_count = Convert.ToInt16(tokens[136]);
                                     nCmndId.act_time = Convert.ToInt32(tokens[137]);
                                     nCmndId.dact_time = Convert.ToInt32(tokens[138]);
-                                    nCmndId.act_time = 0;
-                                    nCmndId.dact_time = -1;
                                     nCmndId.vac_date = Convert.ToInt16(tokens[139]);
                                     nCmndId.vac_days = Convert.ToInt16(tokens[140]);
                                     nCmndId.tmp_date = Convert.ToInt16(tokens[141]);
@@ -3789,6 +3791,10 @@ namespace OEMCodeUtility
                                     if ((6 <= nTkn) && (nCmnd.dircmnd.nDataLength != 0))
                                     {
                                         nCmnd.dircmnd.nDataLength = 0;
+                                        if (tkn[5].StartsWith("0x", System.StringComparison.OrdinalIgnoreCase))
+                                        {
+                                            tkn[5] = tkn[5].Substring(2);
+                                        }
                                         for (index = 0; index <= (tkn[5].Length - 1); index++, index++)
                                         {
                                             string strData = tkn[5].Substring(index, 2);

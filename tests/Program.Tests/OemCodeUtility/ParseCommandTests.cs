@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Mercury.ScpdNet.Wrapper;
 using OEMCodeUtility;
@@ -28,7 +29,11 @@ namespace Program.Tests.OemCodeUtility
                 Assert.True(Parse("1013 1 0 0 5 1000 " + new string('c', 80) + " " + new string('p', 40)));
                 Assert.True(Parse("207 1 1"));
                 s.WaitFor("SCP-1, ID=");
+                Assert.True(Parse("6304 0 1 0 4242 0 1234 1" + String.Concat(Enumerable.Repeat(" 0", 127)) + " 0 0 1700000000 1800000000 0 0 0 0" + String.Concat(Enumerable.Repeat(" 0", 8))));
+                Assert.True(Parse("212 1 1 0x4142434445464748494A4B4C4D4E4F50"));
                 string log = s.CommandLog;
+                Assert.Contains(" 0 0 1700000000 1800000000 0 0 0 0 ", log);   // the card's activation and deactivation times
+                Assert.Contains("212 1 1 \"ABCDEFGHIJKLMNOP\"", log);
                 Assert.Contains("11 1 32 255 255 0 1 7 8 9 10 -> ok", log);
                 Assert.Contains(" 115200 ", log);
                 Assert.Contains("\"" + new string('c', 64) + "\" \"" + new string('p', 32) + "\"", log);
