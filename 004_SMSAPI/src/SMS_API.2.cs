@@ -134,7 +134,7 @@ public sealed class SMS_DB {
 					if (dr.Read()) {
 						for (int colIdx = 0; colIdx < dr.FieldCount; colIdx++) {
 							if (dr.GetName(colIdx) != "CardholderID") {
-								results.Add(dr.GetName(colIdx), dr.GetString(colIdx));
+								results.Add(dr.GetName(colIdx), dr.IsDBNull(colIdx) ? null : Convert.ToString(dr.GetValue(colIdx)));
 							}
 						}
 					}
