@@ -512,7 +512,7 @@ namespace MercuryCim
                         }
                         else
                         {
-                            Lifecycle.AppendLog($"ReplyMessage SCP-{_replyMessage.SCPId} ser_num {_replyMessage.tran.ser_num} failed to be digested: {errorMessage}", false);
+                            Lifecycle.AppendLog($"ReplyMessage SCP-{_replyMessage.SCPId} ser_num {_replyMessage.tran?.ser_num} failed to be digested: {errorMessage}", false);
                             if (!dbLost) PreDBTranQueue.TryDequeue(out _replyMessage);   // rejected by the database: not retried
                         }
                         CheckIfThrottlingShouldChange("ProcessPreDBTranQueue - MID");
