@@ -280,6 +280,7 @@ namespace MercuryCim
                     break;
 
                 case (int)ControllerTypes.Reader:
+                case (int)ControllerTypes.ReaderTamperContact:
                     bool activeR = BitActive(rm.sts_acr.nExtFeatureStatus, ExtFeaturePoint);
                     result += StatusInterpretationContact(activeR ? 1 : 0, false);
                     break;
