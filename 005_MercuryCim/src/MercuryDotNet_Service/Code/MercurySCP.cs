@@ -450,23 +450,28 @@ namespace MercuryCim
     }
 
 
+    private static readonly object spBoundQueueLock = new object();
+
     public static void ProcessSPBoundTransactionQueue()
     {
       const bool detailed = false;
       if (detailed) AppendLog("ProcessSPBoundTransactionQueue - 0");
       bool bufferFull = false;
-      while (SMSSystemProcessor.ConnectedToSP && (SmsTransactionBuf.Count > 0) && !bufferFull && (SmsTransactionTrackingDict != null))
+      lock (spBoundQueueLock)
       {
-        if (detailed) AppendLog("ProcessSPBoundTransactionQueue - 1");
+        while (SMSSystemProcessor.ConnectedToSP && (SmsTransactionBuf.Count > 0) && !bufferFull && (SmsTransactionTrackingDict != null))
+        {
+          if (detailed) AppendLog("ProcessSPBoundTransactionQueue - 1");
 
-        // SmsTransactionBuf is thread-safe
-        SmsTransactionBuf.TryPeek(out var sqlTran);
-        if (detailed) AppendLog("ProcessSPBoundTransactionQueue - 2");
-        SmsTransactionTrackingDict.TryAdd(sqlTran.trnHisID, sqlTran);   // before sending: the SP's acknowledgement may come first
-        var rtnValue = SendTransactionToSP(sqlTran);
-        if (rtnValue != 0) AppendLog("ProcessSPBoundTransactionQueue - ReturnCode: " + rtnValue);
-        if (rtnValue == SMSAPIReturnCode.BufferFull) bufferFull = SmsTransactionTrackingDict.TryRemove(sqlTran.trnHisID, out _);
-        else SmsTransactionBuf.TryDequeue(out sqlTran);
+          // SmsTransactionBuf is thread-safe; draining is serialized by spBoundQueueLock
+          if (!SmsTransactionBuf.TryPeek(out var sqlTran)) break;
+          if (detailed) AppendLog("ProcessSPBoundTransactionQueue - 2");
+          SmsTransactionTrackingDict.TryAdd(sqlTran.trnHisID, sqlTran);   // before sending: the SP's acknowledgement may come first
+          var rtnValue = SendTransactionToSP(sqlTran);
+          if (rtnValue != 0) AppendLog("ProcessSPBoundTransactionQueue - ReturnCode: " + rtnValue);
+          if (rtnValue == SMSAPIReturnCode.BufferFull) bufferFull = SmsTransactionTrackingDict.TryRemove(sqlTran.trnHisID, out _);
+          else SmsTransactionBuf.TryDequeue(out sqlTran);
+        }
       }
       if (detailed) AppendLog("ProcessSPBoundTransactionQueue - 4");
       var remainingCnt = SmsTransactionBuf.Count;
