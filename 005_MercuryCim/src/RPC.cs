@@ -372,10 +372,10 @@ namespace MercuryCim
             string command = string.Format(
                 ConfigCommandFormattingString(enCfgCmnd.CC_CONFIG_DEVICE, 25),
                 oem_code, scpId, ser_num_low, ser_num_high,
-                model, pwr_fail_mask, rev_major, rev_minor, nSioPort, nTransactions,
-                nSio, nMp, nCp, nAcr, nAlvl,
-                gmtOffset, nTrgr, nMpg, nProc, nDstID,
-                nTz, nHol, nTranLimit, nLanguages, nOperModes);
+                rev_major, rev_minor, nSioPort, nTransactions,
+                nSio, nMp, nCp, nAcr, nAlvl, nTrgr, nProc,
+                gmtOffset, nDstID, nTz, nHol, nMpg, nTranLimit,
+                pwr_fail_mask, nOperModes, model, nLanguages);
 
             SendAndTrackConfigCommand(scpId, command, string.Format("Token SCP Configuration command sent to unrecognized SCP-{0}: {1}", scpId, command));
         }
