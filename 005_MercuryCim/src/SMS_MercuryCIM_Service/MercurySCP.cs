@@ -354,7 +354,7 @@ namespace MercuryCim
         private void FinishScpAsync(short scpId)
         {
             var scpIdent = scpIdList.Locate(scpId);
-            LogMsg(scpIdent, $">>> FinishScpAsync SCP-{scpId} : {scpIdent.CurrentAction.Kind} completed", false);
+            LogMsg(scpIdent, $">>> FinishScpAsync SCP-{scpId} : {scpIdent.CurrentAction?.Kind} completed", false);
 
             bool startedPending = false;
             bool hEntered = false;
@@ -378,7 +378,7 @@ namespace MercuryCim
             }
             if (startedPending)
             {
-                LogMsg(scpIdent, $">>> FinishScpAsync SCP-{scpId} : {scpIdent.CurrentAction.Kind} was pending, now current", false);
+                LogMsg(scpIdent, $">>> FinishScpAsync SCP-{scpId} : {scpIdent.CurrentAction?.Kind} was pending, now current", false);
             }
         }
 
