@@ -153,12 +153,12 @@ namespace MercuryCim {
             if (!exceptionOccurred) {
                 MscDriverInteractions.LoadMercuryDriver(out exceptionOccurred);
                 //-------------------------------------------------------------
-                if (!exceptionOccurred & !MercuryScp.SendDriverDefinition(HostName, ref wRet, ref HostDeviceID)) {
+                if (!exceptionOccurred && !MercuryScp.SendDriverDefinition(HostName, ref wRet, ref HostDeviceID)) {
                     MercuryScp.LogMsg(wRet);
                     exceptionOccurred = true;
                 }
                 //--------------------------------------------------------------
-                if (!exceptionOccurred & !MercuryScp.SendChannelConfig(HostDeviceID, ref wRet, ref HostPortDeviceID)) {
+                if (!exceptionOccurred && !MercuryScp.SendChannelConfig(HostDeviceID, ref wRet, ref HostPortDeviceID)) {
                     MercuryScp.LogMsg(wRet);
                     exceptionOccurred = true;
                 }
@@ -166,7 +166,7 @@ namespace MercuryCim {
             //--------------------------------------------------------------
             // Update local data structures
             //-------------------------------------------------------------
-            if (!exceptionOccurred & !MercuryScp.RefreshAssignedSCPs(ref wRet)) {
+            if (!exceptionOccurred && !MercuryScp.RefreshAssignedSCPs(ref wRet)) {
                 MercuryScp.LogMsg(wRet);
                 exceptionOccurred = true;
             }
