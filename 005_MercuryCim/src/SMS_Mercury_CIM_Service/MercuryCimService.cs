@@ -75,7 +75,8 @@ namespace MercuryCim
         protected override void OnStop()
         {
             Lifecycle.ShuttingDown = true;
-            _startThread?.Join();
+            if (_startThread != null && _startThread != Thread.CurrentThread)
+                _startThread.Join();
             AppendLog("Service Stopping", true);
             if (_started)
                 Lifecycle.ShutDown();
