@@ -54,6 +54,7 @@ namespace MercuryCim {
                                                DateTime.Now.AddSeconds(nextCleanupSeconds)), true);
                 } catch (Exception except) {
                     Lifecycle.ShowException(except);
+                    Lifecycle.timerGrowingTablesCleanup.Start();
                 }
             }
         }
