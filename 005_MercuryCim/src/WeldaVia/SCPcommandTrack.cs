@@ -288,7 +288,7 @@ public class SCPcommandTrack
 				if (olderThan == null)
 					ConfigCommandTagList.RemoveAll(x => ((x.Scpid == scpID) && (x.Sent != null) && ((DateTime)x.Sent < sentCutoff)));
 				else
-					ConfigCommandTagList.RemoveAll(x => ((x.Scpid == scpID) && (x.Posted < olderThan) && (x.Sent != null) && ((DateTime)x.Sent < sentCutoff)));
+					ConfigCommandTagList.RemoveAll(x => ((x.Scpid == scpID) && (x.Posted < olderThan) && ((x.Sent == null) || ((DateTime)x.Sent < sentCutoff))));
 			}
 		}
 	}
