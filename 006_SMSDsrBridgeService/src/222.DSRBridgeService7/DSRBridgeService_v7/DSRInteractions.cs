@@ -447,12 +447,14 @@ namespace DSRBridge
 				if (!dsrStatus.lastTimeDsrGotOnlineSpecified)
 				{
 					Lifecycle.AppendLog("*** DSR Not Available ***", logToWindows: true);
+					if (Lifecycle.AutoSyncCountdown.Interval > 0) { Lifecycle.AutoSyncCountdown.Start(); }
 					return;
 				}
 			}
 			catch
 			{
 				Lifecycle.AppendLog("*** DSR Not Available ***", logToWindows: true);
+				if (Lifecycle.AutoSyncCountdown.Interval > 0) { Lifecycle.AutoSyncCountdown.Start(); }
 				return;
 			}
 
@@ -946,6 +948,7 @@ namespace DSRBridge
 			{
 				aSMSguids.Add(spReader.GetGuid(0));
 			}
+			spReader.Close();
 
 			List<Guid> aDSRguids = new List<Guid>();
 			foreach (var x in allDSRids)
