@@ -1,6 +1,7 @@
 #region
 
 using System;
+using System.Globalization;
 using System.Windows.Forms;
 using OEMCodeUtility.Properties;
 
@@ -123,9 +124,9 @@ namespace OEMCodeUtility
     {
       if (fontDialog1.ShowDialog() == DialogResult.OK)
       {
-        if (String.Compare(FontText.Text, fontDialog1.Font.FontFamily.Name + "," + fontDialog1.Font.Size) != 0)
+        if (String.Compare(FontText.Text, fontDialog1.Font.FontFamily.Name + "," + fontDialog1.Font.Size.ToString(CultureInfo.InvariantCulture)) != 0)
           MessageBox.Show("You must Restart Application for font change to take affect", "User Properties");
-        FontText.Text = fontDialog1.Font.FontFamily.Name + "," + fontDialog1.Font.Size;
+        FontText.Text = fontDialog1.Font.FontFamily.Name + "," + fontDialog1.Font.Size.ToString(CultureInfo.InvariantCulture);
       }
     }
   }
