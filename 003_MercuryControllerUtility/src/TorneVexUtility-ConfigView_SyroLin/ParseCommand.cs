@@ -2056,6 +2056,10 @@ namespace OEMCodeUtility
                                     {
                                         if (5 <= nTokens)
                                         {
+                                            if (tokens[4].StartsWith("0x", System.StringComparison.OrdinalIgnoreCase))
+                                            {
+                                                tokens[4] = tokens[4].Substring(2);
+                                            }
                                             for (index = 0; index <= (tokens[4].Length - 1); index++, index++)
                                             {
                                                 string strAesKey = tokens[4].Substring(index, 2);
@@ -3521,6 +3525,10 @@ namespace OEMCodeUtility
                                     if ((nCmndId.nRmsSize == 0) && (6 <= nTokens))
                                     {
                                         nCmndId.nOffset = Convert.ToInt32(tokens[3]);
+                                        if (tokens[5].StartsWith("0x", System.StringComparison.OrdinalIgnoreCase))
+                                        {
+                                            tokens[5] = tokens[5].Substring(2);
+                                        }
                                         for (index = 0; index <= (tokens[5].Length - 1); index++, index++)
                                         {
                                             string strNvMem = tokens[5].Substring(index, 2);
