@@ -299,6 +299,7 @@ namespace DSRBridge
 				catch (Exception exc)
 				{
 					Lifecycle.ShowException(exc);
+					Lifecycle.timerGrowingTablesCleanup.Start();
 				}
 			}
 		}
