@@ -1,820 +1,591 @@
 using System;
-using System.Data;
 using System.Collections.Concurrent;
-using System.ServiceProcess;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.IO;
 using System.Linq;
-using System.Text;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Mercury.ScpdNet.Wrapper;
+using MercuryCim.Properties;
+using Microsoft.Win32;
 
 namespace MercuryCim
 {
     public partial class MercurySCP
     {
-        private string Process_Relay_StatusRequest(int ContDeviceID, int SourceType, int SourceNumber, int StatusRequestDeviceID, string response, short? scpId)
+        #region Public properties, indexers, and private fields
+        public ScpIdList scpIdList = new ScpIdList();
+
+        public TransactionTupleList mscIgnoredTranTuples = new TransactionTupleList();
+        public SCPcommandTrack commandTrack = new SCPcommandTrack();
+
+        private readonly object OemCodeLicenseLock = new object();
+
+        private readonly object MscpLock = new object();
+
+        private readonly List<enSCPReplyType> PriorityReplyTypes = new List<enSCPReplyType>
         {
-            // This will convert the StatusRequestDeviceID to the corresponding acr device if that device
-            // has been commanded by Access Manager.
-            int? rt = FetchRelayACR(scpId.Value, StatusRequestDeviceID, out int? relayDeviceID, out int? relayType, out int? elevatorRelayNumber);
-            if (rt.HasValue)
+            enSCPReplyType.SCP_POLLREPLY_NAK,
+            enSCPReplyType.SCP_POLLREPLY_ID,
+            enSCPReplyType.SCP_POLLREPLY_CARD_STAT_BLOCK,
+            enSCPReplyType.SCP_POLLREPLY_CMND_STS,
+            enSCPReplyType.SCPEX_POLLREPLY_CARD_STATUS_BLOCK_2
+        };
+        private readonly ConcurrentQueue<SCPReplyMessagePlus> ScpRmRegularQueue = new ConcurrentQueue<SCPReplyMessagePlus>();
+        private readonly ConcurrentQueue<SCPReplyMessagePlus> ScpRmPriorityQueue = new ConcurrentQueue<SCPReplyMessagePlus>();
+        private readonly ConcurrentDictionary<SCPReplyMessageKey, SCPReplyMessagePlus> StatusResponseDict = new ConcurrentDictionary<SCPReplyMessageKey, SCPReplyMessagePlus>();
+        #endregion
+
+        #region Constructor
+        public MercurySCP()
+        {
+            _IsSioFirmwareDownloadInProgress = false;
+
+            scpIdList.OnListText += LogMsg;
+            string appPath = Application.ExecutablePath;
+            string appName = Path.GetFileNameWithoutExtension(appPath);
+            string appDir = Path.GetDirectoryName(appPath);
+            scpIdList.DataPath = Path.Combine(appDir, appName);
+            scpIdList.OemCodeConversionLicenseFilename = Path.Combine(appDir, ScpIdList.oemCodeConversionLicenseFilename);
+            if (!Directory.Exists(scpIdList.DataPath))
             {
-                // for readers that are in-Access Manager commands, we target the replies to the ACR device
-                SourceType = (int)ControllerTypes.Reader;
-                SourceNumber = rt.Value;
+                Directory.CreateDirectory(scpIdList.DataPath);
             }
 
-            string mpCommandStr;
-            string logLabel;
-            int? tracker = null;
-            Mercury.ScpdNet.Wrapper.enSCPReplyType replyType;
-            bool elevatorRelay = relayType == 3;
+            commandTrack.OnListText += LogMsg;
+        }
+        #endregion
 
-            switch (SourceType)
+        #region Logging
+        private void LogMsg(short scpid, string msg, bool toServiceLog = true, bool toMSCDebugFile = false)
+        {
+            ScpIdList.ScpIdentity scp = scpIdList.Locate(scpid);
+            LogMsg((scp == null ? "" : scp.MUDI + " ") + msg, toServiceLog, toMSCDebugFile);
+        }
+
+        public void LogMsg(string msg)
+        {
+            Lifecycle.AppendLog(msg);
+        }
+
+        public void LogMsg(MercuryUniqueDeviceIdentifier mudi, string msg, bool logToWindows = false)
+        {
+            Lifecycle.AppendLog(mudi + " " + msg, logToWindows);
+        }
+
+        public void LogMsg(ScpIdList.ScpIdentity ident, string msg, bool logToWindows = false)
+        {
+            LogMsg(ident.MUDI, msg, logToWindows);
+        }
+        #endregion
+
+        #region GetMercuryMessages
+        public void GetMercuryMessages(string context)
+        {
+            string procName = MethodBase.GetCurrentMethod().Name;
+            int enqueueCounter = 0;
+            int priorityCounter = 0;
+            bool fnRm;
+            bool perScpId = false;
+            SCPReplyMessagePlus rpyObj;
+            try
             {
-                case (int)ControllerTypes.ControlPoint:
-                    mpCommandStr = string.Format(ConfigCommandFormattingString(Mercury.ScpdNet.Wrapper.enCfgCmnd.enGetCpSts, 3, false), scpId, SourceNumber, 1);
-                    logLabel = "Control Point Status Request";
-                    tracker = SendAndTrackConfigCommand(scpId.Value, mpCommandStr, $"{logLabel} Sent to SCP-{scpId} MP-{SourceNumber}: {mpCommandStr}");
-                    replyType = Mercury.ScpdNet.Wrapper.enSCPReplyType.enSCPReplySrCp;
-                    break;
-                case (int)ControllerTypes.Reader:
-                    if (elevatorRelay)
+                do
+                {
+                    fnRm = false;
+                    rpyObj = InstanceReplyMessage();
+                    if (perScpId)
                     {
-                        mpCommandStr = string.Format(ConfigCommandFormattingString(Mercury.ScpdNet.Wrapper.enCfgCmnd.enGetElevRelaySts, 3, false), scpId, SourceNumber, 1);
-                        logLabel = "Elevator Relay Status Request";
-                        replyType = Mercury.ScpdNet.Wrapper.enSCPReplyType.enSCPReplyElevRelaySts;
+                        for (short scpid = 1; scpid < short.MaxValue && !Lifecycle.ShuttingDown; scpid++)
+                        {
+                            if (rpyObj.GetScpMessage(scpid))
+                            {
+                                fnRm = true;
+                                EnqueueAndReinstance(ref enqueueCounter, ref priorityCounter, ref rpyObj, scpid, true);
+                            }
+                        }
                     }
                     else
                     {
-                        mpCommandStr = string.Format(ConfigCommandFormattingString(Mercury.ScpdNet.Wrapper.enCfgCmnd.enGetAcrSts, 3, false), scpId, SourceNumber, 1);
-                        logLabel = "Access Control Reader Status Request";
-                        replyType = Mercury.ScpdNet.Wrapper.enSCPReplyType.enSCPReplySrAcr;
+                        // this DLL method does not populate .id even when it should
+                        if (rpyObj.GetMessage()) 
+                        {
+                            fnRm = true;
+                            // ReSharper disable once ConditionIsAlwaysTrueOrFalse
+                            if ((int)rpyObj.ReplyType != 1) // Don't enqueue the 1*
+                            {
+                                EnqueueAndReinstance(ref enqueueCounter, ref priorityCounter, ref rpyObj, null, true);
+                            }
+                        }
                     }
-                    tracker = SendAndTrackConfigCommand(scpId.Value, mpCommandStr, $"{logLabel} Sent to SCP-{scpId} ACR-{SourceNumber} RelayType-{relayType}: {mpCommandStr}");
-                    break;
-                default:
-                    throw new Exception($"Process_Relay_StatusRequest: Unanticipated SourceType {SourceType} received for StatusRequestDeviceID {StatusRequestDeviceID}");
+                    Thread.Sleep(fnRm ? 1 : 50);
+                } while (fnRm && !Lifecycle.TransactionLogReportingThrottled && !Lifecycle.ShuttingDown);
             }
-
-            if (tracker != null)
+            catch (Exception ex)
             {
-                int MIN_SECONDS_FOR_SCP_COMMAND_STRING_WAIT = 1;
-                int MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT = 10 * 1; // set to larger number for debug
-                AwaitCmndStatus(scpId.Value, tracker.Value, $"{logLabel} {mpCommandStr}", MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT);
-                SCPReplyMessagePlus cp = null;
-                SCPReplyMessageKey rm_key = new SCPReplyMessageKey(ContDeviceID, replyType, SourceNumber);
+                Lifecycle.ShowException(ex, procName);
+            }
+            if (enqueueCounter + priorityCounter > 0 && Lifecycle.LogEventsAndUpdates)
+            {
+                LogMsg($"{procName} enqueued {enqueueCounter} regular & {priorityCounter} priority ReplyMessages via {context}{(Lifecycle.TransactionLogReportingThrottled ? " (Throttled)" : "")}");
+            }
+        }
 
-                DateTime startTime = DateTime.Now;
-                const int MAX_SECONDS_TO_WAIT_FOR_RELAY_STATUS_REPLY_MESSAGE = 15;
-                var giveupTime = startTime.AddSeconds(MAX_SECONDS_TO_WAIT_FOR_RELAY_STATUS_REPLY_MESSAGE);
+        /// <summary>
+        /// For convenience only
+        /// </summary>
+        /// <param name="enqueueCounter"></param>
+        /// <param name="priorityCounter"></param>
+        /// <param name="rpyObj"></param>
+        /// <param name="scpid"></param>
+        /// <param name="skipThrottleCheck"></param>
+        private void EnqueueAndReinstance(
+            ref int enqueueCounter, ref int priorityCounter,
+            ref SCPReplyMessagePlus rpyObj,
+            short? scpid, bool skipThrottleCheck)
+        {
+            AddToScpRmQueues(ref enqueueCounter, ref priorityCounter, rpyObj, scpid, skipThrottleCheck);
+            rpyObj = InstanceReplyMessage();
+        }
 
-                bool foundIt;
-                bool timedOut;
+        private static SCPReplyMessagePlus InstanceReplyMessage()
+        {
+            SCPReplyMessagePlus newRm = new SCPReplyMessagePlus { ReplyBuffer = new SCPReply { rpyBuffer = new byte[3072] } };
+            return newRm;
+        }
 
-                do
+        /// <summary>
+        /// (repeatedly) called by GetMercuryMessages
+        /// </summary>
+        /// <param name="regularCounter"></param>
+        /// <param name="priorityCounter"></param>
+        /// <param name="rpyObj">as returned by MSC Service</param>
+        /// <param name="requestedFromScpID">only used and then only non-null for eponymous result</param>
+        /// <param name="skipThrottleCheck">passed to eponymous call</param>
+        private void AddToScpRmQueues(ref int regularCounter, ref int priorityCounter, SCPReplyMessagePlus rpyObj, short? requestedFromScpID, bool skipThrottleCheck)
+        {
+            string procName = MethodBase.GetCurrentMethod().Name;
+            bool priority = PriorityReplyTypes.Contains((enSCPReplyType)rpyObj.ReplyType) || SioJustConnected(rpyObj);
+
+            int? contDeviceID = scpIdList.SmsDeviceID((short)rpyObj.SCPId);
+            if (contDeviceID == null && !priority)
+            {
+                return;
+            }
+            rpyObj.ContDeviceID = contDeviceID ?? 0;
+            rpyObj.ReaderTypeID = LookupReaderTypeID(rpyObj);
+            rpyObj.LocalTime = TranLocalTime(rpyObj);
+            rpyObj.RequestedFromScpID = requestedFromScpID;
+            rpyObj.Priority = priority;
+
+            scpIdList.ResetScpPingTimer((short)rpyObj.SCPId);
+            try
+            {
+                if (priority)
                 {
-                    System.Threading.Thread.Sleep(50);
-
-                    var itemGetIt = StatusResponseDict.TryGetValue(rm_key, out cp);
-                    foundIt = ((itemGetIt == true) && (cp != null));
-
-                    timedOut = DateTime.Now > giveupTime;
+                    ScpRmPriorityQueue.Enqueue(rpyObj);
+                    priorityCounter++;
                 }
-                while ((timedOut != true) && (foundIt != true));
-
-                if (elevatorRelay && (cp != null))
+                else if (JustStoreIt(rpyObj)) // As in status responses to other-host requests (status only but no errors)
                 {
-                    byte relayStatus = cp.elev_relay_info.status[elevatorRelayNumber.Value - 1];
-                    response = "<B><FONT color=\"clBlack\">Relay Status: </FONT></B>" + StatusInterpretationElevatorRelay(relayStatus);
-                }
-                else if ((cp == null) || (cp.sts_acr == null) || ReaderIsOnline(cp.sts_acr.rdr_status))
-                {
-                    if (timedOut != true)
-                    {
-                        if (SourceType == (int)ControllerTypes.ControlPoint)
-                        {
-                            response = StatusInterpretationCP(cp, SourceType);
-                        }
-                        else
-                        {
-                            bool? normallyOpen = FetchIsNormallyOpenRelay(scpId.Value, relayDeviceID.Value, relayType.Value);
-                            response = "<B><FONT color=\"clBlack\">Relay Status: </FONT></B>" + StatusInterpretationRelay(cp.sts_acr.strk_status & 255, normallyOpen);
-                        }
-                    }
+                    JustStoreDoNotQueue(rpyObj);
                 }
                 else
                 {
-                    // "0x8" bit on means device is offline, "0x80" bit on means device is not attached
-                    response = $"Reader is not online (0x{(cp.sts_acr.rdr_status).ToString("X2")})";
-                }
-
-                StatusResponseDict.TryRemove(rm_key, out cp);
-            }
-
-            return response;
-        }
-
-        private string StatusInterpretationElevatorRelay(byte relayStatus)
-        {
-            switch (relayStatus)
-            {
-                case 0:
-                    return "Secured";
-                case 1:
-                    return "Public";
-                case 2:
-                    return "Disabled";
-                default:
-                    return "Unknown (" + relayStatus.ToString() + ")";
-            }
-        }
-
-        private static string StatusInterpretationCP(SCPReplyMessagePlus rm, int SourceType)
-        {
-            string response = "<B><FONT color=\"clBlack\">Relay Status: </FONT></B>";
-
-            if (SourceType == (int)ControllerTypes.ControlPoint) {
-                response += StatusInterpretationRelay(rm.sts_cp.status[0] & 255, true);
-            }
-            else
-                throw new Exception($"StatusInterpretationCP: Unanticipated SourceType {SourceType} received for ProcessRelayStatusRequest");
-
-            return response.Replace(", ", System.Environment.NewLine);
-        }
-
-        private string Process_Contact_StatusRequest(int ContDeviceID, int SourceType, int SourceNumber, int ExtFeaturePoint, int StatusRequestDeviceID, string response, short? scpId)
-        {
-            /*
-             * This function is the driver for status requests for controller points.
-             */
-            string method = System.Reflection.MethodBase.GetCurrentMethod().Name;
-
-            string mpCommandStr = null;
-            int? tracker = null;
-            string logLabel = null;
-            Mercury.ScpdNet.Wrapper.enSCPReplyType SCPReplyTypeCode;
-            int replyNumber;
-
-            switch (SourceType)
-            {
-                case (int)ControllerTypes.SCP: //ctSCP
-                    mpCommandStr = string.Format(ConfigCommandFormattingString(Mercury.ScpdNet.Wrapper.enCfgCmnd.enGetScpID, 1, false), scpId);
-                    logLabel = "SCP ID Report Request";
-                    tracker = SendAndTrackConfigCommand(scpId.Value, mpCommandStr, $"{logLabel} Sent to SCP-{scpId}: {mpCommandStr}");
-                    SCPReplyTypeCode = Mercury.ScpdNet.Wrapper.enSCPReplyType.enSCPReplyScpId;
-                    replyNumber = scpId.Value;
-                    break;
-
-                case (int)ControllerTypes.SIO: //ctSIO
-                case (int)ControllerTypes.SIOTamperInput:
-                    mpCommandStr = string.Format(ConfigCommandFormattingString(Mercury.ScpdNet.Wrapper.enCfgCmnd.enGetSioSts, 3, false), scpId, SourceNumber, 1);
-                    logLabel = "SIO Status Request";
-                    tracker = SendAndTrackConfigCommand(scpId.Value, mpCommandStr, $"{logLabel} Sent to SCP-{scpId} SIO-{SourceNumber}: {mpCommandStr}");
-                    SCPReplyTypeCode = Mercury.ScpdNet.Wrapper.enSCPReplyType.enSCPReplySrSio;
-                    replyNumber = SourceNumber;
-                    break;
-
-                case (int)ControllerTypes.MP: //ctMP
-                    mpCommandStr = string.Format(ConfigCommandFormattingString(Mercury.ScpdNet.Wrapper.enCfgCmnd.enGetMpSts, 3, false), scpId, SourceNumber, 1);
-                    logLabel = "Monitor Point Status Request";
-                    tracker = SendAndTrackConfigCommand(scpId.Value, mpCommandStr, $"{logLabel} Sent to SCP-{scpId} MP-{SourceNumber}: {mpCommandStr}");
-                    SCPReplyTypeCode = Mercury.ScpdNet.Wrapper.enSCPReplyType.enSCPReplySrMp;
-                    replyNumber = SourceNumber;
-                    break;
-
-                case (int)ControllerTypes.Reader: //ctReader
-                case (int)ControllerTypes.ReaderTamperContact:
-                case (int)ControllerTypes.ReaderDoorContact:
-                case (int)ControllerTypes.ReaderREXContact:
-                case (int)ControllerTypes.ReaderREXAuxContact:
-                    mpCommandStr = string.Format(ConfigCommandFormattingString(Mercury.ScpdNet.Wrapper.enCfgCmnd.enGetAcrSts, 3, false), scpId, SourceNumber, 1);
-                    logLabel = "Access Control Reader Status Request";
-                    tracker = SendAndTrackConfigCommand(scpId.Value, mpCommandStr, $"{logLabel} Sent to SCP-{scpId} ACR-{SourceNumber}: {mpCommandStr}");
-                    SCPReplyTypeCode = Mercury.ScpdNet.Wrapper.enSCPReplyType.enSCPReplySrAcr;
-                    replyNumber = SourceNumber;
-                    break;
-                default:
-                    throw new Exception($"{method}: Unanticipated SourceType {SourceType} received for StatusRequestDeviceID {StatusRequestDeviceID}");
-            }
-
-            if (tracker != null)
-            {
-                int MIN_SECONDS_FOR_SCP_COMMAND_STRING_WAIT = 1;
-                int MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT = 10 * 1; // set to larger number for debug
-                AwaitCmndStatus(scpId.Value, tracker.Value, $"{logLabel} {mpCommandStr}", MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT);
-
-                SCPReplyMessagePlus cp = null;
-
-                SCPReplyMessageKey rm_key = new SCPReplyMessageKey(ContDeviceID, SCPReplyTypeCode, replyNumber);
-
-                DateTime giveupTime = DateTime.Now.AddSeconds(5); //MAX_SECONDS_TO_WAIT_FOR_MP_POINT_STATUS_REPLY_MESSAGE
-                Func<bool> abandon = () => DateTime.Now > giveupTime;
-
-                bool found = false;
-                bool abandoned;
-
-                do
-                {
-                    System.Threading.Thread.Sleep(50);
-                    found = StatusResponseDict.TryGetValue(rm_key, out cp);
-                    found = found && (cp != null);
-                    abandoned = abandon();
-                } while ((abandoned != true) && (found == false));
-
-                LogReplyMessageXML(cp, $"   {logLabel}: ");
-
-                if (new int[] { (int)Mercury.ScpdNet.Wrapper.enSCPReplyType.enSCPReplyRdrRelayGrp, (int)Mercury.ScpdNet.Wrapper.enSCPReplyType.enSCPReplySrAcr }.Contains((int)SCPReplyTypeCode))
-                {
-                    bool rdr_online = (cp == null) || ReaderIsOnline(cp.sts_acr.rdr_status);
-                    if (!rdr_online)
-                    {
-                        // "0x8" bit on means device is offline, "0x80" bit on means device is not attached
-                        response = $"Reader is not online (0x{(cp.sts_acr.rdr_status).ToString("X2")})";
-                    }
-                    else if (abandoned != true)
-                    {
-                        response = StatusInterpretationMP(scpId.Value, cp, SourceType, SourceNumber, ExtFeaturePoint, StatusRequestDeviceID);
-                    }
-                }
-                else if (abandoned != true) // CP or other
-                {
-                    response = StatusInterpretationMP(scpId.Value, cp, SourceType, SourceNumber, ExtFeaturePoint, StatusRequestDeviceID);
-                }
-
-                _ = StatusResponseDict.TryRemove(rm_key, out cp);
-            }
-            return response;
-        }
-
-        private string StatusInterpretationMP(short scpId, SCPReplyMessagePlus rm, int SourceType, int SourceNumber, int ExtFeaturePoint, int DeviceID)
-        {
-            string method = System.Reflection.MethodBase.GetCurrentMethod().Name;
-
-            System.Nullable<int> contactTypeID = ContactTypeID(scpId, $"DeviceID = {DeviceID}");
-
-            LogMsg(scpId, $"{method} contactTypeID: {contactTypeID}{(contactTypeID.HasValue ? "" : $"is NULL because DeviceID is for ExtFeaturePoint {ExtFeaturePoint}")}");
-
-            string result = "<B><FONT color=\"clBlack\">Contact Status: </FONT></B>";
-
-            switch (SourceType)
-            {
-                case (int)ControllerTypes.SCP:
-                    if (SourceNumber == 0) {
-                        result += StatusInterpretationContact(rm.id.scp_in_1, false);
-                    }
-
-                    if (SourceNumber == 1) {
-                        result += StatusInterpretationContact(rm.id.scp_in_2, false);
-                    }
-                    break;
-
-                case (int)ControllerTypes.SIO:
-                    result += StatusInterpretationContact(rm.sts_sio.ct_stat, false);
-                    break;
-
-                case (int)ControllerTypes.SIOTamperInput:
-                    result += StatusInterpretationContact(rm.sts_sio.pw_stat, false);
-                    break;
-
-                case (int)ControllerTypes.MP:
-                    bool? normallyOpen = FetchIsNormallyOpenContact(scpId, DeviceID);
-                    result += StatusInterpretationContact(rm.sts_mp.status[0] & 255, normallyOpen);
-                    break;
-
-                case (int)ControllerTypes.Reader:
-                case (int)ControllerTypes.ReaderTamperContact:
-                    bool activeR = BitActive(rm.sts_acr.nExtFeatureStatus, ExtFeaturePoint);
-                    result += StatusInterpretationContact(activeR ? 1 : 0, false);
-                    break;
-
-                case (int)ControllerTypes.ReaderDoorContact:
-                    bool? normallyOpenRDC = FetchIsNormallyOpenContact(scpId, DeviceID);
-                    result += StatusInterpretationContact(rm.sts_acr.door_status & 255, normallyOpenRDC);
-                    break;
-
-                case (int)ControllerTypes.ReaderREXContact:
-                    bool? normallyOpenRREXC = FetchIsNormallyOpenContact(scpId, DeviceID);
-                    result += StatusInterpretationContact(rm.sts_acr.rex_status0 & 255, normallyOpenRREXC);
-                    break;
-                
-                case (int)ControllerTypes.ReaderREXAuxContact:
-                    bool? normallyOpenRREXAC = FetchIsNormallyOpenContact(scpId, DeviceID);
-                    result += StatusInterpretationContact(rm.sts_acr.rex_status1 & 255, normallyOpenRREXAC);
-                    break;
-
-                default:
-                    throw new Exception($"{method}: Unanticipated SourceType {SourceType} received for ProcessContactStatusRequest");
-            }
-
-            return result.Replace(", ", System.Environment.NewLine); // treat comma as line break
-        }
-
-        private string Process_Reader_StatusRequest(int ContDeviceID, int SourceNumber, int readerDeviceID, string response, short? scpId)
-        {
-            // Send requests
-            string mpCommandStr = string.Format(ConfigCommandFormattingString(Mercury.ScpdNet.Wrapper.enCfgCmnd.enGetAcrSts, 3, false), scpId, SourceNumber, 1);
-            System.Nullable<int> trackingNumberAcr = SendAndTrackConfigCommand(scpId.Value, mpCommandStr, $"Access Control Reader Status Request Sent to SCP-{scpId} ACR-{SourceNumber}: {mpCommandStr}");
-
-            System.Data.DataRow row = scpIdList.Dset(scpId.Value).Tables[tnACRs].Select($"ReaderDeviceID = {readerDeviceID}").First();
-            int physicalSio = NthInt(row["rdr"], 0, ','); // SIO number of the reader
-
-            row = scpIdList.Dset(scpId.Value).Tables[tnSIO].Select($"SioNo = {physicalSio}").First();
-            int rdr_physicalPort = row.Field<int>("PhysicalPortNo");
-            bool rdr_onboard = rdr_physicalPort == 3;
-            LogMsg(scpId.Value, $"StatusRequestDeviceID {readerDeviceID}, rdr_sio_number {physicalSio}, physicalPortNo {rdr_physicalPort}, onboard {rdr_onboard}");
-            
-            string mpCommandStr2;
-            System.Nullable<int> trackingNumber;
-            Mercury.ScpdNet.Wrapper.enSCPReplyType expectReplyType;
-            int SCPSioNum;
-            if (rdr_onboard)
-            {
-                mpCommandStr2 = string.Format(ConfigCommandFormattingString(Mercury.ScpdNet.Wrapper.enCfgCmnd.enGetScpID, 1, false), scpId);
-                trackingNumber = SendAndTrackConfigCommand(scpId.Value, mpCommandStr2, $"SCP ID Report Request Sent to SCP-{scpId}: {mpCommandStr2}");
-                expectReplyType = Mercury.ScpdNet.Wrapper.enSCPReplyType.enSCPReplyScpId;
-                SCPSioNum = scpId.Value;
-            }
-            else
-            {
-                mpCommandStr2 = string.Format(ConfigCommandFormattingString(Mercury.ScpdNet.Wrapper.enCfgCmnd.enGetSioSts, 3, false), scpId, physicalSio, 1);
-                trackingNumber = SendAndTrackConfigCommand(scpId.Value, mpCommandStr2, $"SIO Status Request Sent to SCP-{scpId} SIO-{physicalSio}: {mpCommandStr2}");
-                expectReplyType = Mercury.ScpdNet.Wrapper.enSCPReplyType.enSCPReplySrSio;
-                SCPSioNum = physicalSio;
-            }
-
-            if ((trackingNumberAcr != null) && (trackingNumber != null))
-            {
-                int MIN_SECONDS_FOR_SCP_COMMAND_STRING_WAIT = 1;
-                int MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT = 10 * 1; // set to larger number for debug
-                AwaitCmndStatus(scpId.Value, trackingNumberAcr.Value, $"for ACR status request {mpCommandStr}", MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT);
-                AwaitCmndStatus(scpId.Value, trackingNumber.Value, $"for {(rdr_onboard ? "SCP" : tnSIO)} status request {mpCommandStr2}", MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT);
-
-                SCPReplyMessagePlus rm_acr;
-                SCPReplyMessagePlus rm_parent;
-                SCPReplyMessageKey rm_parent_key = new SCPReplyMessageKey(ContDeviceID, expectReplyType, SCPSioNum);
-                SCPReplyMessageKey rm_acr_key = new SCPReplyMessageKey(ContDeviceID, Mercury.ScpdNet.Wrapper.enSCPReplyType.enSCPReplySrAcr, SourceNumber);
-
-                DateTime startTime = DateTime.Now;
-                const int MAX_SECONDS_TO_WAIT_FOR_REPLY_MESSAGE = 5;
-                var giveupTime = startTime.AddSeconds(MAX_SECONDS_TO_WAIT_FOR_REPLY_MESSAGE);
-                Func<bool> abandon = () => DateTime.Now > giveupTime;
-                bool timedOut;
-
-                var foundIt = false;
-                
-                do
-                {
-                    System.Threading.Thread.Sleep(50);
-
-                    var found_acr = StatusResponseDict.TryGetValue(rm_acr_key, out rm_acr);
-                    found_acr = found_acr && rm_acr != null;
-
-                    var found_parent = StatusResponseDict.TryGetValue(rm_parent_key, out rm_parent);
-                    found_parent = found_parent && rm_parent != null;
-
-                    foundIt = found_acr && found_parent;
-                    timedOut = abandon();
-                } while ((timedOut != true) && (foundIt != true));
-
-                if (timedOut != true)
-                {
-                    response = StatusInterpretationACR(readerDeviceID, scpId.Value, rm_acr, rm_parent, rdr_onboard);
-                }
-
-                // remove after processing
-                _ = StatusResponseDict.TryRemove(rm_acr_key, out SCPReplyMessagePlus rm);
-                _ = StatusResponseDict.TryRemove(rm_parent_key, out rm);
-            }
-            return response;
-        }
-
-        private int Fetch_Reader_Mode(short scpId, int acr_number)
-        {
-            // send request
-            int device = scpIdList.SmsDeviceID(scpId).Value;
-            var mode = 0;
-
-            string mpCommandStr = string.Format(ConfigCommandFormattingString(Mercury.ScpdNet.Wrapper.enCfgCmnd.enGetAcrSts, 3, false), scpId, acr_number, 1);
-            var tracker = SendAndTrackConfigCommand(scpId, mpCommandStr, $"Access Control Reader Status Request Sent to SCP-{scpId} ACR-{acr_number}: {mpCommandStr}");
-
-            if (tracker != null)
-            {
-                int MIN_SECONDS_FOR_SCP_COMMAND_STRING_WAIT = 1;
-                int MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT = 10 * 1; // set to larger number for debug
-                AwaitCmndStatus(scpId, tracker.Value, $"for ACR status request: {mpCommandStr}", MAX_SECONDS_FOR_SCP_COMMAND_STRING_WAIT);
-
-                SCPReplyMessageKey rm_key = new SCPReplyMessageKey(device, Mercury.ScpdNet.Wrapper.enSCPReplyType.enSCPReplySrAcr, acr_number);
-
-                DateTime startTime = DateTime.Now;
-                const int MAX_SECONDS_TO_WAIT_FOR_REPLY_MESSAGE = 5;
-                var giveupTime = startTime.AddSeconds(MAX_SECONDS_TO_WAIT_FOR_REPLY_MESSAGE);
-                Func<bool> abandon = () => DateTime.Now > giveupTime;
-                var foundIt = false;
-                bool timedOut;
-                SCPReplyMessagePlus rm;
-
-                do
-                {
-                    System.Threading.Thread.Sleep(50);
-                    foundIt = StatusResponseDict.TryGetValue(rm_key, out rm);
-                    timedOut = abandon();
-                    foundIt = foundIt && rm != null;
-                } while ((timedOut != true) && (foundIt != true));
-
-                if (timedOut != true)
-                {
-                    mode = rm.sts_acr.mode;
-                }
-
-                // remove after processing
-                StatusResponseDict.TryRemove(rm_key, out SCPReplyMessagePlus rm2);
-            }
-            return mode;
-        }
-
-        private string StatusInterpretationACR(int readerDeviceID, short scpId, SCPReplyMessagePlus rm_acr, SCPReplyMessagePlus rm_parent, bool onboard)
-        {
-            if (rm_acr.ReplyType != (int)Mercury.ScpdNet.Wrapper.enSCPReplyType.enSCPReplySrAcr)
-            {
-                return $"Interpretation Error: ReplyType {rm_acr.ReplyType} is not enSCPReplyType.enSCPReplySrAcr";
-            }
-
-            short tamper_stat = onboard ? rm_parent.id.scp_in_1 : rm_parent.sts_sio.ct_stat;
-            int[] intellicheckACRModels = new int[] { 143, 144, 145, 146 }; // RalbetoDeviceCapacityDeviceName DeviceCapacityID: 143:IC2, 144:IC3, 145:ICM2, 146:ICM3
-
-            // lookup reader capacity device id
-            {
-                int? lookup_rdr_devCapacityID = LookupReaderDeviceCapacityID(scpId, readerDeviceID);
-
-                if ((lookup_rdr_devCapacityID != null) && (Array.IndexOf(intellicheckACRModels, lookup_rdr_devCapacityID) > -1))
-                {
-                    tamper_stat = BitActive(rm_acr.sts_acr.nExtFeatureStatus, 7) ? (short)1 : (short)0;
+                    ScpRmRegularQueue.Enqueue(rpyObj);
+                    regularCounter++;
                 }
             }
-
-            short power_fault_stat = onboard ? rm_parent.id.scp_in_2 : rm_parent.sts_sio.pw_stat;
-
-            bool onlineStat = ReaderIsOnline(rm_acr.sts_acr.rdr_status);
-
-            string onlineStatDescription = StatusInterpretationAcr(rm_acr.sts_acr.rdr_status);
-
-            StringBuilder result = new StringBuilder();
-            string newLn = "<br>";
-
-            result.AppendFormat($"<B><FONT color=\"clBlack\">Communicating: </FONT></B><FONT color=\"{(onlineStat ? "clGreen" : "clRed")}\">{(onlineStat ? "Yes" : "No")} {onlineStatDescription}</FONT>{newLn}");
-
-            if (onlineStat)
+            catch (SqlException ex) // For SMS we are never expecting to write/store any ReplyMessages for non-connected hosts
             {
-                result.AppendFormat($"<B><FONT color=\"clBlack\">Keypad is Enabled: </FONT></B><FONT color=\"{(rm_acr.sts_acr.mode >= (int)MODES.pinOnly ? "clGreen" : "clRed")}\">{(rm_acr.sts_acr.mode >= (int)MODES.pinOnly ? "Yes" : "No")}</FONT>" + newLn);
-                result.Append($"<B><FONT color=\"clBlack\">Reader Tamper: </FONT></B>{StatusInterpretationContact(tamper_stat, false)}{newLn}");
-                result.Append($"<B><FONT color=\"clBlack\">Reader Power Fault: </FONT></B>{StatusInterpretationContact(power_fault_stat, false)}{newLn}");
-
-                bool? normallyOpen = FetchIsNormallyOpenRelay(scpId, readerDeviceID, (int)RelayType.Go);
-                result.Append($"<B><FONT color=\"clBlack\">Go Relay Status: </FONT></B>{StatusInterpretationRelay(rm_acr.sts_acr.strk_status & 255, normallyOpen)}{newLn}");
-                normallyOpen = FetchIsNormallyOpenContact(scpId, readerDeviceID, (int)DeviceTypeMap.Reader_DoorContact);
-                result.Append($"<B><FONT color=\"clBlack\">DOD Contact Status: </FONT></B>{StatusInterpretationContact(rm_acr.sts_acr.door_status & 255, normallyOpen)}{newLn}");
-                normallyOpen = FetchIsNormallyOpenContact(scpId, readerDeviceID, (int)DeviceTypeMap.Reader_REXContact);
-                result.Append($"<B><FONT color=\"clBlack\">REX Contact Status: </FONT></B>{StatusInterpretationContact(rm_acr.sts_acr.rex_status0 & 255, normallyOpen)}{newLn}");
-                normallyOpen = FetchIsNormallyOpenContact(scpId, readerDeviceID, (int)DeviceTypeMap.Reader_REXAux);
-                result.Append($"<B><FONT color=\"clBlack\">Push Button Override Contact Status: </FONT></B>{StatusInterpretationContact(rm_acr.sts_acr.rex_status1 & 255, normallyOpen)}{newLn}");
-                result.Append($"<B><FONT color=\"clBlack\">ACR Mode: </FONT></B>{StatusInterpretationAcrMode(rm_acr.sts_acr.mode) + AcrUnlockedCauseStr(rm_acr)}{newLn}");
+                Lifecycle.ShowException(ex, procName);
+                LogReplyMessageXML(rpyObj, "");
             }
-            return result.ToString();
+            if (!skipThrottleCheck)
+            {
+                CheckIfThrottlingShouldChange("ForwardAndTally");
+            }
+        }
+        #endregion
+
+        #region Foreign key lookups
+        private int? LookupReaderTypeID(SCPReplyMessagePlus rm)
+        {
+            string procName = MethodBase.GetCurrentMethod().Name;
+            int? readerTypeID = null;
+            if (rm.tran != null && rm.tran.source_type == (int)SCP_EVENT_TYPE.ACR)
+            {
+                readerTypeID = (int?)FetchScpDataTableColumn((short)rm.SCPId, tnACRs,
+                    "acr_number = " + rm.tran.source_number, "ReaderTypeID", procName);
+            }
+            return readerTypeID;
         }
 
-        private static bool ReaderIsOnline(short rdr_status)
+        /// <summary>
+        /// For error log and debugging convenience only
+        /// </summary>
+        /// <param name="scpId"></param>
+        /// <param name="readerDeviceID"></param>
+        /// <returns></returns>
+        private int? LookupAcrNo(short scpId, int readerDeviceID)
         {
-            return !(((rdr_status & 8) == 8) | ((rdr_status & 128) == 128) | (rdr_status == 4));
+            string procName = MethodBase.GetCurrentMethod().Name;
+            return (int?)FetchScpDataTableColumn(scpId, tnACRs,
+                    "readerDeviceID = " + readerDeviceID,
+                    "acr_number", procName);
         }
 
-        private string StatusInterpretationAcr(short rdr_status)
+        /// <summary>
+        /// For error log and debugging convenience only
+        /// </summary>
+        /// <param name="scpId"></param>
+        /// <param name="acrNo"></param>
+        /// <returns></returns>
+        private int? LookupAcrDeviceID(short scpId, int acrNo)
         {
-            string statusMsg;
-
-            switch (rdr_status & 7)
-            {
-                case 2:
-                    statusMsg = "(ground fault)";
-                    break;
-
-                case 3:
-                    statusMsg = "(short)";
-                    break;
-
-                case 4:
-                    statusMsg = "(open circuit)";
-                    break;
-
-                case 5:
-                    statusMsg = "(foreign voltage)";
-                    break;
-
-                case 6:
-                    statusMsg = "(non-settling error)";
-                    break;
-
-                case 7:
-                    statusMsg = "(supervisory fault codes)";
-                    break;
-
-                default:
-                    statusMsg = "";
-                    break;
-            }
-
-            if ((rdr_status & 8) == 8)
-            {
-                statusMsg = $"{statusMsg} (Offline: communication to the device is not valid)";
-            }
-
-            if ((rdr_status & 16) == 16)
-            {
-                statusMsg = $"{statusMsg} (Mask flag: set if the monitor point is MASKed)";
-            }
-
-            if ((rdr_status & 32) == 32)
-            {
-                statusMsg = $"{statusMsg} (Local mask flag: entry or exit delay in progress)";
-            }
-
-            if ((rdr_status & 64) == 64)
-            {
-                statusMsg = $"{statusMsg} (Entry delay in progress)";
-            }
-
-            if ((rdr_status & 128) == 128)
-            {
-                statusMsg = $"{statusMsg} (Not attached: the device is not linked)";
-            }
-
-            return statusMsg;
+            string procName = MethodBase.GetCurrentMethod().Name;
+            return (int?)FetchScpDataTableColumn(scpId, tnACRs,
+                "acr_number = " + acrNo,
+                "readerDeviceID", procName);
         }
 
-
-        private static string AcrUnlockedCauseStr(SCPReplyMessagePlus rm_acr)
+        /// <summary>
+        /// For when cmnd_sts bit 7 is set (which is even when the command code itself is unrecognized)
+        /// </summary>
+        private int? LookupAcrExtFeatureType(short scpId, int acrNo)
         {
-            string s = "";
-
-            if (rm_acr.sts_acr.strk_status != 0)
-            {
-                short mode = rm_acr.sts_acr.mode;
-                short ap_status = rm_acr.sts_acr.ap_status;
-                bool MRO_Indefinitely = (rm_acr.sts_acr.actl_flags_extd & 512) == 512;
-                bool Escort_mode = (rm_acr.sts_acr.nExtFeatureStatus[1] & 128) == 128;
-
-                if ((mode == (int)MODES.cardOnly) && (ap_status == (int)AP_STATUS.timedMro) && (MRO_Indefinitely == false) && (Escort_mode == false))
-                {
-                    s = " (MRO Timed)";
-                }
-                else if ((mode == (int)MODES.normal) && (ap_status == (int)AP_STATUS.arc) && (MRO_Indefinitely == false) && (Escort_mode == false))
-                {
-                    s = " (ARO)";
-                }
-                else if ((mode == (int)MODES.normal) && (ap_status == (int)AP_STATUS.arc) && (MRO_Indefinitely == true) && (Escort_mode == false))
-                {
-                    s = $" (MRO Indefinitely) ";
-                }
-                else if ((mode == (int)MODES.normal) && (ap_status == (int)AP_STATUS.arc) && (MRO_Indefinitely == true) && (Escort_mode == true))
-                {
-                    s = $" (IPB)";
-                }
-            }
-            return s;
+            string procName = MethodBase.GetCurrentMethod().Name;
+            return (int?)FetchScpDataTableColumn(scpId, tnACRs,
+                "acr_number = " + acrNo,
+                "nExtFeatureType", procName);
         }
 
-        private System.Nullable<int> ContactTypeID(short scpId, string selectStr)
+        private int? LookupReaderDeviceCapacityID(short scpId, int readerDeviceID)
         {
-            string method = System.Reflection.MethodBase.GetCurrentMethod().Name;
+            string procName = MethodBase.GetCurrentMethod().Name;
+            return (int?)FetchScpDataTableColumn(scpId, tnReaders,
+                "ReaderDeviceID = " + readerDeviceID,
+                "ReaderDeviceCapacityID", procName);
+        }
 
-            var rows = scpIdList.Dset(scpId).Tables[tnInputs].Select(selectStr);
+        private bool? LookupAROCardEnabled(short scpId, short aro_number)
+        {
+            string procName = MethodBase.GetCurrentMethod().Name;
+            return (bool?)FetchScpDataTableColumn(scpId, tnAROs,
+                "aro_number = " + aro_number,
+                "CardEnabled", procName);
+        }
 
+        private int LookupARODeviceID(short scpId, short aro_number)
+        {
+            string procName = MethodBase.GetCurrentMethod().Name;
+            return (int)FetchScpDataTableColumn(scpId, tnAROs,
+                "aro_number = " + aro_number,
+                "DeviceID", procName);
+        }
+
+        private object FetchScpDataTableColumn(short scpId, string tableName, string filterExpression, string columnName, string callingMethod)
+        {
+            string procName = $"{MethodBase.GetCurrentMethod().Name}(scpId: {scpId}, tableName: {tableName}, filterExpression: {filterExpression}, columnName: {columnName}) (via {callingMethod}) ";
+            object foreignKey = null;
+            MercuryUniqueDeviceIdentifier mudi = scpIdList.MUDI(scpId);
+            DataSet dset = scpIdList.Dset(scpId);
+            DataTable dt = dset.Tables[tableName];
+            DataRow[] rows = dt.Select(filterExpression);
             if (rows.Count() == 0)
             {
-                LogMsg(scpId, $"{method}(scpId: {scpId}, selectStr: {selectStr}) >> RETURNS NOTHING");
-                return null;
-            }
-
-            var row = rows.First();
-            var SioNo = row.Field<int>("SioNo");
-            var InputNo = row.Field<int>("InputNo");
-            var typeId = row.Field<int>("ContactTypeID");
-            var deviceID = row.Field<int>("deviceID");
-
-            LogMsg(scpId, $"{method}(scpId: {scpId}, selectStr: {selectStr}) >> contactDeviceID: {deviceID} SioNo: {SioNo}, InputNo: {InputNo} RETURNS contactTypeID: {typeId}");
-            return typeId;
-        }
-        private bool? IsNormallyOpenContact(short scpId, string selectStr)
-        {
-            string method = System.Reflection.MethodBase.GetCurrentMethod().Name;
-
-            var rows = scpIdList.Dset(scpId).Tables[tnInputs].Select(selectStr);
-
-            if (rows.Count() == 0)
-            {
-                LogMsg(scpId, $"{method}(scpId: {scpId}, selectStr: {selectStr}) >> RETURNS NOTHING");
-                return null;
+                LogMsg(mudi, procName + " Outcome: no match");
             }
 
             if (rows.Count() > 1)
             {
-                LogMsg(scpId, $"{method}(scpId: {scpId}, selectStr: {selectStr}) >> RETURNS > 1 ROW:");
-                LogRows(scpId, method, rows.CopyToDataTable());
+                LogRows(mudi, procName + " Outcome: More than one match", rows.CopyToDataTable()); // kind of redundant but harmless
             }
 
-            var row = rows.First();
-            var SioNo = row.Field<int>("SioNo");
-            var InputNo = row.Field<int>("InputNo");
-            var icvt_num = row.Field<int>("icvt_num");
-            var deviceID = row.Field<int>("deviceID");
-
-            bool mode = (icvt_num == 1) ? true : false;
-
-            LogMsg(scpId, $"{method}(scpId: {scpId}, selectStr: {selectStr}) >> contactDeviceID: {deviceID} SioNo: {SioNo}, InputNo: {InputNo}, icvt_num: {icvt_num} RETURNS: {mode}");
-            return mode;
+            if (rows.Count() > 0)
+            {
+                foreignKey = rows.First()[columnName];
+            }
+            return foreignKey;
         }
-        private bool? FetchIsNormallyOpenContact(short scpId, int contactDeviceId)
+        #endregion
+
+        public bool IsCmndStatusOfenCcScpScp(SCPReplyMessage rpyobj)
         {
-            return IsNormallyOpenContact(scpId, $"DeviceID = {contactDeviceId}");
+            bool result = false;
+            try
+            {
+                result = rpyobj.ReplyType == (int)enSCPReplyType.SCP_POLLREPLY_CMND_STS 
+                         && (MercuryCommands)commandTrack.CommandCode((short)rpyobj.SCPId, rpyobj.cmnd_sts.sequence_number) == MercuryCommands.enCC_scp_scp;
+            }
+            catch
+            {
+                // empty catch by design
+            }
+            return result;
         }
-
-        private bool? FetchIsNormallyOpenContact(short scpId, int readerDeviceID, int contactType)
+        #region Dequeueing
+        public void ProcessScpRMQueues()
         {
-            return IsNormallyOpenContact(scpId, $"ReaderDeviceID = {readerDeviceID} AND ContactTypeID = {contactType}");
+            string procName = MethodBase.GetCurrentMethod().Name;
+            try
+            {
+                // don't leave the dequeuing to run indefinately during Service shut-down
+                while (SMSSystemProcessor.ConnectedToDB && !Lifecycle.ShuttingDown)
+                {
+                    while (!ScpRmPriorityQueue.IsEmpty || !ScpRmRegularQueue.IsEmpty)
+                    {
+                        ConcurrentQueue<SCPReplyMessagePlus> q = !ScpRmPriorityQueue.IsEmpty ? ScpRmPriorityQueue : ScpRmRegularQueue;
+                        try
+                        {
+                            if (q.TryDequeue(out SCPReplyMessagePlus rpyObj))
+                            {
+                                DateTime procStart = DateTime.UtcNow;
+                                ProcessReply(rpyObj);
+                                DateTime procEnd = DateTime.UtcNow;
+                                if (Lifecycle.LogEventsAndUpdates && rpyObj.ReplyType != (int)enSCPReplyType.SCP_POLLREPLY_CMND_STS)
+                                {
+                                    LogMsg($"{procName}: serving {(q == ScpRmPriorityQueue ? "Priority" : "Regular ")} queue, SCP-{rpyObj.SCPId}, ReplyType: {rpyObj.ReplyType,4} - {ReplyType.ScpReplyTypeStr(rpyObj.ReplyType),16} took {procEnd.Subtract(procStart).Milliseconds}ms");
+                                }
+                            }
+                        }
+                        catch (SqlException ex)
+                        {
+                            Lifecycle.ShowException(ex, procName);
+                        }
+                        Thread.Sleep(1);
+                    }
+                    Thread.Sleep(100);
+                }
+            }
+            catch (SqlException ex)
+            {
+                Lifecycle.ShowException(ex, procName, isWarning: true);
+            }
         }
-        private bool? FetchIsNormallyOpenRelay(short scpId, int readerDeviceID, int relayType)
+        #endregion
+
+        #region DigestDeferredReplyMessages
+        internal void DigestDeferredReplyMessages()
         {
-            var rows = scpIdList.Dset(scpId).Tables[tnOutputs].Select($"ReaderDeviceID = {readerDeviceID} AND RelayTypeID = {relayType}");
-
-            bool? _normallyOpen = (rows.Count() > 0) ? rows.First().Field<int>("mode") == 1 : (bool?)null;
-            LogMsg(scpId, $"FetchIsNormallyOpenRelay(scpId: {scpId}, readerDeviceID: {readerDeviceID}, relayType {relayType}) >> _normallyOpen: {(_normallyOpen.HasValue ? _normallyOpen.ToString() : "(null = not found)")}");
-            return _normallyOpen;
-        }
-
-        private static string StatusInterpretationAcrMode(short mode)
-        {
-            switch (mode)
+            string procName = MethodBase.GetCurrentMethod().Name;
+            try
             {
-                case (int)MODES.disabled: // 1
-                    return "Disabled, no REX";
-                case (int)MODES.normal: // 2
-                    return "Unlocked (unlimited access)";
-                case (int)MODES.locked: // 3
-                    return "Locked (No Access, REX Active)";
-                case (int)MODES.passOnly: // 4
-                    return "Degraded (Facility Code only)";
-                case (int)MODES.cardOnly: // 5
-                    return "Card only";
-                case (int)MODES.pinOnly: // 6
-                    return "PIN only";
-                case (int)MODES.cardAndPin: // 7
-                    return "Card and PIN required";
-                case (int)MODES.cardOrPin: // 8
-                    return "Card or PIN required";
-                default:
-                    return "Unknown";
+                int sleepSeconds = 10;
+                while (!Lifecycle.ShuttingDown)
+                {
+                    int SMSProcessed = 0;
+                    try
+                    {
+                        if (SMSSystemProcessor.ConnectedToDB)
+                        {
+                            SMSProcessed = ProcessDeferredReplyMessages();
+                        }
+                    }
+                    catch (SqlException ex)
+                    {
+                        Lifecycle.ShowException(ex, procName);
+                    }
+                    Thread.Sleep(10);
+                    if (SMSProcessed == 0)
+                    {
+                        Thread.Sleep(sleepSeconds * 1000);
+                    }
+                }
             }
-
-        }
-
-        private static string StatusInterpretationRelay(int status, bool? _normallyOpen)
-        {
-            if (!_normallyOpen.HasValue) {
-                return "<I>{not installed}</I>";
-            }
-            
-            string statusMsg;
-
-            switch (status & 7)
+            catch (SqlException ex)
             {
-                case 0:
-                    statusMsg = "Released";
-                    break;
-
-                case 1:
-                    statusMsg = "Energized";
-                    break;
-
-                case 2:
-                    statusMsg = "ground fault";
-                    break;
-
-                case 3:
-                    statusMsg = "short";
-                    break;
-
-                case 4:
-                    statusMsg = "open circuit";
-                    break;
-
-                case 5:
-                    statusMsg = "foreign voltage";
-                    break;
-
-                case 6:
-                    statusMsg = "non-settling error,";
-                    break;
-
-                case 7:
-                    statusMsg = "supervisory fault codes";
-                    break;
-
-                default:
-                    statusMsg = "Unknown Status";
-                    break;
+                Lifecycle.ShowException(ex, procName, isWarning: true);
             }
-
-            if ((status & 8) == 8)
-            {
-                statusMsg = "Offline: No communication";
-            }
-
-            if ((status & 16) == 16)
-            {
-                statusMsg = $"{statusMsg},       Mask flag: set if the Monitor Point is MASKed";
-            }
-
-            if ((status & 32) == 32)
-            {
-                statusMsg = $"{statusMsg},       Local mask flag: entry or exit delay in progress";
-            }
-
-            if ((status & 64) == 64)
-            {
-                statusMsg = $"{statusMsg},       Entry delay in progress";
-            }
-
-            if ((status & 128) == 128)
-            {
-                statusMsg = $"{statusMsg},       Not attached (the Monitor Point is not linked to an Input)";
-            }
-
-            return statusMsg;
         }
 
-        private static string StatusInterpretationContact(int status, bool? _normallyOpen)
+        /// <summary>
+        /// Digests already-stored ReplyMessage XML data. Used to process ReplyMessages received by the SMS Service
+        /// when it is logged off of CIM. Originally employed only by the SMS Service when launching and reading from
+        /// the tblReplyMessage table being populted by the OS Service while the SMS Service was not running but later
+        /// revised to alternate with Queuing of incoming ReplyMessages.
+        /// </summary>
+        /// <returns></returns>
+        private int ProcessDeferredReplyMessages()
         {
-            if (!_normallyOpen.HasValue) {
-                return "<I>{not installed}</I>";
-            }
-
-            bool mode = _normallyOpen.Value;
-            bool modeInverted = !mode;
-            string statusMsg;
-
-            switch (status & 7) {
-                case 0:
-                   statusMsg = $"<FONT color=\"{"clGreen"}\">{"Secure"} ({(mode ? "Open" : "Closed")})</FONT>";
-                   break;
-                case 1:
-                   statusMsg = $"<FONT color=\"{"clRed"}\">{"Active"} ({(modeInverted ? "Open" : "Closed")})</FONT>";
-                   break;
-                case 2:
-                   statusMsg = "ground fault";
-                   break;
-                case 3:
-                   statusMsg = "short";
-                   break;
-                case 4:
-                   statusMsg = "open circuit";
-                   break;
-                case 5:
-                   statusMsg = "foreign voltage";
-                   break;
-                case 6:
-                   statusMsg = "non-settling error,";
-                   break;
-                case 7:
-                   statusMsg = "supervisory fault codes";
-                   break;
-                default:
-                   statusMsg = "Unknown Status";
-                   break;
-            }
-
-            if ((status & 8) == 8)
+            string procName = MethodBase.GetCurrentMethod().Name;
+            int tot = 0;
+            try
             {
-                statusMsg = "Offline: No communication";
+                DataTable dt = new DataTable();
+                GetUndigestedReplyMessages(dt, Settings.Default.DeferredReplyMessagesToProcessPerPass);
+                if (Lifecycle.LogRowsForDebugPurposes)
+                {
+                    // Generally not used, except for debug
+                    LogRows("ProcessDeferredReplyMessages (dtRpyObjs via GetUndigestedReplyMessages)", dt);
+                }
+                tot = DigestEachRowOfADataTableOfDeferredReplyMessages(dt);
             }
-
-            if ((status & 16) == 16)
+            catch (SqlException ex)
             {
-                statusMsg = statusMsg + ",       Mask flag: set if the Monitor Point is MASKed";
+                // Stored proc (or this calling proc) failed
+                Lifecycle.ShowException(ex, procName, isWarning: true);
             }
+            return tot;
+        }
 
-            if ((status & 32) == 32)
+        private int DigestEachRowOfADataTableOfDeferredReplyMessages(DataTable dtRpyObjs)
+        {
+            string procName = "gsp_mDigestPreviouslyStoredReplyMessage";
+            int numProcessed = 0;
+            string callingProcName = MethodBase.GetCurrentMethod().Name;
+            try
             {
-                statusMsg = statusMsg + ",       Local mask flag: entry or exit delay in progress";
-            }
+                using (SqlConnection cnn = Lifecycle.SmsDbConnection())
+                {
+                    using (SqlCommand cmd = Lifecycle.SmsSqlCommand(procName, cnn))
+                    {
+                        cmd.CommandType = CommandType.StoredProcedure;
+                        cmd.Parameters.Add("@ReturnValue", SqlDbType.Int).Direction = ParameterDirection.ReturnValue;
+                        SqlParameter spReplyMessageID = cmd.Parameters.Add("@ReplyMessageID", SqlDbType.Int);
+                        SqlParameter spNegative_unix_time = cmd.Parameters.Add("@negative_unix_time", SqlDbType.Int);
+                        cmd.Parameters.Add(OutputParameter("@ignoreAtCim", SqlDbType.Bit, 0));
+                        cmd.Parameters.Add(OutputParameter("@ignored", SqlDbType.Bit));
+                        cmd.Parameters.Add(OutputParameter("@errorMessage", SqlDbType.NVarChar, 1000));
 
-            if ((status & 64) == 64)
+                        // Each iteration represents one ReplyMessage that needs to be digestd
+                        foreach (DataRow dr in dtRpyObjs.Rows)
+                        {
+                            if (!Lifecycle.ShuttingDown)
+                            {
+                                DigestDeferredReplyMessage(procName, cmd, spReplyMessageID, spNegative_unix_time, dr);
+                                numProcessed++;
+                            }
+                        }
+                    }
+                }
+            }
+            catch (SqlException ex)
             {
-                statusMsg = statusMsg + ",       Entry delay in progress";
+                Lifecycle.ShowException(ex, callingProcName, isWarning: true);
             }
+            return numProcessed;
+        }
 
-            if ((status & 128) == 128)
+        /// <summary>
+        /// Digest a single deferred ReplyMessage - This method is only called by
+        /// DigestEachRowOfADataTableOfDeferredReplyMessages for MSC but, unusually, calls SP usp_msg_PostTransaction
+        /// (via PostTransactionsFromDataTableToSP) directly whereas most CIM platforms use gsp_mxoDigestTransactionBatch
+        /// (via PostTransactionBatchDataTable) for this.
+        /// </summary>
+        /// <param name="procName"></param>
+        /// <param name="cmd"></param>
+        /// <param name="spReplyMessageID"></param>
+        /// <param name="spnegative_unix_time"></param>
+        /// <param name="row"></param>
+        private void DigestDeferredReplyMessage(string procName, SqlCommand cmd, SqlParameter spReplyMessageID, SqlParameter spnegative_unix_time, DataRow row)
+        {
+            string callingProcName = MethodBase.GetCurrentMethod().Name;
+            try
             {
-                statusMsg = statusMsg + ",       Not attached (the Monitor Point is not linked to an Input)";
-            }
+                spReplyMessageID.Value = (int)row["ReplyMessageID"];
+                spnegative_unix_time.Value = (int)row["negative_unix_time"];
+                DataTable tblResult = new DataTable();
+                try
+                {
+                    // Wrapping this particular ExecuteReader call in its own try/catch block because of
+                    // possibility of exception being thrown specifically from the Load method.
+                    using (SqlDataReader rdr = cmd.ExecuteReader())
+                    {
+                        tblResult.Load(rdr);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    LogMsg($"{callingProcName} - Stored procedure {procName} returned exception message ({ex.Message})", true, true);
+                    return;
+                }
 
-            return statusMsg;
+                {
+                    int returnValue = (int)cmd.Parameters["@ReturnValue"].Value;
+                    if (returnValue != 0)
+                    {
+                        string errMessage = cmd.Parameters["@ErrorMessage"].Value.ToString();
+                        LogMsg($"Stored procedure {procName} returned value {returnValue} with error message {errMessage}");
+                    }
+                    else
+                    {
+                        // Log what was in the database BEFORE we delete it (within gsp_mDigestPreviouslyStoredReplyMessage)
+                        if (Lifecycle.LogRowsForDebugPurposes)
+                        {
+                            LogRows($"      for deferred ReplyMessageID {spReplyMessageID.Value}", tblResult);
+                        }
+                        PostTransactionsFromDataTableToSP(callingProcName, tblResult);
+                    }
+                }
+            }
+            catch (SqlException ex)
+            {
+                Lifecycle.ShowException(ex, callingProcName, isWarning: true);
+            }
+        }
+        #endregion
+
+        #region GetUndigestedReplyMessages()
+        private void GetUndigestedReplyMessages(DataTable dt, int qty)
+        {
+            string procName = "gsp_mGetUndigestedReplyMessages";
+            string callingProcName = MethodBase.GetCurrentMethod().Name;
+            try
+            {
+                using (SqlConnection cnn = Lifecycle.SmsDbConnection())
+                {
+                    using (SqlCommand cmd = Lifecycle.SmsSqlCommand(procName, cnn))
+                    {
+                        cmd.CommandType = CommandType.StoredProcedure;
+                        cmd.Parameters.Add("@ReturnValue", SqlDbType.Int).Direction = ParameterDirection.ReturnValue;
+                        cmd.Parameters.Add("@hostDeviceID", SqlDbType.Int).Value = Lifecycle.HostDeviceID;
+                        cmd.Parameters.Add("@maxItemsToReturn", SqlDbType.Int).Value = qty;
+                        using (SqlDataReader rdr = cmd.ExecuteReader())
+                        {
+                            dt.Load(rdr);
+                        }
+                        int returnValue = (int)cmd.Parameters["@ReturnValue"].Value;
+                        if (returnValue != 0)
+                        {
+                            LogMsg(string.Format($"Stored procedure {procName} returned value {returnValue}"));
+                        }
+                    }
+                }
+            }
+            catch (SqlException ex)
+            {
+                Lifecycle.ShowException(ex, callingProcName, isWarning: true);
+            }
+        }
+        #endregion
+        public string ScpFirmwareVersion(SCPReplyMessagePlus rpyObject, string delimiter = ".")
+        {
+            string procName = MethodBase.GetCurrentMethod().Name;
+            try
+            {
+                string result = string.Format($"{rpyObject.id.sft_rev_major}{delimiter}{rpyObject.id.sft_rev_minor / 10}{delimiter}{rpyObject.id.sft_rev_minor % 10}{delimiter}{rpyObject.id.cumulative_bld_cnt:0000}");
+                return result;
+            }
+            catch (SqlException ex)
+            {
+                Lifecycle.ShowException(ex, procName, isWarning: true);
+                return null;
+            }
+        }
+        public bool BitActive(byte[] bytes, int bitNo)
+        {
+            try
+            {
+                return ((bytes[bitNo / 8] >> (bitNo % 8)) & 1) == 1;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
     }
 }
