@@ -1,6 +1,6 @@
 using Mercury.ScpdNet.Wrapper;
 
-namespace JalsaZa
+namespace MercuryCim
 {
     /// <summary>Controller models by the device_ver of their ID report (ScpIdList.ScpModelName).</summary>
     public enum DeviceModel

@@ -5,8 +5,6 @@ using System.IO;
 using System.Reflection;
 using System.Data;
 
-using JalsaZa;
-
 namespace MercuryCim
 {
     /// <summary>
