@@ -140,9 +140,9 @@ namespace DSRBridge
             }
         }
 
-        private static void LogConnectionChange(string lastErrorMessage)
+        private static void LogConnectionChange(string status)
         {
-            var message = String.Format("SMS System Processor: {0}: Managed thread id {1}", lastErrorMessage,
+            var message = String.Format("SMS System Processor: {0}: Managed thread id {1}", status,
                                         Thread.CurrentThread.ManagedThreadId);
             Lifecycle.AppendLog(message, true);
         }
@@ -184,8 +184,8 @@ namespace DSRBridge
         {
             if (DsrInteractions.ConfirmSMSDBConnection("ReSync"))
             {
-                bool lineDead;
-                DsrInteractions.SendSMSDeltasIntoDSR(out lineDead);
+                bool doorListChanged;
+                DsrInteractions.SendSMSDeltasIntoDSR(out doorListChanged);
             }
         }
 

@@ -94,9 +94,9 @@ namespace DSRBridge
 
                 PerformanceCounter cpuCounter;
 
-                var trans = Properties.Settings.Default.DsrWSUseEncryption;
-                Lifecycle.AppendLog(string.Format("DSR: Using Encryption: {0}", trans.ToString()));
-                DsrWsClientFactory.SetSecurity(trans);
+                var useEncryption = Properties.Settings.Default.DsrWSUseEncryption;
+                Lifecycle.AppendLog(string.Format("DSR: Using Encryption: {0}", useEncryption.ToString()));
+                DsrWsClientFactory.SetSecurity(useEncryption);
 
                 string managementUrl = string.Format(Properties.Settings.Default.DsrManagementWS, hostName);
                 Lifecycle.AppendLog(string.Format("     Management URL: {0}", managementUrl));
@@ -416,8 +416,8 @@ namespace DSRBridge
 			{
 				if (!SMSSystemProcessor.ConnectedToSP)
 				{
-					bool connected;
-					SMSSystemProcessor.Initialize(out connected); // creates the SMS API too when that failed at start
+					bool exceptionOccurred;
+					SMSSystemProcessor.Initialize(out exceptionOccurred); // creates the SMS API too when that failed at start
 				}
 			}
 			finally
@@ -1696,7 +1696,7 @@ namespace DSRBridge
 			DayPeriod dsrDP;
 			TimePeriod tp;
 			DateTime start, end;
-			int highestDayOfWeek;
+			int weekDayCount;
 			string weekDaysText;
 			
 			foreach (DataRow row in tableAdd.Rows)
@@ -1716,18 +1716,18 @@ namespace DSRBridge
 				};
 				dsrDP.timePeriods = new TimePeriod[1] { tp };
 
-				highestDayOfWeek = 0;
+				weekDayCount = 0;
 
 				foreach (WeekDay day in (WeekDay[])Enum.GetValues(typeof(WeekDay)))
 				{
 					if ((bool)row[day.ToString()])
 					{
-						highestDayOfWeek++;
+						weekDayCount++;
 					}
 				}
 
 				// DSR doesn't accept an empty set for weekday, so a period with no days gets a zero-length period on a single day
-				if (highestDayOfWeek == 0)
+				if (weekDayCount == 0)
 				{
 					dsrDP.weekDays = new WeekDay[1] { WeekDay.SUNDAY }; // Something valid
 					tp.start = ToDSRLocalTime(DateTime.MinValue);
@@ -1735,14 +1735,14 @@ namespace DSRBridge
 				}
 				else
 				{
-					dsrDP.weekDays = new WeekDay[highestDayOfWeek];
-					highestDayOfWeek = 0;
+					dsrDP.weekDays = new WeekDay[weekDayCount];
+					weekDayCount = 0;
 					foreach (WeekDay day in (WeekDay[])Enum.GetValues(typeof(WeekDay)))
 					{
 						if ((bool)row[day.ToString()])
 						{
-							dsrDP.weekDays[highestDayOfWeek] = day;
-							highestDayOfWeek++;
+							dsrDP.weekDays[weekDayCount] = day;
+							weekDayCount++;
 						}
 					}
 				}

@@ -61,7 +61,7 @@ namespace DSRBridge
             SPConnectionRetryCountdown = new Timer() { Enabled = false, Interval = 15000 }; // 15s - initial wait after service is restarted
             SPConnectionRetryCountdown.Tick += DsrInteractions.SPConnectionRetryEventProcessor;
 
-            bool initiateLateConfigureSPDevices = false;
+            bool okToStart = false;
 
             NoContinueIfExceptionDuringRemove = noContinueIfExceptionDuringRemove;
             LogEventsAndUpdates = logEventsAndUpdates;
@@ -86,7 +86,7 @@ namespace DSRBridge
             }
 
             if (!initializeException || SPConnectionRetryCountdown.Enabled) // the SP may come later: the DSR need not wait
-                initiateLateConfigureSPDevices = DsrInteractions.Initialize(clearAllOnStart);
+                okToStart = DsrInteractions.Initialize(clearAllOnStart);
 
             if (GrowingTablesCleanupDailyTime != null)
             {
@@ -103,7 +103,7 @@ namespace DSRBridge
             InboundQueuePolling.Enabled = true;
             AutoSyncCountdown.Enabled = true;
 
-            return initiateLateConfigureSPDevices;
+            return okToStart;
         }
 
         public static void Initialize(AppendLogCallbackType appendLog, ShowExceptionCallbackType showException, UpdateVisibleDoorListCallbackType updateVisibleDoorList = null, EventToVisibleLogCallbackType addEventToVisibleLog = null)
