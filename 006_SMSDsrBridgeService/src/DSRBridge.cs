@@ -155,7 +155,7 @@ namespace DSRBridge
 
         public static Binding CreateDSRWsHttpBindingInsecure()
         {
-            CustomBinding bindingi = new CustomBinding(
+            return new CustomBinding(
                 new HttpTransportBindingElement())
             {
                 SendTimeout = new TimeSpan(0, 1, 0),
@@ -163,7 +163,6 @@ namespace DSRBridge
                 CloseTimeout = new TimeSpan(0, 1, 0),
                 OpenTimeout = new TimeSpan(0, 1, 0)
             };
-            return bindingi;
         }
 
         public static WSHttpBinding CreateDSRWsHttpBinding()

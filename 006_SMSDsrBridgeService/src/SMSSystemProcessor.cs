@@ -118,13 +118,10 @@ namespace DSRBridge
                 if (_prevConnectedToSP == args.ConnectedToSP)
                     return;
 
-                var msg = string.Empty;
-
                 if (args.ConnectedToSP)
                 {
                     //Resync.  If we have just connect for the first time, skip.
-                    msg = "Connected";
-                    LogConnectionChange(msg);
+                    LogConnectionChange("Connected");
 
                     if (!_firstConnectionAttempt)
                         Lifecycle.Internal_ResyncQueue.Enqueue(false);
@@ -132,8 +129,7 @@ namespace DSRBridge
                 }
                 else
                 {
-                    msg = "Disconnected";
-                    LogConnectionChange(msg);
+                    LogConnectionChange("Disconnected");
                 }
 
                 _prevConnectedToSP = args.ConnectedToSP;

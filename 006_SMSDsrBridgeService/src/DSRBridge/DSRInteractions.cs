@@ -1302,9 +1302,9 @@ namespace DSRBridge
 				catch (Exception exc)
 				{
 					Lifecycle.AppendLog(string.Format("{0}: AccessPointModeID {1}, ScheduleID {2}, AccessPointModeType {3}, AccessPointID {4}",
-						new object[] { exc.Message, row["AccessPointModeID"].ToString(),
+						exc.Message, row["AccessPointModeID"].ToString(),
 							row["ScheduleID"].ToString(), row["AccessPointModeType"].ToString(),
-							row["AccessPointID"].ToString() }
+							row["AccessPointID"].ToString()
 						));
 				}
 				CheckDSRQueues();
@@ -1385,8 +1385,8 @@ namespace DSRBridge
 				catch (Exception exc)
 				{
 					Lifecycle.AppendLog(string.Format("{0}: AuthorizationID {1}, ScheduleID {2}, UserID {3}, AccessPointID {4}",
-						new object[] { exc.Message, row["AuthorizationID"].ToString(),
-							row["ScheduleID"].ToString(), row["UserID"].ToString(), row["AccessPointID"].ToString()}));
+						exc.Message, row["AuthorizationID"].ToString(),
+							row["ScheduleID"].ToString(), row["UserID"].ToString(), row["AccessPointID"].ToString()));
 				}
 
 				if (showProgress && (n == nextCountAt) && countAt < outOf)
@@ -1578,8 +1578,8 @@ namespace DSRBridge
 				catch (Exception exc)
 				{
 					Lifecycle.AppendLog(string.Format("{0}: DayExceptionID {1}, LocalDate {2}, LocalTimeStart {3}, LocalTimeEnd {4}",
-						new object[] { exc.Message, row["DayExceptionID"].ToString(),
-							row["LocalDate"].ToString(), row["LocalTimeStart"].ToString(), row["LocalTimeEnd"].ToString()}));
+						exc.Message, row["DayExceptionID"].ToString(),
+							row["LocalDate"].ToString(), row["LocalTimeStart"].ToString(), row["LocalTimeEnd"].ToString()));
 				}
 
 				CheckDSRQueues();
@@ -1596,49 +1596,41 @@ namespace DSRBridge
 
 		private static DateTimePeriod ToDSRDateTimePeriod(DateTime start, DateTime end)
 		{
-			DateTimePeriod dateTimePeriod = new DateTimePeriod
+			return new DateTimePeriod
 			{
 				start = ToDSRLocalDateTime(start),
 				end = ToDSRLocalDateTime(end)
 			};
-
-			return dateTimePeriod;
 		}
 
 		private static LocalDateTime ToDSRLocalDateTime(DateTime dt)
 		{
-			LocalDateTime dateTime = new LocalDateTime
+			return new LocalDateTime
 			{
 				localDate = ToDSRLocalDate(dt),
 				localTime = ToDSRLocalTime(dt)
 			};
-
-			return dateTime;
 		}
 
 		private static LocalDate ToDSRLocalDate(DateTime dt)
 		{
-			LocalDate date = new LocalDate
+			return new LocalDate
 			{
 				year = dt.Year,
 				month = dt.Month,
 				dayOfMonth = dt.Day
 			};
-
-			return date;
 		}
 
 		private static LocalTime ToDSRLocalTime(DateTime ts)
 		{
-			LocalTime time = new LocalTime
+			return new LocalTime
 			{
 				hour = ts.Hour,
 				minute = ts.Minute,
                 second = ts.Second,
                 millisecond = ts.Millisecond
             };
-
-			return time;
 		}
 
 		private static AccessControlWS.CredentialFormat SMSBadgeTechnologyIDToDSRCredentialFormat(int badgeTechnologyID)
@@ -1765,8 +1757,8 @@ namespace DSRBridge
 				catch (Exception exc)
 				{
 					Lifecycle.AppendLog(string.Format("{0}: DayPeriodID {1}, TimePeriodStart {2}, TimePeriodEnd {3}",
-						new object[] { exc.Message, row["DayPeriodID"].ToString(),
-							row["TimePeriodStart"].ToString(), row["TimePeriodEnd"].ToString() }));
+						exc.Message, row["DayPeriodID"].ToString(),
+							row["TimePeriodStart"].ToString(), row["TimePeriodEnd"].ToString()));
 				}
 
 				CheckDSRQueues();
@@ -2014,7 +2006,7 @@ namespace DSRBridge
                 {
                     Lifecycle.AcClient.clearAll(RequestIdGenerator.NextUUID());
 
-                    g_LastSync = DateTime.Parse("01/01/1900 00:00:00");
+                    g_LastSync = g_NotSynced;
 
                     // pass dsrDoors to bypass fetching from Lifecycle.MgmtClient.listAllAccessPoints()
                     ReconcileDSRAccessPointsandSMSDoors(out doorListChanged, dsrDoors);
