@@ -807,7 +807,7 @@ namespace MercuryCim
 
             }
 
-            var rc = identity != null && (int?)identity.ScpId != null;
+            var rc = identity != null && identity.ScpId != null;
 
             return rc;
         }

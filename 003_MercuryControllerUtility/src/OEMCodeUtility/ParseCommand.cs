@@ -992,7 +992,7 @@ namespace OEMCodeUtility
                                                     }
                                                     else
                                                     {
-                                                        nCmndId.strk_follow_delay = Convert.ToInt16(0);
+                                                        nCmndId.strk_follow_delay = 0;
                                                     }
                                                 }
                                             }
@@ -1819,7 +1819,7 @@ namespace OEMCodeUtility
                                     tokens[4].CopyTo(0, nCmndId.cCmndCode, 0, Math.Min(6, tokens[4].Length));
                                     for (index = 0; index < 64; index++)
                                     {
-                                        nCmndId.cAcrList[index] = Convert.ToByte(2);
+                                        nCmndId.cAcrList[index] = 2;
                                     }
                                     for (index = 0; (index < nCmndId.cAcrList.Length) && (index < tokens[5].Length); index++)
                                     {

@@ -926,7 +926,7 @@ namespace OEMCodeUtility
                 case SCPDLL.SCPD_REPLY_COMM:
                     try
                     {
-                        CommStatusEventArgs commStatus = new CommStatusEventArgs((int)SCPDLL.COMM_OFFLINE, (int)rpyObject.comm.error_code, rpyObject.SCPId);
+                        CommStatusEventArgs commStatus = new CommStatusEventArgs(SCPDLL.COMM_OFFLINE, (int)rpyObject.comm.error_code, rpyObject.SCPId);
 
                         _delegateMarshaller.Invoke(new Action<ReportingEventArgs>(InitProgressBar), new ReportingEventArgs(false));
                         _delegateMarshaller.Invoke(new Action<bool>(SetReportingMode), true);
@@ -1648,7 +1648,7 @@ namespace OEMCodeUtility
                     {
                         SBDebugFormat.Remove(0, SBDebugFormat.Length);
                         SBDebugFormat = SBDebugFormat.AppendFormat("(SCPReplyTimezone) ConfigRead: {0} {1} {2} {3} {4} {5} ",
-                            (enSCPReplyType)1103, rpyObject.tz.lastModified, rpyObject.tz.nScpID,
+                            enSCPReplyType.enSCPReplyTimeZone, rpyObject.tz.lastModified, rpyObject.tz.nScpID,
                             rpyObject.tz.number, rpyObject.tz.mode, rpyObject.tz.intervals);
                         for (int i = 0; i < rpyObject.tz.intervals; i++)
                             SBDebugFormat = SBDebugFormat.AppendFormat(" {0} {1} {2} ", rpyObject.tz.i[i].i_days, rpyObject.tz.i[i].i_start, rpyObject.tz.i[i].i_end);
@@ -1661,7 +1661,7 @@ namespace OEMCodeUtility
                     try
                     {
                         SBDebugFormat = SBDebugFormat.AppendFormat("(SCPReplyHoliday) ConfigRead: {0} {1} {2} {3} {4} {5}{6} {7} {8}",
-                            (enSCPReplyType)1104, rpyObject.hldy.lastModified, rpyObject.hldy.nScpID,
+                            enSCPReplyType.enSCPReplyHoliday, rpyObject.hldy.lastModified, rpyObject.hldy.nScpID,
                             rpyObject.hldy.number, rpyObject.hldy.year, rpyObject.hldy.month, rpyObject.hldy.day,
                             rpyObject.hldy.extend, rpyObject.hldy.type_mask);
                         SendDebugMsgToGrid(SBDebugFormat.ToString());
@@ -1674,7 +1674,7 @@ namespace OEMCodeUtility
                     {
                         SBDebugFormat.Remove(0, SBDebugFormat.Length);
                         SBDebugFormat = SBDebugFormat.AppendFormat("(SCPReplyAdbs) ConfigRead: {0} {1} {2} {3} {4} {5} {6} {7} {8} {9}",
-                            (enSCPReplyType)1105, rpyObject.adbs.lastModified, rpyObject.adbs.nScpID,
+                            enSCPReplyType.enSCPReplyAdbs, rpyObject.adbs.lastModified, rpyObject.adbs.nScpID,
                             rpyObject.adbs.nCards, rpyObject.adbs.nAlvl, rpyObject.adbs.nPinDigits,
                             rpyObject.adbs.bIssueCode, rpyObject.adbs.bApbLocation, rpyObject.adbs.bActDate, rpyObject.adbs.bDeactDate);
                         SBDebugFormat = SBDebugFormat.AppendFormat("ConfigRead: {0} {1} {2} {3} {4} {5} {6} {7} ",
@@ -1769,7 +1769,7 @@ namespace OEMCodeUtility
                     { return valid; }
                     break;
             }
-            if (SBDebugFormat.Length == 0 && rpyObject.ReplyType != 7) // 7 == transaction
+            if (SBDebugFormat.Length == 0 && rpyObject.ReplyType != SCPDLL.SCPD_REPLY_TRAN)
             {
                 SBDebugFormat = SBDebugFormat.AppendFormat("** Process reply: {0} : ", (enSCPReplyType)rpyObject.ReplyType);
             }
@@ -2216,8 +2216,7 @@ namespace OEMCodeUtility
         {
             DateTime dts = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Local);
             long newLong = e_sec * 10000000 + dts.Ticks;
-            DateTime converted = new DateTime(newLong, DateTimeKind.Local);
-            return converted;
+            return new DateTime(newLong, DateTimeKind.Local);
         }
 
         //---------------------------------------------------------------------------
@@ -2335,8 +2334,7 @@ namespace OEMCodeUtility
         public bool SendSCPCfgCommandEx(int CommandNo)
         {
             SCPConfig cf = new SCPConfig();
-            bool result = cf.scpCfgCmndEx((short)CommandNo);
-            return result;
+            return cf.scpCfgCmndEx((short)CommandNo);
         }
         //---------------------------------------------------------------------------
         // Function: Automatic query execution
