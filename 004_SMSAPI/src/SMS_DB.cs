@@ -473,7 +473,7 @@ public sealed class SMS_DB {
 	}
 	
 	public System.Collections.Generic.List<VideoServer> GetVideoServers() {
-		using (System.Data.SqlClient.SqlCommand command = new System.Data.SqlClient.SqlCommand(string.Format(GET_VIDEO_SERVERS_SQL))) {
+		using (System.Data.SqlClient.SqlCommand command = new System.Data.SqlClient.SqlCommand(GET_VIDEO_SERVERS_SQL)) {
 			command.Connection = SQLConnection;
 			command.CommandTimeout = commandTimeoutInSeconds;
 			System.Collections.Generic.List<VideoServer> results = new System.Collections.Generic.List<VideoServer>();

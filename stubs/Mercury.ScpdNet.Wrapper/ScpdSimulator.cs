@@ -343,7 +343,7 @@ namespace Mercury.ScpdNet.Wrapper
                     after.Add(() => Enqueue(SCPDLL.SCPD_REPLY_SR_ACR, scp, r => r.sts_acr = new SCPReplyMessage.SCPReplySrAcr { number = first, mode = acrMode }));
                     break;
                 case 416:
-                    after.Add(() => Enqueue(39, scp, r => r.elev_relay_info = new SCPReplyMessage.SCPReplyElevRelayInfo { acr_number = first }));
+                    after.Add(() => Enqueue((int)enSCPReplyType.ELEVATOR_RELAY_INFO, scp, r => r.elev_relay_info = new SCPReplyMessage.SCPReplyElevRelayInfo { acr_number = first }));
                     break;
             }
             return null;

@@ -652,7 +652,7 @@ using System.Linq;
             internal static void Write(this BinaryWriter wrtr, SuperIndex index)
             {
                 wrtr.Write(index.fcc);
-                wrtr.Write(index.SizeOf() - 4 - (uint)FourCC.SizeOf());    // cb = whole thing - 8
+                wrtr.Write(index.SizeOf() - 4 - FourCC.SizeOf());    // cb = whole thing - 8
 
                 wrtr.Write(index.wLongsPerEntry);
                 wrtr.Write(index.bIndexSubType);
@@ -713,7 +713,7 @@ using System.Linq;
             public static readonly uint SIZEMASK   = ~DELTAFRAME; // Mask for the actual size
 
             public FourCC fcc = new FourCC("indx");
-            public uint cb = BasicSizeOf() - 4 - (uint)FourCC.SizeOf();             // size of all fields minus 8 for FourCC code + size field
+            public uint cb = BasicSizeOf() - 4 - FourCC.SizeOf();             // size of all fields minus 8 for FourCC code + size field
             public readonly ushort wLongsPerEntry = _longsPerEntry;
             public readonly byte bIndexSubType;
             public readonly byte bIndexType = AVI.INDEX_OF_CHUNKS;
@@ -748,7 +748,7 @@ using System.Linq;
             internal static void Write(this BinaryWriter wrtr, StdIndex index)
             {
                 wrtr.Write(index.fcc);
-                wrtr.Write(index.SizeOf() - 4 - (uint)FourCC.SizeOf());
+                wrtr.Write(index.SizeOf() - 4 - FourCC.SizeOf());
 
                 wrtr.Write(index.wLongsPerEntry);
                 wrtr.Write(index.bIndexSubType);

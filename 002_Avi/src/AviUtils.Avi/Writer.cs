@@ -520,7 +520,7 @@ namespace AviUtils.Avi {
 			UInt32 audioListSize = sizeof_FOURCC + sizeof_RIFFCHUNK + _audioHeader.cb + sizeof_RIFFCHUNK + WaveFormatEx.SizeOf() + sizeof_RIFFCHUNK + (32 - sizeof_RIFFCHUNK + _audioSuperIndex.nEntriesInUse * SuperIndex.Entry.SizeOf());
 			UInt32 odmlListSize = sizeof_FOURCC + ExtHeader.SizeOf();
 
-			UInt32 hdrlSize = (UInt32) (
+			UInt32 hdrlSize = (
 				sizeof_FOURCC + sizeof_RIFFCHUNK + _aviHeader.cb +
 				sizeof_RIFFCHUNK + startSize +
 				(_cameraName.Length > 0 ? sizeof_RIFFCHUNK + Util.RoundUpEven(cameraNameSize) : 0) +
@@ -541,7 +541,7 @@ namespace AviUtils.Avi {
 				sizeof_RIFFCHUNK
 			);
 
-			UInt32 junkSize = (hdrlSize > MAX_HDRL_SIZE) ? 0 : (UInt32) (MAX_HDRL_SIZE - hdrlSize);
+			UInt32 junkSize = (hdrlSize > MAX_HDRL_SIZE) ? 0 : MAX_HDRL_SIZE - hdrlSize;
 
 			UInt32 resHdrlSize = hdrlSize + junkSize;
 
@@ -845,7 +845,7 @@ namespace AviUtils.Avi {
 		private void WriteVideoIndex() {
 			// Fill in ix00
 			if (_videoIndex.nEntriesInUse > 0 && _videoSuperIndex.nEntriesInUse < SuperIndex.MaxEntries) {
-				UInt32 videoIndexSize = (UInt32) (32 - sizeof_RIFFCHUNK + _videoIndex.nEntriesInUse * StdIndex.Entry.SizeOf());
+				UInt32 videoIndexSize = 32 - sizeof_RIFFCHUNK + _videoIndex.nEntriesInUse * StdIndex.Entry.SizeOf();
 				_videoIndex.cb = videoIndexSize;
 
 				// Write the super index
@@ -865,7 +865,7 @@ namespace AviUtils.Avi {
 		private void WriteAudioIndex() {
 			// fill in ix01
 			if (_audioIndex.nEntriesInUse > 0 && _audioSuperIndex.nEntriesInUse < SuperIndex.MaxEntries) {
-				UInt32 audioIndexSize = (UInt32) (32 - sizeof_RIFFCHUNK + _audioIndex.nEntriesInUse * StdIndex.Entry.SizeOf());
+				UInt32 audioIndexSize = 32 - sizeof_RIFFCHUNK + _audioIndex.nEntriesInUse * StdIndex.Entry.SizeOf();
 				_audioIndex.cb = audioIndexSize;
 
 				// Write the super index

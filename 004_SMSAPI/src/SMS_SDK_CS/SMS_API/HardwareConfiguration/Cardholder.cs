@@ -65,8 +65,8 @@ namespace SMS
             lastname = sqlDataReader.GetString(sqlDataReader.GetOrdinal("LastName"));
             blocked = sqlDataReader.GetBoolean(sqlDataReader.GetOrdinal("Blocked"));
             APControlled = sqlDataReader.GetBoolean(sqlDataReader.GetOrdinal("APControlled"));
-            activation = (DateTime)sqlDataReader.GetDateTime(sqlDataReader.GetOrdinal("Activation"));
-            expiration = (DateTime)sqlDataReader.GetDateTime(sqlDataReader.GetOrdinal("Expiration"));
+            activation = sqlDataReader.GetDateTime(sqlDataReader.GetOrdinal("Activation"));
+            expiration = sqlDataReader.GetDateTime(sqlDataReader.GetOrdinal("Expiration"));
 		}
 	
 		internal override void SetUniqueID(int uniqueID)
