@@ -90,7 +90,7 @@ namespace Program.Tests.DsrBridge
         }
     }
 
-    // The bridge's jobs (006 note §2, J4-J12; J13: a start without the SP, W7) through the running service: SMS rows and DSR stand-in
+    // The bridge's jobs, and a start without the SP, through the running service: SMS rows and DSR stand-in
     // commands in, the DSR stand-in's calls, SQL rows and the log out.
     [Collection("DsrBridge"), TestCaseOrderer("Program.Tests.MercuryCimService.ByName", "Program.Tests")]
     public class JobTests : IClassFixture<DsrBridgeRun>
