@@ -151,7 +151,7 @@ namespace MercuryCim
 
             TimeZoneInfo timeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById(scpIdList.TimeZoneIdentifier(scpId));
             string dateStr;
-            string delimiter = "yyyy M d H m s";
+            string dateFormat = "yyyy M d H m s";
 
             for (int year = DateTime.Now.Year - 1; year < DateTime.Now.Year + 2; year++)
             {
@@ -161,7 +161,7 @@ namespace MercuryCim
                 // null, then Zero-length strings are sent (which the SCPs don't like).
                 if (ttime != null)
                 {
-                    dateStr = ttime.Start.ToString(delimiter) + " " + ttime.End.ToString(delimiter);
+                    dateStr = ttime.Start.ToString(dateFormat) + " " + ttime.End.ToString(dateFormat);
                     command = string.Format(commandFl, scpId, dateStr);
                     SendAndTrackConfigCommand(scpId, command, string.Format("Daylight Savings Time Conf. Sent to SCP-{0}: {1}", scpId, command));
                 }
@@ -703,7 +703,7 @@ namespace MercuryCim
             }
             else if (ContDeviceID == 0)
             {
-                response = string.Format("Unmappable Device");
+                response = "Unmappable Device";
             }
             else
             {
@@ -733,7 +733,7 @@ namespace MercuryCim
                 case (int)vDeviceType.Contact:      // A SCP-350 SIO Input can be the device of interest, as opposed to a SCP-300 Series SCP Input
                 case (int)vDeviceType.Controller:   // MD = 6001 Admit a Panelized "Sio"-like master SCP.  For reasons unknown, source type is "4" instead of expected "5" = SIO for SCP-DMP1/TMP1
                     #region Prepare command to request status response
-                    StatusRequestCommand = string.Format(ConfigCommandFormattingString(enCfgCmnd.CC_CFG_SIO_COMM_STATUS, 3), scpId, SourceNumber, (int)1);  // last parameter is getTree==1
+                    StatusRequestCommand = string.Format(ConfigCommandFormattingString(enCfgCmnd.CC_CFG_SIO_COMM_STATUS, 3), scpId, SourceNumber, 1);  // last parameter is getTree==1
                     StatusRequestMessage = "SIO Status Request";
                     TagLastPosted = SendAndTrackConfigCommand((short)scpId, StatusRequestCommand, StatusRequestMessage + $" Sent to SCP-{scpId} SIO-{SourceNumber}: {StatusRequestCommand}");
                     #endregion Prepare command to request status response
@@ -788,8 +788,7 @@ namespace MercuryCim
         {
             string descrip = (onlineState) ? "on-line && communicating" : "off-line";
             string color = (onlineState) ? "clGreen" : "clRed";
-            string response = string.Format(@"<B><FONT color=""clBlack"">Controller: </FONT></B><FONT color=""{0}"">{1}</FONT>", color, descrip);
-            return response;
+            return string.Format(@"<B><FONT color=""clBlack"">Controller: </FONT></B><FONT color=""{0}"">{1}</FONT>", color, descrip);
         }
 
         private int? FetchRelayACR(short scpId, int deviceId, out int? readerDeviceID, out int? relayType, out int? floorOrd)
@@ -819,8 +818,7 @@ namespace MercuryCim
         {
             DataRow[] rowsFound = scpIdList.Dset(scpId).Tables[tnACRs].Select($"ReaderDeviceID = {readerDeviceID}");
 
-            int? nExtFeatureType = (Enumerable.Count(rowsFound) > 0) ? (int?)rowsFound.First().Field<int>("nExtFeatureType") : default(int?);
-            return nExtFeatureType;
+            return (Enumerable.Count(rowsFound) > 0) ? rowsFound.First().Field<int>("nExtFeatureType") : default(int?);
         }
 
         #endregion status requests.

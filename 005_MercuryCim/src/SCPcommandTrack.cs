@@ -163,7 +163,7 @@ public class SCPcommandTrack
 				}
 				return (enCfgCmnd)code;
 			}
-			return (enCfgCmnd)0;
+			return enCfgCmnd.CmdNone;
 		}
 	}
 

@@ -170,7 +170,7 @@ namespace MercuryCim
                             st_StringBuff = st_StringBuff.AppendFormat("{0}", Convert.ToBoolean(reply.tran.sys.error_code & 0x04) ? "X" : ".");
                             st_StringBuff = st_StringBuff.AppendFormat("{0}", Convert.ToBoolean(reply.tran.sys.error_code & 0x02) ? "C" : ".");
                             st_StringBuff = st_StringBuff.AppendFormat("{0}", Convert.ToBoolean(reply.tran.sys.error_code & 0x01) ? "L" : ".");
-                            st_StringBuff = st_StringBuff.AppendFormat(")", new object[0]);
+                            st_StringBuff = st_StringBuff.Append(")");
                         }
                         else if ((reply.tran.tran_code == 5) ||
                                  (reply.tran.tran_code == 6))
@@ -258,7 +258,7 @@ namespace MercuryCim
 
                                 if (reply.tran.s_comm.model == 0x57)
                                 {
-                                    st_StringBuff = st_StringBuff.AppendFormat(" MAC Address: ");
+                                    st_StringBuff = st_StringBuff.Append(" MAC Address: ");
                                     for (int a = 5; a >= 0; --a)
                                     {
                                         st_StringBuff = st_StringBuff.AppendFormat(" {0:X2}", (reply.tran.s_comm.mac_addr[a] & 0xFF));
@@ -485,7 +485,7 @@ namespace MercuryCim
                                 reply.tran.c_fulli64.issue_code, reply.tran.c_fulli64.floor_number);
                         }
                         break;
-                    case 53:  //(was case SCP_TRAN_CARD_BIOAUTH_I9432:)
+                    case 53:
                         st_StringBuff = st_StringBuff.AppendFormat("Cfmt: {0}",
                                 reply.tran.c_fulli64i32.format_number & 0x7F);
                         if (Convert.ToBoolean(reply.tran.c_fulli64i32.format_number & 0x80)) st_StringBuff = st_StringBuff.Append("(r)");

@@ -479,41 +479,41 @@ namespace MercuryCim
                     {
                         int targetType;
                         int targetNumber = 0;
-                        int? actionType = 0;
+                        int? acrMode = 0;
                         int? seconds = 0;
                         int? cfgCommand = null;
                         int? deviceMroAction = 0; //optional deviceMroAction is not used by all Device Types
-                        int? cfgArgByte6Type = null;
+                        int? acrModeN = null;
                         string actionDetails = null;
                         string comment = null;
                         int? advancedActionType = null;
-                        int? advancedActionValue = null;
-                        int? advancedActionTarget = null;
-                        string cmdValues = null;
+                        int? cfgCommandN = null;
+                        int? mCmd_No_MRON = null;
+                        string actionDetailsN = null;
 
-                        bool b = UnpackMroActionItemRow(row, overrideTaskDefnId, contDeviceID, out deviceID, out deviceCaption, out targetType, out targetNumber, ref deviceMroAction, ref actionDetails, ref comment, ref actionType, out seconds, ref cfgCommand, out cfgArgByte6Type, out advancedActionValue, out advancedActionType, out advancedActionTarget, out cmdValues);
+                        bool b = UnpackMroActionItemRow(row, overrideTaskDefnId, contDeviceID, out deviceID, out deviceCaption, out targetType, out targetNumber, ref deviceMroAction, ref actionDetails, ref comment, ref acrMode, out seconds, ref cfgCommand, out acrModeN, out cfgCommandN, out advancedActionType, out mCmd_No_MRON, out actionDetailsN);
                         if (b)
                         {
-                            LogMsg($"targetType {targetType}, targetNumber {targetNumber}, acrMode {actionType}, seconds {seconds}, cfgCommand {cfgCommand}, mCmd_No_MRO {deviceMroAction}, action_details {actionDetails}");
+                            LogMsg($"targetType {targetType}, targetNumber {targetNumber}, acrMode {acrMode}, seconds {seconds}, cfgCommand {cfgCommand}, mCmd_No_MRO {deviceMroAction}, action_details {actionDetails}");
                             if (cfgCommand != null)
                             {
                                 string me = System.Reflection.MethodBase.GetCurrentMethod().Name;
                                 switch (cfgCommand)
                                 {
-                                    case 206: //Do SCP Firmware Update command now
+                                    case (int)enCfgCmnd.enCcScpFwUpdate: //Do SCP Firmware Update command now
                                         {
                                             LogMsg(scpId, $"SCP Firmware Update command", true, false);
                                             SendScpFirmwareUpdate(scpId);
                                             break;
                                         }
-                                    case 328: //Do SIO Firmware Update command now
+                                    case (int)enCfgCmnd.enCcSioFirmwarePkt: //Do SIO Firmware Update command now
 
                                         {
                                             LogMsg(scpId, $"SIO Firmware Update command", true, false);
                                             SendSioFirmwareUpdate(scpId, deviceCaption, (short)targetNumber);
                                             break;
                                         }
-                                    case 301: //Reset SCP Memory command
+                                    case (int)enCfgCmnd.enCcMemoryReset: //Reset SCP Memory command
                                         {
                                             LogMsg(scpId, $"SCP Reset Memory command", true, false);
 
@@ -521,7 +521,7 @@ namespace MercuryCim
 
                                             break;
                                         }
-                                    case 407: //Do Status Request command now
+                                    case (int)enCfgCmnd.enGetAcrSts: //Do Status Request command now
                                         {
                                             LogMsg(scpId, $"ACR Status Request command", true, false);
                                             SendStatusRequest(scpId, targetNumber, (enCfgCmnd)cfgCommand.Value);
@@ -556,7 +556,7 @@ namespace MercuryCim
                                             if (acrNo != null)
                                             {
                                                 int readerMode = Fetch_Reader_Mode(scpId, acrNo.Value);
-                                                if (deviceMroAction != null && deviceMroAction.Value == 334 && readerMode == 3)
+                                                if (deviceMroAction != null && deviceMroAction.Value == 334 && readerMode == (int)MODES.locked)
                                                 {
                                                     disallowed = true;
                                                     LogMsg(scpId, $"SCP-{scpId}, ACR-{acrNo}, ReaderDeviceID-{deviceID}: Unlock Indefinitely is not permitted when ACR is in Lockdown.  Use Unlock Momentarily instead.", true, false);
@@ -588,7 +588,7 @@ namespace MercuryCim
                             }                            
                             else
                             {
-                                SendTempAcrMode(scpId, (byte)targetNumber, (byte)actionType.Value, (ushort)seconds.Value);
+                                SendTempAcrMode(scpId, (byte)targetNumber, (byte)acrMode.Value, (ushort)seconds.Value);
                             }
                         }
                     }
@@ -596,8 +596,7 @@ namespace MercuryCim
             }
             else
             {
-                string m = $"Unable to process MRO request (overrideTaskID {overrideTaskDefnId}): query returns no rows";
-                LogMsg(m);
+                LogMsg($"Unable to process MRO request (overrideTaskID {overrideTaskDefnId}): query returns no rows");
             }
         }
 
@@ -660,7 +659,7 @@ namespace MercuryCim
                 return;
             }
 
-            string message = string.Format(ConfigCommandFormattingString(enCfgCmnd.CFG_CMND_ACRMODE, (byte)4, false), scpId, acrNo, 0, 32768);
+            string message = string.Format(ConfigCommandFormattingString(enCfgCmnd.CFG_CMND_ACRMODE, 4, false), scpId, acrNo, 0, 32768);
 
             SendAndTrackConfigCommand(scpId, message, $"Any Temp ACR Mode Cleared : SCP-{scpId} ACR-{acrNo}: {message}", true, false);
         }
@@ -687,7 +686,7 @@ namespace MercuryCim
             int? extFeature = enable ? SchlagenExtFeatureType(scpId, deviceID) : 0;
             if (extFeature == null) extFeature = 0;
 
-            string message = string.Format(ConfigCommandFormattingString(enCfgCmnd.CFG_CMND_ACRUPDATE2, (byte)5, false), scpId, acrNo, 31, 0, extFeature);
+            string message = string.Format(ConfigCommandFormattingString(enCfgCmnd.CFG_CMND_ACRUPDATE2, 5, false), scpId, acrNo, 31, 0, extFeature);
 
             SendAndTrackConfigCommand(scpId, message, $"ACR Mode 31 to set ACR's nExtFeatureType value {extFeature}: SCP-{scpId} ACR-{acrNo}: {message}", true, false);
         }
@@ -701,15 +700,15 @@ namespace MercuryCim
 
             try
             {
-                tran.SetMessageIdandType(scpId, 7);
+                tran.SetMessageIdandType(scpId, SCPDLL.SCPD_REPLY_TRAN);
                 tran.tran = new SCPReplyMessage.SCPReplyTransaction()
                 {
                     time = (int)(now.Subtract(start).TotalSeconds)
                 };
                 tran.DeviceID = deviceID; //the parameter deviceID has already been passed from the MRO Action Spec., so just use it directly.
 
-                tran.tran.tran_type = 7;
-                tran.tran.tran_code = 4;
+                tran.tran.tran_type = SCPDLL.TRAN_TYPE_COS;
+                tran.tran.tran_code = SCPDLL.COS_IP_ALARM;
             }
             catch (Exception e)
             {
@@ -723,7 +722,7 @@ namespace MercuryCim
 
         void SendMRO(short scpId, int mCmd_No_MRO, string action_details, string mComment)
         {
-            string message = $"{mCmd_No_MRO.ToString()}{' '}{action_details}";
+            string message = $"{mCmd_No_MRO} {action_details}";
             SendAndTrackConfigCommand(scpId, message, $"MRO Sent to SCP-{scpId}: {message} -- {mComment}", true, false);
         }
         #endregion

@@ -459,11 +459,11 @@ namespace MercuryCim
             StringBuilder result = new StringBuilder();
             string newLn = "<br>";
 
-            result.AppendFormat($"<B><FONT color=\"clBlack\">Communicating: </FONT></B><FONT color=\"{(onlineStat ? "clGreen" : "clRed")}\">{(onlineStat ? "Yes" : "No")} {onlineStatDescription}</FONT>{newLn}");
+            result.Append($"<B><FONT color=\"clBlack\">Communicating: </FONT></B><FONT color=\"{(onlineStat ? "clGreen" : "clRed")}\">{(onlineStat ? "Yes" : "No")} {onlineStatDescription}</FONT>{newLn}");
 
             if (onlineStat)
             {
-                result.AppendFormat($"<B><FONT color=\"clBlack\">Keypad is Enabled: </FONT></B><FONT color=\"{(rm_acr.sts_acr.mode >= (int)MODES.pinOnly ? "clGreen" : "clRed")}\">{(rm_acr.sts_acr.mode >= (int)MODES.pinOnly ? "Yes" : "No")}</FONT>" + newLn);
+                result.Append($"<B><FONT color=\"clBlack\">Keypad is Enabled: </FONT></B><FONT color=\"{(rm_acr.sts_acr.mode >= (int)MODES.pinOnly ? "clGreen" : "clRed")}\">{(rm_acr.sts_acr.mode >= (int)MODES.pinOnly ? "Yes" : "No")}</FONT>" + newLn);
                 result.Append($"<B><FONT color=\"clBlack\">Reader Tamper: </FONT></B>{StatusInterpretationContact(tamper_stat, false)}{newLn}");
                 result.Append($"<B><FONT color=\"clBlack\">Reader Power Fault: </FONT></B>{StatusInterpretationContact(power_fault_stat, false)}{newLn}");
 

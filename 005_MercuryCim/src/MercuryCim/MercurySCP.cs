@@ -115,7 +115,7 @@ namespace MercuryCim
                         {
                             fnRm = true;
                             // ReSharper disable once ConditionIsAlwaysTrueOrFalse
-                            if ((int)rpyObj.ReplyType != 1) // Don't enqueue the 1*
+                            if (rpyObj.ReplyType != SCPDLL.SCPD_REPLY_ACK) // Don't enqueue the ACKs
                             {
                                 EnqueueAndReinstance(ref enqueueCounter, ref priorityCounter, ref rpyObj, null, true);
                             }
@@ -153,8 +153,7 @@ namespace MercuryCim
 
         private static SCPReplyMessagePlus InstanceReplyMessage()
         {
-            SCPReplyMessagePlus newRm = new SCPReplyMessagePlus { ReplyBuffer = new SCPReply { rpyBuffer = new byte[3072] } };
-            return newRm;
+            return new SCPReplyMessagePlus { ReplyBuffer = new SCPReply { rpyBuffer = new byte[3072] } };
         }
 
         /// <summary>
@@ -403,10 +402,8 @@ namespace MercuryCim
         }
 
         /// <summary>
-        /// Digests already-stored ReplyMessage XML data. Used to process ReplyMessages received by the SMS Service
-        /// when it is logged off of CIM. Originally employed only by the SMS Service when launching and reading from
-        /// the tblReplyMessage table being populted by the OS Service while the SMS Service was not running but later
-        /// revised to alternate with Queuing of incoming ReplyMessages.
+        /// Digests already-stored ReplyMessage XML data: ReplyMessages received by the SMS Service while it is logged off of CIM,
+        /// read from the tblReplyMessage table; it alternates with the Queuing of incoming ReplyMessages.
         /// </summary>
         /// <returns></returns>
         private int ProcessDeferredReplyMessages()
@@ -551,7 +548,7 @@ namespace MercuryCim
                         int returnValue = (int)cmd.Parameters["@ReturnValue"].Value;
                         if (returnValue != 0)
                         {
-                            LogMsg(string.Format($"Stored procedure {procName} returned value {returnValue}"));
+                            LogMsg($"Stored procedure {procName} returned value {returnValue}");
                         }
                     }
                 }
@@ -567,8 +564,7 @@ namespace MercuryCim
             string procName = MethodBase.GetCurrentMethod().Name;
             try
             {
-                string result = string.Format($"{rpyObject.id.sft_rev_major}{delimiter}{rpyObject.id.sft_rev_minor / 10}{delimiter}{rpyObject.id.sft_rev_minor % 10}{delimiter}{rpyObject.id.cumulative_bld_cnt:0000}");
-                return result;
+                return $"{rpyObject.id.sft_rev_major}{delimiter}{rpyObject.id.sft_rev_minor / 10}{delimiter}{rpyObject.id.sft_rev_minor % 10}{delimiter}{rpyObject.id.cumulative_bld_cnt:0000}";
             }
             catch (SqlException ex)
             {

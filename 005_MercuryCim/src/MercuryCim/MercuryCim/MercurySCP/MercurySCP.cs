@@ -49,8 +49,8 @@ namespace MercuryCim
                 return true;
             }
 
-            var deviceScpReconnected = Lifecycle.MercuryScp.scpIdList.Locate(scpId) == null;
-            if (deviceScpReconnected)
+            var scpDisconnected = Lifecycle.MercuryScp.scpIdList.Locate(scpId) == null;
+            if (scpDisconnected)
             {
                 LogMsg_IfCSL(scpId, $"{(prefix != null ? prefix + ": " : "")}{callingRoutine}: SCP DISCONNECTED WAITING for ConfigCommandTag-{cmdTagNo} for SCP-{scpId}");
                 return true;
@@ -107,7 +107,7 @@ namespace MercuryCim
             oaCommandID = row.IsNull("oaCommandID") ? (int?)null : (int?)row["oaCommandID"];
             seconds = row.IsNull("seconds") ? (int?)null : (int?)row["seconds"];
             mCmd_No_MRON = row.IsNull("mCmd_No_MRO") ? (int?)null : (int?)row["mCmd_No_MRO"];
-            action_detailsN = row.IsNull("action_details") ? (string)null : (string)row["action_details"];
+            action_detailsN = row.IsNull("action_details") ? null : (string)row["action_details"];
 
             if (acrModeN == null && mCommandN == null && action_detailsN == null)
             {
@@ -125,7 +125,7 @@ namespace MercuryCim
             if (mCmd_No_MRON != null && action_detailsN != null)
             {
                 mCmd_No_MRO = mCmd_No_MRON.Value;
-                mComment = row.IsNull("mComment") ? (string)null : (string)row["mComment"];
+                mComment = row.IsNull("mComment") ? null : (string)row["mComment"];
                 action_details = ColumnMerge(row, "action_details");
             }
             return true;
@@ -228,11 +228,11 @@ namespace MercuryCim
             var newRM = new SCPReplyMessagePlus(rpyObject.ChannelNo, rpyObject.ContDeviceID, rpyObject.LocalTime);
             try
             {
-                newRM.SetMessageIdandType(rpyObject.SCPId, 7 /* TRAN message type */);
+                newRM.SetMessageIdandType(rpyObject.SCPId, SCPDLL.SCPD_REPLY_TRAN);
                 newRM.tran = new SCPReplyMessage.SCPReplyTransaction
                 {
                     time = (int)(DateTime.UtcNow.Subtract(epochDT).TotalSeconds),
-                    tran_type = 999,
+                    tran_type = TranTypeMcimOriginated,
                     tran_code = (short)commState
                 };
             }
@@ -293,7 +293,7 @@ namespace MercuryCim
             var xDocument = new XDocument();
             try
             {
-                bool isAccessGranted = (rpyObject.ReplyType == 7) && (rpyObject.tran != null) && (rpyObject.tran.tran_type == 29);
+                bool isAccessGranted = (rpyObject.ReplyType == SCPDLL.SCPD_REPLY_TRAN) && (rpyObject.tran != null) && (rpyObject.tran.tran_type == 29);
                 string jsonText = JsonConvert.SerializeObject(rpyObject, Newtonsoft.Json.Formatting.Indented);
                 if (isAccessGranted)
                 {
@@ -480,7 +480,7 @@ namespace MercuryCim
                         if (appendLogging) Lifecycle.AppendLog($"ProcessPreDBTranQueue() INNER LOOP - SMSSystemProcessor.ConnectedToDB = {SMSSystemProcessor.ConnectedToDB}, PreDBTranQueue.Count = {PreDBTranQueue.Count.ToString()}, dbLost = {dbLost} ", false);
 
                         PreDBTranQueue.TryPeek(out _replyMessage);      // peek only, for ser num within lines below
-                        if ((_replyMessage.ReplyType == 7) && (_replyMessage.tran.tran_type == 29))
+                        if ((_replyMessage.ReplyType == SCPDLL.SCPD_REPLY_TRAN) && (_replyMessage.tran.tran_type == 29))
                         {
                             string csFloors = "";
                             for (int i = 0; i <= 15; i++)
