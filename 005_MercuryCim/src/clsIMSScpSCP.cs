@@ -154,7 +154,7 @@ namespace MercuryCim
 							MercuryUniqueDeviceIdentifier mudi = scpIdList.MUDI(scpId);
 							if (mudi != null)
 							{
-								if (scpIdList.LastAction(mudi) == default(ScpAsyncActionKind))
+								if (scpIdList.LastAction(mudi) == ScpAsyncActionKind.akScpFirmwareDownload)
 								{
 									InsertFlashHistory(mudi);
 								}
@@ -227,10 +227,10 @@ namespace MercuryCim
 							ScpAsyncActionKind? pendingAction = scpIdList.PendingAction(mudi);
 							if (lastAction.HasValue || pendingAction.HasValue)
 							{
-								LogMsg(mudi, string.Format(">>> SCP-{0} ({1}): Last Action: {2},  Pending Action: {3}.  Both Cleared.", new object[] { scpId, mudi, lastAction, pendingAction }), false);
+								LogMsg(mudi, string.Format(">>> SCP-{0} ({1}): Last Action: {2},  Pending Action: {3}.  Both Cleared.", scpId, mudi, lastAction, pendingAction), false);
 								scpIdList.ClearLastAndPendingActions(mudi);
 							}
-							if (lastAction == default(ScpAsyncActionKind))
+							if (lastAction == ScpAsyncActionKind.akScpFirmwareDownload)
 							{
 								scpIdList.RecordScpIdAndDipSettings(mudi, scpId, new byte?(rpyObject.id.dip_switch_pwrup), new byte?(rpyObject.id.dip_switch_current), macSerial, new System.Timers.ElapsedEventHandler(ScpPingTimer));
 								SendScpMemoryReset(scpId, ">>> Following Firmware Update", true);
@@ -442,7 +442,7 @@ namespace MercuryCim
 						StringBuilder encryptionType = new StringBuilder();
 						StringBuilder keyStatus = new StringBuilder();
 						msg.Remove(0, msg.Length);
-						msg = msg.AppendFormat(" (SCPReplySrSio) SIO-{0} status: comm {1}, (r={2}), tmpr-{3}, mdl:{4}-{5}, sn={6}, oem={7}", new object[] { rpyObject.sts_sio.number, rpyObject.sts_sio.com_status, rpyObject.sts_sio.com_retries, rpyObject.sts_sio.ct_stat, rpyObject.sts_sio.model, rpyObject.sts_sio.revision, rpyObject.sts_sio.serial_number, rpyObject.sts_sio.nOemCode });
+						msg = msg.AppendFormat(" (SCPReplySrSio) SIO-{0} status: comm {1}, (r={2}), tmpr-{3}, mdl:{4}-{5}, sn={6}, oem={7}", rpyObject.sts_sio.number, rpyObject.sts_sio.com_status, rpyObject.sts_sio.com_retries, rpyObject.sts_sio.ct_stat, rpyObject.sts_sio.model, rpyObject.sts_sio.revision, rpyObject.sts_sio.serial_number, rpyObject.sts_sio.nOemCode);
 						if (Convert.ToBoolean(rpyObject.sts_sio.nExtendedInfoValid))
 						{
 							encryptionType = encryptionType.Append("Encryption Type:");
@@ -507,7 +507,7 @@ namespace MercuryCim
 									}
 								}
 							}
-							msg = msg.AppendFormat(", h/w={0}.{1}, ProdId={2}.{3}, OEM={4}, Boot={5}.{6}.{7}, Ldr={8}.{9}.{10}, App={11}.{12}.{13}", new object[] { rpyObject.sts_sio.nHardwareId, rpyObject.sts_sio.nHardwareRev, rpyObject.sts_sio.nProductId, rpyObject.sts_sio.nProductVer, rpyObject.sts_sio.nOemCode, (rpyObject.sts_sio.nFirmwareBoot >> 12 & 15), (rpyObject.sts_sio.nFirmwareBoot >> 4 & 255), (rpyObject.sts_sio.nFirmwareBoot & 15), (rpyObject.sts_sio.nFirmwareLdr >> 12 & 15), (rpyObject.sts_sio.nFirmwareLdr >> 4 & 255), (rpyObject.sts_sio.nFirmwareLdr & 15), (rpyObject.sts_sio.nFirmwareApp >> 12 & 15), (rpyObject.sts_sio.nFirmwareApp >> 4 & 255), (rpyObject.sts_sio.nFirmwareApp & 15) });
+							msg = msg.AppendFormat(", h/w={0}.{1}, ProdId={2}.{3}, OEM={4}, Boot={5}.{6}.{7}, Ldr={8}.{9}.{10}, App={11}.{12}.{13}", rpyObject.sts_sio.nHardwareId, rpyObject.sts_sio.nHardwareRev, rpyObject.sts_sio.nProductId, rpyObject.sts_sio.nProductVer, rpyObject.sts_sio.nOemCode, (rpyObject.sts_sio.nFirmwareBoot >> 12 & 15), (rpyObject.sts_sio.nFirmwareBoot >> 4 & 255), (rpyObject.sts_sio.nFirmwareBoot & 15), (rpyObject.sts_sio.nFirmwareLdr >> 12 & 15), (rpyObject.sts_sio.nFirmwareLdr >> 4 & 255), (rpyObject.sts_sio.nFirmwareLdr & 15), (rpyObject.sts_sio.nFirmwareApp >> 12 & 15), (rpyObject.sts_sio.nFirmwareApp >> 4 & 255), (rpyObject.sts_sio.nFirmwareApp & 15));
 						}
 						LogMsg((short)rpyObject.SCPId, msg.ToString(), true);
 						if (encryptionType.Length != 0)
@@ -518,7 +518,7 @@ namespace MercuryCim
 							msg = msg.AppendFormat("         {0}, {1}", encryptionType, keyStatus);
 							if (rpyObject.sts_sio.model == 87)
 							{
-								msg = msg.AppendFormat(" MAC Address: ", new object[0]);
+								msg = msg.Append(" MAC Address: ");
 								for (int i = 5; i >= 0; i--)
 								{
 									msg = msg.AppendFormat(" {0:X2}", rpyObject.sts_sio.mac_addr[i] & 255);
@@ -541,7 +541,7 @@ namespace MercuryCim
 					{
 						msg.Remove(0, msg.Length);
 						msg = msg.AppendFormat(" (SCPReplySrMp) MP status: count {0}, first {1} = ", rpyObject.sts_mp.count, rpyObject.sts_mp.first);
-						msg = msg.AppendFormat("{0:X2} {1:X2} {2:X2} {3:X2} {4:X2} {5:X2} {6:X2} {7:X2} ...", new object[] { rpyObject.sts_mp.status[0], rpyObject.sts_mp.status[1], rpyObject.sts_mp.status[2], rpyObject.sts_mp.status[3], rpyObject.sts_mp.status[4], rpyObject.sts_mp.status[5], rpyObject.sts_mp.status[6], rpyObject.sts_mp.status[7] });
+						msg = msg.AppendFormat("{0:X2} {1:X2} {2:X2} {3:X2} {4:X2} {5:X2} {6:X2} {7:X2} ...", rpyObject.sts_mp.status[0], rpyObject.sts_mp.status[1], rpyObject.sts_mp.status[2], rpyObject.sts_mp.status[3], rpyObject.sts_mp.status[4], rpyObject.sts_mp.status[5], rpyObject.sts_mp.status[6], rpyObject.sts_mp.status[7]);
 						LogMsg((short)rpyObject.SCPId, msg.ToString(), true);
 						for (int i = 0; i < rpyObject.sts_mp.count; i++)
 						{
@@ -561,7 +561,7 @@ namespace MercuryCim
 					{
 						msg.Remove(0, msg.Length);
 						msg = msg.AppendFormat(" (SCPReplySrCp) CP status: count {0}, first {1} = ", rpyObject.sts_cp.count, rpyObject.sts_cp.first);
-						msg = msg.AppendFormat("{0:X2} {1:X2} {2:X2} {3:X2} {4:X2} {5:X2} {6:X2} {7:X2} ...", new object[] { rpyObject.sts_cp.status[0] & 255, rpyObject.sts_cp.status[1] & 255, rpyObject.sts_cp.status[2] & 255, rpyObject.sts_cp.status[3] & 255, rpyObject.sts_cp.status[4] & 255, rpyObject.sts_cp.status[5] & 255, rpyObject.sts_cp.status[6] & 255, rpyObject.sts_cp.status[7] & 255 });
+						msg = msg.AppendFormat("{0:X2} {1:X2} {2:X2} {3:X2} {4:X2} {5:X2} {6:X2} {7:X2} ...", rpyObject.sts_cp.status[0] & 255, rpyObject.sts_cp.status[1] & 255, rpyObject.sts_cp.status[2] & 255, rpyObject.sts_cp.status[3] & 255, rpyObject.sts_cp.status[4] & 255, rpyObject.sts_cp.status[5] & 255, rpyObject.sts_cp.status[6] & 255, rpyObject.sts_cp.status[7] & 255);
 						LogMsg((short)rpyObject.SCPId, msg.ToString(), true);
 						AddReplyMessageToStatusDictionary(rpyObject);
 					}
@@ -604,7 +604,7 @@ namespace MercuryCim
 					{
 						msg.Remove(0, msg.Length);
 						msg = msg.AppendFormat(" (SCPReplySrTz) TZ status: count {0}, first {1} = ", rpyObject.sts_tz.count, rpyObject.sts_tz.first);
-						msg = msg.AppendFormat("{0:X2} {1:X2} {2:X2} {3:X2} {4:X2} {5:X2} {6:X2} {7:X2} ...", new object[] { rpyObject.sts_tz.status[0], rpyObject.sts_tz.status[1], rpyObject.sts_tz.status[2], rpyObject.sts_tz.status[3], rpyObject.sts_tz.status[4], rpyObject.sts_tz.status[5], rpyObject.sts_tz.status[6], rpyObject.sts_tz.status[7] });
+						msg = msg.AppendFormat("{0:X2} {1:X2} {2:X2} {3:X2} {4:X2} {5:X2} {6:X2} {7:X2} ...", rpyObject.sts_tz.status[0], rpyObject.sts_tz.status[1], rpyObject.sts_tz.status[2], rpyObject.sts_tz.status[3], rpyObject.sts_tz.status[4], rpyObject.sts_tz.status[5], rpyObject.sts_tz.status[6], rpyObject.sts_tz.status[7]);
 						LogMsg((short)rpyObject.SCPId, msg.ToString(), true);
 					}
 					catch (NullReferenceException)
@@ -617,7 +617,7 @@ namespace MercuryCim
 					try
 					{
 						msg.Remove(0, msg.Length);
-						msg = msg.AppendFormat(" (SCPReplySrTv) TV status: count {0}, first {1} = {2}, {3} {4} {5}...", new object[] { rpyObject.sts_tv.count, rpyObject.sts_tv.first, rpyObject.sts_tv.status[0], rpyObject.sts_tv.status[1], rpyObject.sts_tv.status[2], rpyObject.sts_tv.status[3] });
+						msg = msg.AppendFormat(" (SCPReplySrTv) TV status: count {0}, first {1} = {2}, {3} {4} {5}...", rpyObject.sts_tv.count, rpyObject.sts_tv.first, rpyObject.sts_tv.status[0], rpyObject.sts_tv.status[1], rpyObject.sts_tv.status[2], rpyObject.sts_tv.status[3]);
 						LogMsg((short)rpyObject.SCPId, msg.ToString(), true);
 					}
 					catch (NullReferenceException)
@@ -647,13 +647,13 @@ namespace MercuryCim
 										ScpAsyncAction scpAsyncAction = new ScpAsyncAction(ScpAsyncActionKind.akSendAll, sendAll);
 										DoScpAsync(scpId, scpAsyncAction);
 									}
-									commandTrack.Clear(scpId, new DateTime?(DateTime.Now.AddSeconds(-1)), true);
+									commandTrack.Clear(scpId, DateTime.Now.AddSeconds(-1), true);
 								}
 								break;
 							}
 							case 2:
 							{
-								commandTrack.UpdateCmndStatus(scpId, rpyObject.cmnd_sts.sequence_number, false, new short?(rpyObject.cmnd_sts.nak.reason), new int?(rpyObject.cmnd_sts.nak.data));
+								commandTrack.UpdateCmndStatus(scpId, rpyObject.cmnd_sts.sequence_number, false, rpyObject.cmnd_sts.nak.reason, rpyObject.cmnd_sts.nak.data);
 								msg = msg.AppendFormat("NAK: {0} (rec={1}, cmnd:", NakReason(rpyObject.cmnd_sts.nak.reason), rpyObject.cmnd_sts.nak.data);
 								for (int i = 0; i < rpyObject.cmnd_sts.nak.command.Length; i++)
 								{
@@ -782,7 +782,7 @@ namespace MercuryCim
 					try
 					{
 						msg = msg.Remove(0, msg.Length);
-						msg = msg.AppendFormat("BioAddModDelResult: SCP-{0}, BioType = {1}, Result = {2}, nCardHolderId = {3}, (tag = {4})", new object[] { rpyObject.SCPId, rpyObject.bio_result.nBioType, rpyObject.bio_result.nResult, rpyObject.bio_result.nCardId, rpyObject.bio_result.nCommandTag });
+						msg = msg.AppendFormat("BioAddModDelResult: SCP-{0}, BioType = {1}, Result = {2}, nCardHolderId = {3}, (tag = {4})", rpyObject.SCPId, rpyObject.bio_result.nBioType, rpyObject.bio_result.nResult, rpyObject.bio_result.nCardId, rpyObject.bio_result.nCommandTag);
 						LogMsg((short)rpyObject.SCPId, msg.ToString(), true);
 					}
 					catch (NullReferenceException)
@@ -818,7 +818,7 @@ namespace MercuryCim
 					try
 					{
 						msg.Remove(0, msg.Length);
-						msg = msg.AppendFormat(" (SCPReplySrIps) IPS Group-{0} state= {1}, points summary: total={2}, active={3}, faulted={4}, off-line={5}, bypassed={6}, disabled={7}", new object[] { rpyObject.sts_ips.nIpsNumber, rpyObject.sts_ips.nIpsState, rpyObject.sts_ips.nPointsTotal, rpyObject.sts_ips.nPointsActive, rpyObject.sts_ips.nPointsFaulted, rpyObject.sts_ips.nPointsOffLine, rpyObject.sts_ips.nPointsBypassed, rpyObject.sts_ips.nPointsDisabled });
+						msg = msg.AppendFormat(" (SCPReplySrIps) IPS Group-{0} state= {1}, points summary: total={2}, active={3}, faulted={4}, off-line={5}, bypassed={6}, disabled={7}", rpyObject.sts_ips.nIpsNumber, rpyObject.sts_ips.nIpsState, rpyObject.sts_ips.nPointsTotal, rpyObject.sts_ips.nPointsActive, rpyObject.sts_ips.nPointsFaulted, rpyObject.sts_ips.nPointsOffLine, rpyObject.sts_ips.nPointsBypassed, rpyObject.sts_ips.nPointsDisabled);
 						LogMsg((short)rpyObject.SCPId, msg.ToString(), true);
 					}
 					catch (NullReferenceException)
@@ -831,12 +831,12 @@ namespace MercuryCim
 					try
 					{
 						msg.Remove(0, msg.Length);
-						msg = msg.AppendFormat(" (SCPReplySrIpsPts): SCP-{0}, IPS-{1}, State={2}, Points={3}, A/F/O/B/D=[{4}/{5}/{6}/{7}/{8}], from {9} through {10}:", new object[] { rpyObject.SCPId, rpyObject.sts_ips_pts.nIpsNumber, rpyObject.sts_ips_pts.nIpsState, rpyObject.sts_ips_pts.nPointsTotal, rpyObject.sts_ips_pts.nPointsActive, rpyObject.sts_ips_pts.nPointsFaulted, rpyObject.sts_ips_pts.nPointsOffLine, rpyObject.sts_ips_pts.nPointsBypassed, rpyObject.sts_ips_pts.nPointsDisabled, rpyObject.sts_ips_pts.nPointsFirst, rpyObject.sts_ips_pts.nPointsNumber });
+						msg = msg.AppendFormat(" (SCPReplySrIpsPts): SCP-{0}, IPS-{1}, State={2}, Points={3}, A/F/O/B/D=[{4}/{5}/{6}/{7}/{8}], from {9} through {10}:", rpyObject.SCPId, rpyObject.sts_ips_pts.nIpsNumber, rpyObject.sts_ips_pts.nIpsState, rpyObject.sts_ips_pts.nPointsTotal, rpyObject.sts_ips_pts.nPointsActive, rpyObject.sts_ips_pts.nPointsFaulted, rpyObject.sts_ips_pts.nPointsOffLine, rpyObject.sts_ips_pts.nPointsBypassed, rpyObject.sts_ips_pts.nPointsDisabled, rpyObject.sts_ips_pts.nPointsFirst, rpyObject.sts_ips_pts.nPointsNumber);
 						LogMsg((short)rpyObject.SCPId, msg.ToString(), true);
 						msg.Remove(0, msg.Length);
 						for (int i = 0; i < rpyObject.sts_ips_pts.nPointsNumber; i++)
 						{
-							msg = msg.AppendFormat("     sPtList[{0}] = (Pt = {1}-{2}, Flags = {3:X4}, Status = {4:X});   ", new object[] { i + rpyObject.sts_ips_pts.nPointsFirst, (rpyObject.sts_ips_pts.sPtList[i].nPtLink >> 12 & 15), (rpyObject.sts_ips_pts.sPtList[i].nPtLink & 4095), rpyObject.sts_ips_pts.sPtList[i].nPtFlags & 4095, rpyObject.sts_ips_pts.sPtList[i].nPtStatus & 15 });
+							msg = msg.AppendFormat("     sPtList[{0}] = (Pt = {1}-{2}, Flags = {3:X4}, Status = {4:X});   ", i + rpyObject.sts_ips_pts.nPointsFirst, (rpyObject.sts_ips_pts.sPtList[i].nPtLink >> 12 & 15), (rpyObject.sts_ips_pts.sPtList[i].nPtLink & 4095), rpyObject.sts_ips_pts.sPtList[i].nPtFlags & 4095, rpyObject.sts_ips_pts.sPtList[i].nPtStatus & 15);
 							if ((i + 1) % 3 == 0)
 							{
 								LogMsg((short)rpyObject.SCPId, msg.ToString(), true);
@@ -903,7 +903,7 @@ namespace MercuryCim
 								}
 								case 110:
 								{
-									msg = msg.AppendFormat("Mr-50 Status: C_Tamper = {0} , Power Mon = {1}, In-1 = {2}, In-2 = {3},In-3 = {4}", new object[] { rpyObject.sio_reply.mr50sr.cCtSts, rpyObject.sio_reply.mr50sr.cRdrTmpr, rpyObject.sio_reply.mr50sr.cIpSts0, rpyObject.sio_reply.mr50sr.cIpSts1, rpyObject.sio_reply.mr50sr.cIpSts2 });
+									msg = msg.AppendFormat("Mr-50 Status: C_Tamper = {0} , Power Mon = {1}, In-1 = {2}, In-2 = {3},In-3 = {4}", rpyObject.sio_reply.mr50sr.cCtSts, rpyObject.sio_reply.mr50sr.cRdrTmpr, rpyObject.sio_reply.mr50sr.cIpSts0, rpyObject.sio_reply.mr50sr.cIpSts1, rpyObject.sio_reply.mr50sr.cIpSts2);
 									break;
 								}
 								case 111:
@@ -938,7 +938,7 @@ namespace MercuryCim
 									{
 										if (rpyObject.sio_reply.key.nKeyCount <= 15)
 										{
-											msg = msg.AppendFormat("Unhandled Exception in SIO Direct reply type 113", new object[0]);
+											msg = msg.Append("Unhandled Exception in SIO Direct reply type 113");
 										}
 										else
 										{
@@ -949,7 +949,7 @@ namespace MercuryCim
 								}
 								case 114:
 								{
-									msg = msg.AppendFormat("Model-{0}, Rev-1.{1}, Prod: {2}:{3}, FW: {4}.{5}.{6}, S/N={7}, OEM:{8},BufSize = {9}, MAC {10:X2}:{11:X2}:{12:X2}:{13:X2}:{14:X2}:{15:X2}", new object[] { rpyObject.sio_reply.xidr.nHardwareId, rpyObject.sio_reply.xidr.nHardwareRev, rpyObject.sio_reply.xidr.nProductId, rpyObject.sio_reply.xidr.nProductVer, rpyObject.sio_reply.xidr.nFirmwareMaj, rpyObject.sio_reply.xidr.nFirmwareMin, rpyObject.sio_reply.xidr.nFirmwareBld, rpyObject.sio_reply.xidr.nSerNum, rpyObject.sio_reply.xidr.nOemCode, rpyObject.sio_reply.xidr.rxb_ln, rpyObject.sio_reply.xidr.mac_addr[5], rpyObject.sio_reply.xidr.mac_addr[4], rpyObject.sio_reply.xidr.mac_addr[3], rpyObject.sio_reply.xidr.mac_addr[2], rpyObject.sio_reply.xidr.mac_addr[1], rpyObject.sio_reply.xidr.mac_addr[0] });
+									msg = msg.AppendFormat("Model-{0}, Rev-1.{1}, Prod: {2}:{3}, FW: {4}.{5}.{6}, S/N={7}, OEM:{8},BufSize = {9}, MAC {10:X2}:{11:X2}:{12:X2}:{13:X2}:{14:X2}:{15:X2}", rpyObject.sio_reply.xidr.nHardwareId, rpyObject.sio_reply.xidr.nHardwareRev, rpyObject.sio_reply.xidr.nProductId, rpyObject.sio_reply.xidr.nProductVer, rpyObject.sio_reply.xidr.nFirmwareMaj, rpyObject.sio_reply.xidr.nFirmwareMin, rpyObject.sio_reply.xidr.nFirmwareBld, rpyObject.sio_reply.xidr.nSerNum, rpyObject.sio_reply.xidr.nOemCode, rpyObject.sio_reply.xidr.rxb_ln, rpyObject.sio_reply.xidr.mac_addr[5], rpyObject.sio_reply.xidr.mac_addr[4], rpyObject.sio_reply.xidr.mac_addr[3], rpyObject.sio_reply.xidr.mac_addr[2], rpyObject.sio_reply.xidr.mac_addr[1], rpyObject.sio_reply.xidr.mac_addr[0]);
 									break;
 								}
 								case 101:
@@ -1017,10 +1017,10 @@ namespace MercuryCim
 					try
 					{
 						msg.Remove(0, msg.Length);
-						msg.AppendFormat("(SCPReplyACR) ConfigRead: {0} {1} {2} {3} {4} {5} {6} {7} {8} {9}", new object[] { enSCPReplyType.enSCPtReplyACR, rpyObject.acr.lastModified, rpyObject.acr.scp_number, rpyObject.acr.acr_number, rpyObject.acr.access_cfg, rpyObject.acr.pair_acr_number, rpyObject.acr.rdr_sio, rpyObject.acr.rdr_number, rpyObject.acr.strk_sio, rpyObject.acr.strk_number });
-						msg.AppendFormat("     {0} {1} {2} {3} {4} {5}  ", new object[] { rpyObject.acr.strike_t_min, rpyObject.acr.strike_t_max, rpyObject.acr.strike_mode, rpyObject.acr.door_sio, rpyObject.acr.door_number, rpyObject.acr.dc_held });
-						msg.AppendFormat("     {0} {1} {2} {3} {4} {5} {6} {7} {8}", new object[] { rpyObject.acr.rex0_sio, rpyObject.acr.rex0_number, rpyObject.acr.rex1_sio, rpyObject.acr.rex1_number, rpyObject.acr.rex_tzmask[0], rpyObject.acr.rex_tzmask[1], rpyObject.acr.altrdr_sio, rpyObject.acr.altrdr_number, rpyObject.acr.altrdr_spec });
-						msg.AppendFormat("     {0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10} {11} {12}", new object[] { rpyObject.acr.cd_format, rpyObject.acr.apb_mode, rpyObject.acr.apb_in, rpyObject.acr.apb_to, rpyObject.acr.spare, rpyObject.acr.actl_flags, rpyObject.acr.offline_mode, rpyObject.acr.default_mode, rpyObject.acr.default_led_mode, rpyObject.acr.pre_alarm, rpyObject.acr.apb_delay, rpyObject.acr.strk_t2, rpyObject.acr.dc_held2 });
+						msg.AppendFormat("(SCPReplyACR) ConfigRead: {0} {1} {2} {3} {4} {5} {6} {7} {8} {9}", enSCPReplyType.enSCPtReplyACR, rpyObject.acr.lastModified, rpyObject.acr.scp_number, rpyObject.acr.acr_number, rpyObject.acr.access_cfg, rpyObject.acr.pair_acr_number, rpyObject.acr.rdr_sio, rpyObject.acr.rdr_number, rpyObject.acr.strk_sio, rpyObject.acr.strk_number);
+						msg.AppendFormat("     {0} {1} {2} {3} {4} {5}  ", rpyObject.acr.strike_t_min, rpyObject.acr.strike_t_max, rpyObject.acr.strike_mode, rpyObject.acr.door_sio, rpyObject.acr.door_number, rpyObject.acr.dc_held);
+						msg.AppendFormat("     {0} {1} {2} {3} {4} {5} {6} {7} {8}", rpyObject.acr.rex0_sio, rpyObject.acr.rex0_number, rpyObject.acr.rex1_sio, rpyObject.acr.rex1_number, rpyObject.acr.rex_tzmask[0], rpyObject.acr.rex_tzmask[1], rpyObject.acr.altrdr_sio, rpyObject.acr.altrdr_number, rpyObject.acr.altrdr_spec);
+						msg.AppendFormat("     {0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10} {11} {12}", rpyObject.acr.cd_format, rpyObject.acr.apb_mode, rpyObject.acr.apb_in, rpyObject.acr.apb_to, rpyObject.acr.spare, rpyObject.acr.actl_flags, rpyObject.acr.offline_mode, rpyObject.acr.default_mode, rpyObject.acr.default_led_mode, rpyObject.acr.pre_alarm, rpyObject.acr.apb_delay, rpyObject.acr.strk_t2, rpyObject.acr.dc_held2);
 						LogMsg((short)rpyObject.SCPId, msg.ToString(), true);
 					}
 					catch (NullReferenceException)
@@ -1033,7 +1033,7 @@ namespace MercuryCim
 					try
 					{
 						msg.Remove(0, msg.Length);
-						msg.AppendFormat("Alvl ConfigRead:  {0} {1} {2} {3}", new object[] { enSCPReplyType.enSCPtReplyAlvl, rpyObject.alvl.lastModified, rpyObject.alvl.scp_number, rpyObject.alvl.alvl_number });
+						msg.AppendFormat("Alvl ConfigRead:  {0} {1} {2} {3}", enSCPReplyType.enSCPtReplyAlvl, rpyObject.alvl.lastModified, rpyObject.alvl.scp_number, rpyObject.alvl.alvl_number);
 						LogMsg((short)rpyObject.SCPId, msg.ToString(), true);
 					}
 					catch (NullReferenceException)
@@ -1046,8 +1046,8 @@ namespace MercuryCim
 					try
 					{
 						msg.Remove(0, msg.Length);
-						msg.AppendFormat("Trigger ConfigRead:  {0} {1} {2} {3} {4} {5} {6} {7}", new object[] { enSCPReplyType.enSCPReplyTrigger, rpyObject.trgr.lastModified, rpyObject.trgr.scp_number, rpyObject.trgr.trgr_number, rpyObject.trgr.command, rpyObject.trgr.proc_num, rpyObject.trgr.src_type, rpyObject.trgr.src_number });
-						msg.AppendFormat(" {0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10}", new object[] { rpyObject.trgr.tran_type, rpyObject.trgr.code_map, rpyObject.trgr.timezone, rpyObject.trgr.trig_var[0], rpyObject.trgr.trig_var[1], rpyObject.trgr.trig_var[2], rpyObject.trgr.trig_var[3], rpyObject.trgr.arg[0], rpyObject.trgr.arg[1], rpyObject.trgr.arg[2], rpyObject.trgr.arg[3] });
+						msg.AppendFormat("Trigger ConfigRead:  {0} {1} {2} {3} {4} {5} {6} {7}", enSCPReplyType.enSCPReplyTrigger, rpyObject.trgr.lastModified, rpyObject.trgr.scp_number, rpyObject.trgr.trgr_number, rpyObject.trgr.command, rpyObject.trgr.proc_num, rpyObject.trgr.src_type, rpyObject.trgr.src_number);
+						msg.AppendFormat(" {0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10}", rpyObject.trgr.tran_type, rpyObject.trgr.code_map, rpyObject.trgr.timezone, rpyObject.trgr.trig_var[0], rpyObject.trgr.trig_var[1], rpyObject.trgr.trig_var[2], rpyObject.trgr.trig_var[3], rpyObject.trgr.arg[0], rpyObject.trgr.arg[1], rpyObject.trgr.arg[2], rpyObject.trgr.arg[3]);
 						LogMsg((short)rpyObject.SCPId, msg.ToString(), true);
 					}
 					catch (NullReferenceException)

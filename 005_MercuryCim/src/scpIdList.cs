@@ -212,7 +212,7 @@ namespace MercuryCim
         {
             lock (IdsLock)
             {
-                ScpIdentityList.ForEach(x => x.Flag = (int?)x.ScpId != null);
+                ScpIdentityList.ForEach(x => x.Flag = x.ScpId != null);
 
                 if (Dumpy)
                     Dump(MethodBase.GetCurrentMethod().Name);
@@ -344,7 +344,7 @@ namespace MercuryCim
 
                     // start a ping time for any device that has been SMS configured
                     // instantiate overdue timer - extended with SCP device ID for later reset & uniqueness
-                    if (theScp.SmsDeviceID != null)  // we want to be able to display a warning if the SMS part doesn't know about this device DF220013
+                    if (theScp.SmsDeviceID != null)  // we want to be able to display a warning if the SMS part doesn't know about this device
                     {
                         try
                         {
@@ -801,8 +801,8 @@ namespace MercuryCim
 
         int CompareIdentsByConnectedThenEmulatedThenSerialNo(ScpIdentity x, ScpIdentity y)
         {
-            bool xConnected = (int?)x.ScpId != null;
-            bool yConnected = (int?)y.ScpId != null;
+            bool xConnected = x.ScpId != null;
+            bool yConnected = y.ScpId != null;
             if (xConnected == yConnected)
             {
                 if (x.IsEmulated == y.IsEmulated)

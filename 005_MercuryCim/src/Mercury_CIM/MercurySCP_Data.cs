@@ -149,8 +149,7 @@ namespace MercuryCim
                         DataRow origAcrRow = tbACRs.Select($"acr_number = {origAcrNo}")[0];
                         origAcrRow["pair_acr_number"] = mappedDupEal;
         
-                        var tbElevatorAccessLevelsLocalRef = tbElevatorAccessLevels;
-                        DataRow newRow = tbElevatorAccessLevelsLocalRef.NewRow();
+                        DataRow newRow = tbElevatorAccessLevels.NewRow();
                         newRow["ealNo"] = mappedDupEal;
                         newRow["FloorOrd"] = -1;                       // if compiled from ElevatorAROs, FloorOrd is undefined. -1 not used.
                         newRow["timezoneNo"] = -1;                     // if compiled from ElevatorAROs, timezone is undefined. -1 not used.
@@ -158,7 +157,7 @@ namespace MercuryCim
                         newRow["AccumFloors"] = accumFloors;           // the compiled (aggregated) AccumFloors
                         newRow["AreaID"] = -1;                         // if compiled from ElevatorAROs, AreaID is undefined. -1 not used.
                         newRow["TimezoneID"] = -1;                     // if compiled from ElevatorAROs, TimezoneID is undefined. -1 not used.
-                        tbElevatorAccessLevelsLocalRef.Rows.Add(newRow);
+                        tbElevatorAccessLevels.Rows.Add(newRow);
                     }
                 }
                 catch (Exception e)
@@ -175,7 +174,7 @@ namespace MercuryCim
         {
             using (var connection = Lifecycle.SmsDbConnection())
             {
-                ScpIdList.ScpIdentity ScpId = scpIdList.Locate(scpId);
+                ScpIdList.ScpIdentity scpIdentity = scpIdList.Locate(scpId);
                 lastRecordedSerNum = null;
                 var spName = "gsp_mController_HWMap";
                 using (var cmd = Lifecycle.SmsSqlCommand(spName, connection))
@@ -186,9 +185,9 @@ namespace MercuryCim
 
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.Parameters.Add(ReturnValue);
-                    cmd.Parameters.Add("@scpDeviceId", SqlDbType.Int).Value = ScpId.MUDI.DeviceId;
-                    cmd.Parameters.Add("@scpDeviceVersion", SqlDbType.SmallInt).Value = ScpId.MUDI.DeviceVersion;
-                    cmd.Parameters.Add("@scpSerialNo", SqlDbType.Int).Value = ScpId.MUDI.SerialNo;
+                    cmd.Parameters.Add("@scpDeviceId", SqlDbType.Int).Value = scpIdentity.MUDI.DeviceId;
+                    cmd.Parameters.Add("@scpDeviceVersion", SqlDbType.SmallInt).Value = scpIdentity.MUDI.DeviceVersion;
+                    cmd.Parameters.Add("@scpSerialNo", SqlDbType.Int).Value = scpIdentity.MUDI.SerialNo;
                     cmd.Parameters.Add("@CH_SUM_IN", SqlDbType.BigInt).Value = scpIdList.CardAccessCheckSum(scpId);
                     cmd.Parameters.Add("@CH_SUM_OUT", SqlDbType.BigInt).Direction = ParameterDirection.Output;
                     cmd.Parameters.Add("@HW_SUM_IN", SqlDbType.BigInt).Value = scpIdList.HardwareCheckSum(scpId);
@@ -391,12 +390,12 @@ namespace MercuryCim
                         // send a memory reset, which will take it off line.
                         lock (scpIdList.IdsLock)
                         {
-                            foreach (var scpID in scpIdList.Flagged())
+                            foreach (var flaggedScp in scpIdList.Flagged())
                             {
-                                short scpId = (short)scpID.ScpId;
-                                if (scpID.SmsDeviceID != null)
+                                short scpId = (short)flaggedScp.ScpId;
+                                if (flaggedScp.SmsDeviceID != null)
                                 {
-                                    int smsDeviceID = (int)scpID.SmsDeviceID;
+                                    int smsDeviceID = (int)flaggedScp.SmsDeviceID;
                                     scpIdList.ClearSmsDeviceID(smsDeviceID);
                                 }
                                 SendScpMemoryReset(scpId, "uninstalled device", true);
@@ -665,8 +664,7 @@ namespace MercuryCim
         {
             DateTime dts_start = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Local);
             long working = e_sec * TimeSpan.TicksPerSecond + dts_start.Ticks;  // convert seconds to ticks
-            DateTime localTime = new DateTime(working, DateTimeKind.Local);
-            return localTime;
+            return new DateTime(working, DateTimeKind.Local);
         }
     }
 

@@ -196,8 +196,7 @@ namespace MercuryCim
             string firmwareDirectory = $"{dataDirectory}firmware{Path.DirectorySeparatorChar}{scpIdList.DeviceCapacityCaption(scpId, true)}";
             string fileMask = "*.crc";   // This is where the filemask for SCP firmware is set
 
-            string fileName = FirmwareFile(scpId, firmwareDirectory, fileMask, quiet);
-            return fileName;
+            return FirmwareFile(scpId, firmwareDirectory, fileMask, quiet);
         }
 
         public void SioFirmwareUpdate(short scpId, string deviceCaption, short sioId)

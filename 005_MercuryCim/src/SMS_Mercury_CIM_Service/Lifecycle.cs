@@ -79,8 +79,7 @@ namespace MercuryCim {
         }
 
         public static SqlCommand SmsSqlCommand(string cmdText, SqlConnection connection) {
-            SqlCommand command = new SqlCommand(cmdText, connection) { CommandTimeout = AdoTimeoutCommandSeconds };
-            return command;
+            return new SqlCommand(cmdText, connection) { CommandTimeout = AdoTimeoutCommandSeconds };
         }
 
         public static string GetAssemblyAttribute<T>(Func<T, string> value) where T : Attribute {

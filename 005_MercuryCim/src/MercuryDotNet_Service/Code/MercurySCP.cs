@@ -338,16 +338,14 @@ namespace MercuryCim
       var scpId = (short)rpyObject.SCPId;
       var tzId = scpIdList.TimeZoneIdentifier(scpId);
       TimeZoneInfo tz = tzId is null ? TimeZoneInfo.Local : TimeZoneInfo.FindSystemTimeZoneById(tzId);
-      DateTime localTime = TimeZoneInfo.ConvertTimeFromUtc(tranUtc, tz);
-      return localTime;
+      return TimeZoneInfo.ConvertTimeFromUtc(tranUtc, tz);
     }
 
     static DateTime TranTimeUtc(SCPReplyMessagePlus rpyObject)
     {
       // rpyObject.tran.time is the time that the TRAN occurred, rpyObject.LocalTime is the controller's time when the TRAN upload communication took place
       // rpyObject.tran.time is packed by the controller as the EPOC UTC time - seconds since Jan 1, 1970
-      DateTime tranUtc = new DateTime(1970, 01, 01, 00, 00, 00, 000).AddSeconds(rpyObject.tran.time);
-      return tranUtc;
+      return new DateTime(1970, 01, 01, 00, 00, 00, 000).AddSeconds(rpyObject.tran.time);
     }
 
     /// <summary>

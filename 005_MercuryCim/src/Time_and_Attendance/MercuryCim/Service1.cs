@@ -155,15 +155,13 @@ namespace MercuryCim
                     string configCommand;
                     if (hid26)
                     {
-                        var parmCount = 15;
-                        configCommand = String.Format(ConfigCommandFormattingString(enCfgCmnd.Cmnd_SCP_CARDFMT_ACCESS, (byte)parmCount), 0,
+                        configCommand = String.Format(ConfigCommandFormattingString(enCfgCmnd.Cmnd_SCP_CARDFMT_ACCESS, 15), 0,
                             scpId, card_fmtNo, card_fmtFacility, offset, function_id, flags, bitsOnCard - 2, bitsOnCard - 2,
                             facilityCodeBits, facilityCodeStart - 1, idBits, idStart - 1, issueCodeBits, issueCodeStart - 1);
                     }
                     else
                     {
-                        var parmCount = 18;
-                        configCommand = String.Format(ConfigCommandFormattingString(enCfgCmnd.Cmnd_SCP_CARDFMT_ACCESS, (byte)parmCount), 0,
+                        configCommand = String.Format(ConfigCommandFormattingString(enCfgCmnd.Cmnd_SCP_CARDFMT_ACCESS, 18), 0,
                             scpId, card_fmtNo, card_fmtFacility, offset, function_id, flags, bitsOnCard, evenParityBits, evenParityStart,
                             oddParityBits, oddParityStart, facilityCodeBits, facilityCodeStart, idBits, idStart, issueCodeBits, issueCodeStart);
                     }
@@ -279,7 +277,7 @@ namespace MercuryCim
                 var alvl_number = 0;
                 Int32 acr_number;
                 Int32 timezoneNo;
-                var radNo = 0;
+                var currentAlvlNo = 0;
                 int[] oeals = null;
                 Int32 maxOeals = 0;
                 bool isElevatorReader;
@@ -298,14 +296,14 @@ namespace MercuryCim
                         timezoneNo,
                         isElevatorReader ? "Elevator Access Level" : "Timezone"));
 
-                    if (alvl_number != radNo)
+                    if (alvl_number != currentAlvlNo)
                     {
                         var strRows = string.Format("alvl_number = {0}", alvl_number);
                         var Rows = dt.Select(strRows);
                         maxOeals = Rows.Max(r => (Int32)r["acr_number"]);
                         oeals = new int[maxOeals+1];
                         Array.Clear(oeals, 0, oeals.Length);
-                        radNo = alvl_number;
+                        currentAlvlNo = alvl_number;
                     }
                     oeals[acr_number] = timezoneNo;
 
@@ -336,7 +334,7 @@ namespace MercuryCim
             try
             {
                 var tblRow = acrs.Select("acr_number = " + acr_number).First();
-                Int32 access_cfg = (Int32)(tblRow.Field<Int32>("access_cfg"));
+                Int32 access_cfg = tblRow.Field<Int32>("access_cfg");
                 isElevatorReader = (access_cfg == 4 || access_cfg == 5);
             }
             catch (Exception x)
