@@ -19,63 +19,63 @@ namespace MercuryCim
 
             switch (Code)
             {
-                case 0x01:
+                case SCPDLL.CARD_ID_DEACTIVATED:
                     return (st_StringBuff.ToString() + " 1 - request rejected: de-activated card ");
-                case 0x02:
+                case SCPDLL.CARD_ID_SOON:
                     return (st_StringBuff.ToString() + " 2 - request rejected: before activation date ");
-                case 0x03:
+                case SCPDLL.CARD_ID_EXPIRED:
                     return (st_StringBuff.ToString() + " 3 - rejected: after expiration date ");
-                case 0x04:
+                case SCPDLL.CARD_ID_WRONG_TIME:
                     return (st_StringBuff.ToString() + " 4 - request rejected: invalid time");
-                case 0x05:
+                case SCPDLL.CARD_ID_WRONG_PIN:
                     return (st_StringBuff.ToString() + " 5 - request rejected: invalid PIN ");
-                case 0x06:
+                case SCPDLL.CARD_ID_WRONG_APB:
                     return (st_StringBuff.ToString() + " 6 - request rejected: anti-passback violation ");
-                case 0x07:
+                case SCPDLL.CARD_ID_SCCS_APB_U:
                     return (st_StringBuff.ToString() + " 7 - request granted:  apb violation, not used  ");
-                case 0x08:
+                case SCPDLL.CARD_ID_SCCD_APB_U:
                     return (st_StringBuff.ToString() + " 8 - request granted:  apb violation, used  ");
-                case 0x09:
+                case SCPDLL.CARD_ID_DURESS:
                     return (st_StringBuff.ToString() + " 9 - request rejected: duress code detected ");
-                case 0x0A:
+                case SCPDLL.CARD_ID_DURESS_U:
                     return (st_StringBuff.ToString() + " 10 - request granted:  duress, used  ");
-                case 0x0B:
+                case SCPDLL.CARD_ID_DURESS_UU:
                     return (st_StringBuff.ToString() + " 11 - request granted:  duress, not used  ");
-                case 0x0C:
+                case SCPDLL.CARD_ID_SCCS_U:
                     return (st_StringBuff.ToString() + " 12 - request granted:  full test, not used ");
-                case 0x0D:
+                case SCPDLL.CARD_ID_SCCD_U:
                     return (st_StringBuff.ToString() + " 13 - request granted:  full test, used  ");
-                case 0x0E:
+                case SCPDLL.CARD_ID_NEVER:
                     return (st_StringBuff.ToString() + " 14 - request denied:   never allowed at this reader (all Tz's == 0)  ");
-                case 0x0F:
+                case SCPDLL.CARD_ID_NOSECOND:
                     return (st_StringBuff.ToString() + " 15 - request denied:   no second card presented ");
-                case 0x10:
+                case SCPDLL.CARD_ID_ALLOWED_MAXIMUM:
                     return (st_StringBuff.ToString() + " 16 - request denied:   occupancy limit reached ");
-                case 0x11:
+                case SCPDLL.CARD_ID_ACR_AREA_DISABLED:
                     return (st_StringBuff.ToString() + " 17 - request denied:   the area is NOT enabled ");
-                case 0x12:
+                case SCPDLL.CARD_ID_USE_LIMIT:
                     return (st_StringBuff.ToString() + " 18 - request denied:   use limit  ");
-                case 0x13:
+                case SCPDLL.CARD_ID_AL_UNAUTHORIZED:
                     return (st_StringBuff.ToString() + " 19 - request denied:   unauthorized assets  ");
-                case 0x14:
+                case SCPDLL.CARD_ID_BIO_ERROR:
                     return (st_StringBuff.ToString() + " 20 - request denied:   biometric verification error  ");
-                case 0x15:
+                case SCPDLL.CARD_ID_PROCEED:
                     return (st_StringBuff.ToString() + " 21 - granting access:  used/not-used transaction will follow  ");
-                case 0x16:
+                case SCPDLL.CARD_ID_BIO_NO_CARD:
                     return (st_StringBuff.ToString() + " 22 - request rejected: failed the bio test: no bio record  ");
-                case 0x17:
+                case SCPDLL.CARD_ID_BIO_NO_READER:
                     return (st_StringBuff.ToString() + " 23 - request rejected: failed the bio test: no bio device   ");
-                case 0x18:
+                case SCPDLL.CARD_ID_M2M_NO_SUPERVISOR:
                     return (st_StringBuff.ToString() + " 24 - request rejected: no escort card presented  ");
-                case 0x19:
+                case SCPDLL.CARD_ID_M1M_ALONE:
                     return (st_StringBuff.ToString() + " 25 - request rejected: obsolete >> m1m/m2m last special user may not exit ");
-                case 0x1A:
+                case SCPDLL.CARD_ID_M1M_NO_AREA:
                     return (st_StringBuff.ToString() + " 26 - request rejected: obsolete >> m1m/m2m area has no special users yet ");
-                case 0x1B:
+                case SCPDLL.CARD_ID_M1M_TIMEOUT:
                     return (st_StringBuff.ToString() + " 27 - request rejected: obsolete >> m1m/m2m supervisor approval timeout ");
-                case 0x1C:
+                case SCPDLL.CARD_ID_ASSET_REQUIRED:
                     return (st_StringBuff.ToString() + " 28 - request rejected: no asset present - asset is required  ");
-                case 0x1D:
+                case SCPDLL.CARD_ID_AIRLOCK_BUSY:
                     return (st_StringBuff.ToString() + " 29 - request rejected: Airlock is Busy");
                 default:
                     return (st_StringBuff.ToString() + " Unknown Transaction Code ");
@@ -86,21 +86,21 @@ namespace MercuryCim
         {
             switch (TranCode)
             {
-                case 0x01:
+                case SCPDLL.AT_NOCARD:
                     return (" 1\t- asset: no access request, no card  ");
-                case 0x02:
+                case SCPDLL.AT_NO_TEMP:
                     return (" 2 - asset: no temp buffer to queue asset ");
-                case 0x03:
+                case SCPDLL.AT_T_OUT:
                     return (" 3 - asset: timeout, no card event ");
-                case 0x04:
+                case SCPDLL.AT_UNKNOWN:
                     return (" 4 - asset: have card, asset not in database ");
-                case 0x05:
+                case SCPDLL.AT_OWNER:
                     return (" 5\t- asset: have card, card is owner ");
-                case 0x06:
+                case SCPDLL.AT_RIGHTS:
                     return (" 6 - asset: have card, card has class rights ");
-                case 0x07:
+                case SCPDLL.AT_NO_RIGHTS:
                     return (" 7\t- asset: have card, card has no rights ");
-                case 0x08:
+                case SCPDLL.AT_SET_TAMPER:
                     return (" 8\t- asset: sent a TamperSet command ");
                 default:
                     return (" Unknown Transaction Code ");
@@ -112,17 +112,17 @@ namespace MercuryCim
         {
             switch (TranCode)
             {
-                case 0x01:
+                case SCPDLL.BIO1_ERROR:
                     return (" 1 - verify/enroll operation failed, no card data available, no template data available ");
-                case 0x02:
+                case SCPDLL.BIO1_ERROR_NO_TEMPLATE:
                     return (" 2 - verify/enroll operation completed, no card data available, have template data ");
-                case 0x03:
+                case SCPDLL.BIO1_ERROR_NO_CARD:
                     return (" 3 - verify operation failed, have card data, no template data available ");
-                case 0x04:
+                case SCPDLL.BIO1_FAIL:
                     return (" 4 - verify operation completed, did not pass, have card data, have template data ");
-                case 0x05:
+                case SCPDLL.BIO1_PASS:
                     return (" 5 - verify operation completed, passed, have card data, have template data ");
-                case 0x06:
+                case SCPDLL.BIO1_ENROLL:
                     return (" 6 - enroll operation complete ");
                 default:
                     return (" Unknown Transaction Code ");
@@ -151,7 +151,7 @@ namespace MercuryCim
 
                 switch (reply.tran.tran_type)
                 {
-                    case 1:
+                    case SCPDLL.TRAN_TYPE_SYS:
                         if ((reply.tran.tran_code == 0x02) || (reply.tran.tran_code == 0x03))
                         {
                             st_StringBuff = st_StringBuff.AppendFormat(" error code = {0},  current: {1}/{2}, previous: {3}/{4} ",
@@ -182,7 +182,7 @@ namespace MercuryCim
                                 reply.tran.sys.error_code);
                         }
                         break;
-                    case 2:
+                    case SCPDLL.TRAN_TYPE_S_COMM:
                         {
                             var ExportedEncryptionConfigTxt = new StringBuilder();
                             var ExportedEncryptionKeyStatusTxt = new StringBuilder();
@@ -197,16 +197,16 @@ namespace MercuryCim
                                 ExportedEncryptionKeyStatusTxt = ExportedEncryptionKeyStatusTxt.Append("Encryption Key Status:");
                                 switch (reply.tran.s_comm.nEncConfig)
                                 {
-                                    case 0:
+                                    case SCPDLL.ENC_NONE:
                                         ExportedEncryptionConfigTxt = ExportedEncryptionConfigTxt.Append("None");
                                         break;
-                                    case 1:
+                                    case SCPDLL.ENC_DEFAULT_KEY:
                                         ExportedEncryptionConfigTxt = ExportedEncryptionConfigTxt.Append("Default Key");
                                         break;
-                                    case 2:
+                                    case SCPDLL.ENC_SECRET_KEY:
                                         ExportedEncryptionConfigTxt = ExportedEncryptionConfigTxt.Append("Master/Secret Key");
                                         break;
-                                    case 3:
+                                    case SCPDLL.ENC_PKI:
                                         ExportedEncryptionConfigTxt = ExportedEncryptionConfigTxt.Append("PKI");
                                         break;
                                     default:
@@ -215,16 +215,16 @@ namespace MercuryCim
                                 }
                                 switch (reply.tran.s_comm.nEncKeyStatus)
                                 {
-                                    case 0:
+                                    case SCPDLL.ENC_NO_LOAD:
                                         ExportedEncryptionKeyStatusTxt = ExportedEncryptionKeyStatusTxt.Append("Not Loaded to EP");
                                         break;
-                                    case 1:
+                                    case SCPDLL.ENC_UNVERIFIED:
                                         ExportedEncryptionKeyStatusTxt = ExportedEncryptionKeyStatusTxt.Append("Unverified");
                                         break;
-                                    case 2:
+                                    case SCPDLL.ENC_CONFLICT:
                                         ExportedEncryptionKeyStatusTxt = ExportedEncryptionKeyStatusTxt.Append("Conflict");
                                         break;
-                                    case 3:
+                                    case SCPDLL.ENC_VERIFIED:
                                         ExportedEncryptionKeyStatusTxt = ExportedEncryptionKeyStatusTxt.Append("Verified");
                                         break;
                                     default:
@@ -285,7 +285,7 @@ namespace MercuryCim
                             }
                         }
                         break;
-                    case 3:
+                    case SCPDLL.TRAN_TYPE_C_BIN:
                         {
                             int length = ((int)reply.tran.c_bin.bit_count + 7) / 8;
                             st_StringBuff = st_StringBuff.AppendFormat("{0} bits: ", reply.tran.c_bin.bit_count);
@@ -298,7 +298,7 @@ namespace MercuryCim
                             }
                         }
                         break;
-                    case 4:
+                    case SCPDLL.TRAN_TYPE_C_BCD:
                         {
                             int bcdcount = reply.tran.c_bcd.digit_count;
                             st_StringBuff = st_StringBuff.AppendFormat("{0}: ", bcdcount);
@@ -307,7 +307,7 @@ namespace MercuryCim
                                                                                            Convert.ToInt32('0')));
                         }
                         break;
-                    case 5:
+                    case SCPDLL.TRAN_TYPE_C_FULL:
                         st_StringBuff = st_StringBuff.AppendFormat("Cfmt: {0},",
                                 reply.tran.c_full.format_number & 0x7F);
                         if (Convert.ToBoolean(reply.tran.c_full.format_number & 0x80)) st_StringBuff = st_StringBuff.Append("(r)");
@@ -326,45 +326,45 @@ namespace MercuryCim
                                 reply.tran.c_full.issue_code, reply.tran.c_full.floor_number);
                         }
                         break;
-                    case 6:
+                    case SCPDLL.TRAN_TYPE_C_ID:
                         st_StringBuff = st_StringBuff.AppendFormat("Cfmt: {0},",
                                 reply.tran.c_id.format_number & 0x7F);
                         if (Convert.ToBoolean(reply.tran.c_id.format_number & 0x80)) st_StringBuff = st_StringBuff.Append("(r)");
 
                         st_StringBuff = st_StringBuff.AppendFormat(" ID = {0}, floor = {1} ", (uint)reply.tran.c_id.cardholder_id, reply.tran.c_id.floor_number);
                         break;
-                    case 7:
+                    case SCPDLL.TRAN_TYPE_COS:
                         st_StringBuff = st_StringBuff.AppendFormat(" Status = {0:X2} (was {1:X2})",
                                 reply.tran.cos.status & 0xFF, reply.tran.cos.old_sts & 0xFF);
                         break;
-                    case 8:
+                    case SCPDLL.TRAN_TYPE_REX:
                         st_StringBuff = st_StringBuff.AppendFormat(" Rex-{0}",
                                 reply.tran.rex.rex_number);
                         break;
-                    case 9:
+                    case SCPDLL.TRAN_TYPE_DOOR:
                         st_StringBuff = st_StringBuff.AppendFormat(" Door: {0:X2} (was {1:X2}), AccPt: {2:X2} (was {3:X2})",
                                 reply.tran.door.door_status & 0xFF, reply.tran.door.door_prior & 0xFF,
                                 reply.tran.door.ap_status & 0xFF, reply.tran.door.ap_prior & 0xFF);
                         break;
-                    case 11:
+                    case SCPDLL.TRAN_TYPE_USRCMND:
                         {
                             var line = new string(reply.tran.usrcmd.keys);
                             st_StringBuff = st_StringBuff.AppendFormat(" {0} keys: {1}",
                                 reply.tran.usrcmd.nKeys, line.TrimEnd('\0'));
                         }
                         break;
-                    case 18:
+                    case SCPDLL.TRAN_TYPE_USRCMNDX:
                         st_StringBuff = st_StringBuff.AppendFormat("CommandId={0}, by Cardholder={1}, Args[]=({2},{3},{4},{5}), ({6} valid)",
                             reply.tran.usrcmdx.nUserCmndId, reply.tran.usrcmdx.nUserId, 
                             reply.tran.usrcmdx.nArgs[0], reply.tran.usrcmdx.nArgs[1], 
                             reply.tran.usrcmdx.nArgs[2], reply.tran.usrcmdx.nArgs[3],
                             reply.tran.usrcmdx.nArgCount);
                         break;
-                    case 19:
+                    case SCPDLL.TRAN_TYPE_USELIMIT:
                         st_StringBuff = st_StringBuff.AppendFormat("ID = {0}, use count ={1}",
                                 reply.tran.c_uselimit.cardholder_id, reply.tran.c_uselimit.use_count);
                         break;
-                    case 126: //DIAG_MSG:
+                    case SCPDLL.TRAN_TYPE_ASCI: //DIAG_MSG:
                         {
                             var line = new string(reply.tran.t_diag.bfr);
                             int pos = line.IndexOf('\0', 0);
@@ -373,7 +373,7 @@ namespace MercuryCim
                             st_StringBuff.Length = pos;
                         }
                         break;
-                    case 13:  //case ACR_STAT_TRAN:
+                    case SCPDLL.TRAN_TYPE_ACR:  //case ACR_STAT_TRAN:
                         st_StringBuff = st_StringBuff.AppendFormat("({0}), actl_flags = {1:X8}({2:X8})",
                                 reply.tran.acr.prior_mode,
                                 ((ulong)(reply.tran.acr.actl_flags_e << 16) + (uint)(reply.tran.acr.actl_flags & 0xFFFF)),
@@ -387,7 +387,7 @@ namespace MercuryCim
                             st_StringBuff = st_StringBuff.AppendFormat("{0:X2}", (reply.tran.s_diag.bfr[a] & 0xFF));
                         }
                         break;
-                    case 14:
+                    case SCPDLL.TRAN_TYPE_MPG:
                         st_StringBuff = st_StringBuff.AppendFormat("MaskCount ={0}, Active = {1}",
                                 reply.tran.mpg.mask_count,
                                 reply.tran.mpg.nActiveMps);
@@ -401,7 +401,7 @@ namespace MercuryCim
                                 reply.tran.mpg.nMpList[(a * 2) + 1]);
                         }
                         break;
-                    case 23:
+                    case SCPDLL.TRAN_TYPE_MPG_IPS:
                         {
                             st_StringBuff = st_StringBuff.AppendFormat("STATE={0}({1}), Reason={2}, ",
                                 reply.tran.mpg_ips.nIpsStateCurrent,
@@ -410,7 +410,7 @@ namespace MercuryCim
 
                             switch (reply.tran.mpg_ips.nIpsCosReason)
                             {
-                                case 1:
+                                case SCPDLL.IPS_COS_SOURCE_COS:
                                     st_StringBuff = st_StringBuff.AppendFormat("Source={0}-{1}, State=0x{2:X2}(0x{3:X2})",
                                         reply.tran.mpg_ips.IpsCos_Cos.nIpsCosSourceType,
                                         reply.tran.mpg_ips.IpsCos_Cos.nIpsCosSourceNumber,
@@ -431,7 +431,7 @@ namespace MercuryCim
                                             reply.tran.mpg_ips.IpsCos_Acr.nCardholderId);
                                     }
                                     break;
-                                case 6:
+                                case SCPDLL.IPS_COS_SOURCE_PT_SET:
                                     st_StringBuff = st_StringBuff.AppendFormat(" Source={0}-{1}, Point={2}-{3}, PtMode={4}({5})",
                                         reply.tran.mpg_ips.IpsPtSet.nIpsSourceType,
                                         reply.tran.mpg_ips.IpsPtSet.nIpsSourceNumber,
@@ -446,7 +446,7 @@ namespace MercuryCim
                             }
                         }
                         break;
-                    case 15:
+                    case SCPDLL.TRAN_TYPE_AREA:
                         st_StringBuff = st_StringBuff.
                             AppendFormat("Status: 0x{0:X2}(0x{1:X2}), Occupancy = {2}, MxM_TeamMembers = {3}",
                                 reply.tran.area.status & 0xFF,
@@ -454,7 +454,7 @@ namespace MercuryCim
                                 reply.tran.area.occupancy,
                                 reply.tran.area.occ_spc);
                         break;
-                    case 21:  //case FULL_FORMAT_DBL:
+                    case SCPDLL.TRAN_TYPE_C_FULL_DBL:  //case FULL_FORMAT_DBL:
                         st_StringBuff = st_StringBuff.AppendFormat("Cfmt: {0}",
                                 reply.tran.c_fulldbl.format_number & 0x7F);
                         if (Convert.ToBoolean(reply.tran.c_fulldbl.format_number & 0x80)) st_StringBuff = st_StringBuff.Append("(r)");
@@ -465,7 +465,7 @@ namespace MercuryCim
                                 reply.tran.c_fulldbl.floor_number);
                         }
                         break;
-                    case 37: //case FULL_FORMAT_I64:
+                    case SCPDLL.TRAN_TYPE_C_FULL_I64: //case FULL_FORMAT_I64:
                         st_StringBuff = st_StringBuff.AppendFormat("Cfmt: {0}",
                                 reply.tran.c_fulli64.format_number & 0x7F);
                         if (Convert.ToBoolean(reply.tran.c_fulli64.format_number & 0x80)) st_StringBuff = st_StringBuff.Append("(r)");
@@ -485,7 +485,7 @@ namespace MercuryCim
                                 reply.tran.c_fulli64.issue_code, reply.tran.c_fulli64.floor_number);
                         }
                         break;
-                    case 53:
+                    case SCPDLL.TRAN_TYPE_C_FULL_I64_IC32:
                         st_StringBuff = st_StringBuff.AppendFormat("Cfmt: {0}",
                                 reply.tran.c_fulli64i32.format_number & 0x7F);
                         if (Convert.ToBoolean(reply.tran.c_fulli64i32.format_number & 0x80)) st_StringBuff = st_StringBuff.Append("(r)");
@@ -506,7 +506,7 @@ namespace MercuryCim
                                 reply.tran.c_fulli64i32.floor_number);
                         }
                         break;
-                    case 22:  //case SCP_TRAN_CARD_ID_DBL:
+                    case SCPDLL.TRAN_TYPE_C_ID_DBL:  //case SCP_TRAN_CARD_ID_DBL:
                         st_StringBuff = st_StringBuff.AppendFormat("Cfmt: {0}",
                                 reply.tran.c_iddbl.format_number & 0x7F);
                         if (Convert.ToBoolean(reply.tran.c_iddbl.format_number & 0x80)) st_StringBuff = st_StringBuff.Append("(r)");
@@ -516,7 +516,7 @@ namespace MercuryCim
                                 id, reply.tran.c_iddbl.floor_number);
                         }
                         break;
-                    case 38: //case SCP_TRAN_CARD_ID_I64:
+                    case SCPDLL.TRAN_TYPE_C_ID_I64: //case SCP_TRAN_CARD_ID_I64:
                         st_StringBuff = st_StringBuff.AppendFormat("Cfmt: {0}",
                                 reply.tran.c_idi64.format_number & 0x7F);
                         if (Convert.ToBoolean(reply.tran.c_idi64.format_number & 0x80)) st_StringBuff = st_StringBuff.Append("(r)");
@@ -526,7 +526,7 @@ namespace MercuryCim
                                 reply.tran.c_idi64.floor_number);
                         }
                         break;
-                    case 16: //case ASSET_TRAN_ID:
+                    case SCPDLL.TRAN_TYPE_ASSET: //case ASSET_TRAN_ID:
                         st_StringBuff = st_StringBuff.Append(" AssetId ");
 
                         for (int n = 0; n < 16; ++n)
@@ -538,7 +538,7 @@ namespace MercuryCim
                             reply.tran.asset.cardholder_tran_type, reply.tran.asset.cardholder_tran_code,
                             reply.tran.asset.cardholder_id);
                         break;
-                    case 32: //case ASSETi64_TRAN_ID:
+                    case SCPDLL.TRAN_TYPE_ASSET_I64: //case ASSETi64_TRAN_ID:
                         st_StringBuff = st_StringBuff.Append(" AssetId64 ");
 
                         for (int n = 0; n < 16; ++n)
@@ -550,7 +550,7 @@ namespace MercuryCim
                             reply.tran.asseti64.cardholder_tran_type, reply.tran.asseti64.cardholder_tran_code,
                             reply.tran.asseti64.cardholder_id);
                         break;
-                    case 17: //case BIO_TRAN_ID:
+                    case SCPDLL.TRAN_TYPE_BIO1: //case BIO_TRAN_ID:
                         st_StringBuff = st_StringBuff.AppendFormat(" CardId = {0}, BioScore = {1}, TemplateSize = {2}, TemplateData =  ",
                                 reply.tran.bio1.card_number, reply.tran.bio1.nScore, reply.tran.bio1.nTemplateSize);
                         for (int a = 0; a < reply.tran.bio1.nTemplateSize; ++a)
@@ -561,7 +561,7 @@ namespace MercuryCim
                             st_StringBuff = st_StringBuff.AppendFormat("{0:X2}", (reply.tran.bio1.cBioTemplate[a] & 0xFF));
                         }
                         break;
-                    case 33: //case BIOi64_TRAN_ID:
+                    case SCPDLL.TRAN_TYPE_BIO1_I64: //case BIOi64_TRAN_ID:
                         st_StringBuff = st_StringBuff.AppendFormat(" CardId = {0}, BioScore = {1}, TemplateSize = {2}, TemplateData =  ",
                                 reply.tran.bio1i64.card_number, reply.tran.bio1i64.nScore, reply.tran.bio1i64.nTemplateSize);
                         for (int a = 0; (a < reply.tran.bio1i64.nTemplateSize) && (a < 9); ++a)
