@@ -64,7 +64,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 1117:
+				case SCPDLL.SCPD_REPLY_TRGR128:
 				{
 					try
 					{
@@ -78,7 +78,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 5304:
+				case SCPDLL.SCPD_REPLY_CONFIG_DIRECT_CARD:
 				{
 					try
 					{
@@ -109,7 +109,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 1851:
+				case SCPDLL.SCPD_REPLY_MEM_READ:
 				{
 					try
 					{
@@ -133,12 +133,12 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 1:
+				case SCPDLL.SCPD_REPLY_ACK:
 				{
 					msg.Append("Ack");
 					break;
 				}
-				case 2:
+				case SCPDLL.SCPD_REPLY_COMM:
 				{
 					try
 					{
@@ -177,7 +177,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 3:
+				case SCPDLL.SCPD_REPLY_NAK:
 				{
 					try
 					{
@@ -195,7 +195,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 4:
+				case SCPDLL.SCPD_REPLY_ID:
 				{
 					try
 					{
@@ -352,7 +352,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 5:
+				case SCPDLL.SCPD_REPLY_UTAG:
 				{
 					try
 					{
@@ -369,7 +369,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 6:
+				case SCPDLL.SCPD_REPLY_TRAN_STS:
 				{
 					try
 					{
@@ -383,7 +383,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 7:
+				case SCPDLL.SCPD_REPLY_TRAN:
 				{
 					try
 					{
@@ -422,7 +422,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 8:
+				case SCPDLL.SCPD_REPLY_SR_MSP1_DRVR:
 				{
 					try
 					{
@@ -435,7 +435,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 9:
+				case SCPDLL.SCPD_REPLY_SR_SIO:
 				{
 					try
 					{
@@ -449,22 +449,22 @@ namespace MercuryCim
 							keyStatus = keyStatus.Append("Encryption Key Status:");
 							switch (rpyObject.sts_sio.nEncConfig)
 							{
-								case 0:
+								case SCPDLL.ENC_NONE:
 								{
 									encryptionType = encryptionType.Append("None");
 									break;
 								}
-								case 1:
+								case SCPDLL.ENC_DEFAULT_KEY:
 								{
 									encryptionType = encryptionType.Append("Default Key");
 									break;
 								}
-								case 2:
+								case SCPDLL.ENC_SECRET_KEY:
 								{
 									encryptionType = encryptionType.Append("Master/Secret Key");
 									break;
 								}
-								case 3:
+								case SCPDLL.ENC_PKI:
 								{
 									encryptionType = encryptionType.Append("PKI");
 									break;
@@ -477,25 +477,25 @@ namespace MercuryCim
 							}
 							switch (rpyObject.sts_sio.nEncKeyStatus)
 							{
-								case 1:
+								case SCPDLL.ENC_UNVERIFIED:
 								{
 									keyStatus = keyStatus.Append("Unverified");
 									break;
 								}
-								case 2:
+								case SCPDLL.ENC_CONFLICT:
 								{
 									keyStatus = keyStatus.Append("Conflict");
 									break;
 								}
-								case 3:
+								case SCPDLL.ENC_VERIFIED:
 								{
 									keyStatus = keyStatus.Append("Verified");
 									break;
 								}
-								case 0:
+								case SCPDLL.ENC_NO_LOAD:
 								default:
 								{
-									if (rpyObject.sts_sio.nEncConfig != 1)
+									if (rpyObject.sts_sio.nEncConfig != SCPDLL.ENC_DEFAULT_KEY)
 									{
 										keyStatus = keyStatus.Append("Not Loaded to EP");
 										break;
@@ -535,7 +535,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 10:
+				case SCPDLL.SCPD_REPLY_SR_MP:
 				{
 					try
 					{
@@ -555,7 +555,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 11:
+				case SCPDLL.SCPD_REPLY_SR_CP:
 				{
 					try
 					{
@@ -583,7 +583,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 12:
+				case SCPDLL.SCPD_REPLY_SR_ACR:
 				{
 					try
 					{
@@ -598,7 +598,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 13:
+				case SCPDLL.SCPD_REPLY_SR_TZ:
 				{
 					try
 					{
@@ -612,7 +612,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 14:
+				case SCPDLL.SCPD_REPLY_SR_TV:
 				{
 					try
 					{
@@ -625,7 +625,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 15:
+				case SCPDLL.SCPD_REPLY_CMND_STS:
 				{
 					try
 					{
@@ -634,7 +634,7 @@ namespace MercuryCim
 						msg = msg.AppendFormat("Command delivery: SCP-{0}, tag = {1}, ", scpId, rpyObject.cmnd_sts.sequence_number);
 						switch (rpyObject.cmnd_sts.status)
 						{
-							case 1:
+							case SCPDLL.SEQ_STS_OK:
 							{
 								msg = msg.Append("ok");
 								bool updated = commandTrack.UpdateCmndStatus(scpId, rpyObject.cmnd_sts.sequence_number, true, null, null);
@@ -651,7 +651,7 @@ namespace MercuryCim
 								}
 								break;
 							}
-							case 2:
+							case SCPDLL.SEQ_STS_NAK:
 							{
 								commandTrack.UpdateCmndStatus(scpId, rpyObject.cmnd_sts.sequence_number, false, rpyObject.cmnd_sts.nak.reason, rpyObject.cmnd_sts.nak.data);
 								msg = msg.AppendFormat("NAK: {0} (rec={1}, cmnd:", NakReason(rpyObject.cmnd_sts.nak.reason), rpyObject.cmnd_sts.nak.data);
@@ -685,7 +685,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 16:
+				case SCPDLL.SCPD_REPLY_SR_MPG:
 				{
 					try
 					{
@@ -702,7 +702,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 17:
+				case SCPDLL.SCPD_REPLY_SR_AREA:
 				{
 					try
 					{
@@ -715,7 +715,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 18:
+				case SCPDLL.SCPD_REPLY_CONFIG_STS_DUAL_PRT:
 				{
 					try
 					{
@@ -725,17 +725,17 @@ namespace MercuryCim
 						int portStatus = rpyObject.dual_prt.stat_primary;
 						switch (portStatus)
 						{
-							case 0:
+							case (int)DLL_DRIVER_STATUS.DRVR_OFFLINE:
 							{
 								msg = msg.Append(" Offline, Alternate Port Status: ");
 								break;
 							}
-							case 1:
+							case (int)DLL_DRIVER_STATUS.DRVR_ACTIVE:
 							{
 								msg = msg.Append(" Active, Alternate Port Status:  ");
 								break;
 							}
-							case 2:
+							case (int)DLL_DRIVER_STATUS.DRVR_STANDBY:
 							{
 								msg = msg.Append(" Standby, Alternate Port Status:  ");
 								break;
@@ -749,17 +749,17 @@ namespace MercuryCim
 						portStatus = rpyObject.dual_prt.stat_alternate;
 						switch (portStatus)
 						{
-							case 0:
+							case (int)DLL_DRIVER_STATUS.DRVR_OFFLINE:
 							{
 								msg = msg.Append(" Offline");
 								break;
 							}
-							case 1:
+							case (int)DLL_DRIVER_STATUS.DRVR_ACTIVE:
 							{
 								msg = msg.Append(" Active");
 								break;
 							}
-							case 2:
+							case (int)DLL_DRIVER_STATUS.DRVR_STANDBY:
 							{
 								msg = msg.Append(" Standby");
 								break;
@@ -777,7 +777,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 19:
+				case SCPDLL.SCPD_REPLY_CFG_ADB_BIO:
 				{
 					try
 					{
@@ -790,7 +790,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 20:
+				case SCPDLL.SCPD_REPLY_STR_STATUS:
 				{
 					try
 					{
@@ -813,7 +813,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 21:
+				case SCPDLL.SCPD_REPLY_SR_IPS:
 				{
 					try
 					{
@@ -826,7 +826,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 22:
+				case SCPDLL.SCPD_REPLY_SR_IPS_PTS:
 				{
 					try
 					{
@@ -854,7 +854,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 601:
+				case SCPDLL.SCPD_REPLY_SIO_CONFIG:
 				{
 					try
 					{
@@ -864,12 +864,12 @@ namespace MercuryCim
 							msg = msg.AppendFormat("SIO-{0} Reply-{1} ", rpyObject.SCPId, rpyObject.sio_reply.nSioReply);
 							switch (rpyObject.sio_reply.nSioReply)
 							{
-								case 105:
+								case (short)enSioReplies.soSioIdr:
 								{
 									msg = msg.AppendFormat("Model-{0} , Rev-1.{1}, S/N={2}, RxBuffer Size = {3}", rpyObject.sio_reply.idr.nModel, rpyObject.sio_reply.idr.nRevision, rpyObject.sio_reply.idr.nSerNum, rpyObject.sio_reply.idr.nRxbLen);
 									break;
 								}
-								case 106:
+								case (short)enSioReplies.soSioDiagScan:
 								{
 									msg = msg.AppendFormat("Diagnostic Mode: DIP Switch 0x{0:X2}, A/D Scan[{1}] = ", rpyObject.sio_reply.diag.sw, rpyObject.sio_reply.diag.nInputs);
 									for (int i = 0; i < rpyObject.sio_reply.diag.nInputs; i++)
@@ -878,12 +878,12 @@ namespace MercuryCim
 									}
 									break;
 								}
-								case 107:
+								case (short)enSioReplies.soSioLocalStatus:
 								{
 									msg = msg.AppendFormat("Local Status Report: Cabinet Tamper = {0} , Power Monitor = {1}", rpyObject.sio_reply.lsr.cCtSts, rpyObject.sio_reply.lsr.cPwrSts);
 									break;
 								}
-								case 108:
+								case (short)enSioReplies.soMrSioInpStatus:
 								{
 									msg = msg.AppendFormat("Input Status[{0}] = ", rpyObject.sio_reply.isr.nInputs);
 									for (int i = 0; i < rpyObject.sio_reply.isr.nInputs; i++)
@@ -892,7 +892,7 @@ namespace MercuryCim
 									}
 									break;
 								}
-								case 109:
+								case (short)enSioReplies.soMrSioRdrTampStatus:
 								{
 									msg = msg.AppendFormat("Reader Tamper[{0}] = ", rpyObject.sio_reply.rtsr.nReaders);
 									for (int i = 0; i < rpyObject.sio_reply.rtsr.nReaders; i++)
@@ -901,12 +901,12 @@ namespace MercuryCim
 									}
 									break;
 								}
-								case 110:
+								case (short)enSioReplies.soMrSioMr50Status:
 								{
 									msg = msg.AppendFormat("Mr-50 Status: C_Tamper = {0} , Power Mon = {1}, In-1 = {2}, In-2 = {3},In-3 = {4}", rpyObject.sio_reply.mr50sr.cCtSts, rpyObject.sio_reply.mr50sr.cRdrTmpr, rpyObject.sio_reply.mr50sr.cIpSts0, rpyObject.sio_reply.mr50sr.cIpSts1, rpyObject.sio_reply.mr50sr.cIpSts2);
 									break;
 								}
-								case 111:
+								case (short)enSioReplies.soMr16InBinary:
 								{
 									msg = msg.AppendFormat("Reader-{0} , {1} Bits of Binary Data: ", rpyObject.sio_reply.cdb.nReader, rpyObject.sio_reply.cdb.nBitCount);
 									for (int i = 0; i < (rpyObject.sio_reply.cdb.nBitCount + 7) / 8; i++)
@@ -915,7 +915,7 @@ namespace MercuryCim
 									}
 									break;
 								}
-								case 112:
+								case (short)enSioReplies.soMr16InBcd:
 								{
 									msg = msg.AppendFormat("Reader-{0}, {1} Digits of BCD Data {2}: ", rpyObject.sio_reply.cdd.nReader, rpyObject.sio_reply.cdd.nDigitCount, (Convert.ToBoolean(rpyObject.sio_reply.cdd.nReadDirection) ? "(rev)" : ""));
 									for (int i = 0; i < rpyObject.sio_reply.cdd.nDigitCount; i++)
@@ -924,7 +924,7 @@ namespace MercuryCim
 									}
 									break;
 								}
-								case 113:
+								case (short)enSioReplies.soMr16InKeypad:
 								{
 									msg = msg.AppendFormat("Reader-{0} , {1} Digits of Keypad Data: ", rpyObject.sio_reply.key.nReader, rpyObject.sio_reply.key.nKeyCount);
 									try
@@ -952,22 +952,22 @@ namespace MercuryCim
 									msg = msg.AppendFormat("Model-{0}, Rev-1.{1}, Prod: {2}:{3}, FW: {4}.{5}.{6}, S/N={7}, OEM:{8},BufSize = {9}, MAC {10:X2}:{11:X2}:{12:X2}:{13:X2}:{14:X2}:{15:X2}", rpyObject.sio_reply.xidr.nHardwareId, rpyObject.sio_reply.xidr.nHardwareRev, rpyObject.sio_reply.xidr.nProductId, rpyObject.sio_reply.xidr.nProductVer, rpyObject.sio_reply.xidr.nFirmwareMaj, rpyObject.sio_reply.xidr.nFirmwareMin, rpyObject.sio_reply.xidr.nFirmwareBld, rpyObject.sio_reply.xidr.nSerNum, rpyObject.sio_reply.xidr.nOemCode, rpyObject.sio_reply.xidr.rxb_ln, rpyObject.sio_reply.xidr.mac_addr[5], rpyObject.sio_reply.xidr.mac_addr[4], rpyObject.sio_reply.xidr.mac_addr[3], rpyObject.sio_reply.xidr.mac_addr[2], rpyObject.sio_reply.xidr.mac_addr[1], rpyObject.sio_reply.xidr.mac_addr[0]);
 									break;
 								}
-								case 101:
+								case (short)enSioReplies.soSioAck:
 								{
 									msg = msg.AppendFormat("Ack SIO Reply-{0}  ", rpyObject.sio_reply.nSioReply);
 									break;
 								}
-								case 102:
+								case (short)enSioReplies.soSioNak:
 								{
 									msg = msg.AppendFormat("NAK SIO Reply-{0}  ", rpyObject.sio_reply.nSioReply);
 									break;
 								}
-								case 103:
+								case (short)enSioReplies.soSioNakLength:
 								{
 									msg = msg.AppendFormat("NAK Length SIO Reply-{0}  ", rpyObject.sio_reply.nSioReply);
 									break;
 								}
-								case 104:
+								case (short)enSioReplies.soSioNakCommand:
 								{
 									msg = msg.AppendFormat("NAK Command SIO Reply-{0}  ", rpyObject.sio_reply.nSioReply);
 									break;
@@ -986,7 +986,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 113:
+				case SCPDLL.SCPD_REPLY_CFG_MP:
 				{
 					try
 					{
@@ -999,7 +999,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 114:
+				case SCPDLL.SCPD_REPLY_CFG_CP:
 				{
 					try
 					{
@@ -1012,7 +1012,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 115:
+				case SCPDLL.SCPD_REPLY_CFG_ACR:
 				{
 					try
 					{
@@ -1028,7 +1028,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 116:
+				case SCPDLL.SCPD_REPLY_CFG_ALVL:
 				{
 					try
 					{
@@ -1041,7 +1041,7 @@ namespace MercuryCim
 					}
 					break;
 				}
-				case 117:
+				case SCPDLL.SCPD_REPLY_CFG_TRGR:
 				{
 					try
 					{
