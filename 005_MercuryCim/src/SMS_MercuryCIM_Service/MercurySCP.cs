@@ -393,95 +393,95 @@ namespace MercuryCim
                 //#define dnTsTypeScpSys          0    
             switch (nTranSrcType)
             {
-                case 0:
+                case SCPDLL.TRAN_SRC_SCP_DIAG:
                     tranSrc = tranSrc.Append("SCP DIAGNOSTICS");
                     break;
 
-                case 1:
+                case SCPDLL.TRAN_SRC_SCP:
                     tranSrc = tranSrc.Append("SCP/HOST COMM");
                     break;
 
-                case 2:
+                case SCPDLL.TRAN_SRC_SCP_LM:
                     tranSrc = tranSrc.Append("SCP LOCAL MONITOR");
                     break;
 
-                case 3:
+                case SCPDLL.TRAN_SRC_SIO_DIAG:
                     tranSrc = tranSrc.Append("SIO DIAGNOSTICS");
                     break;
 
-                case 4:
+                case SCPDLL.TRAN_SRC_SIO:
                     tranSrc = tranSrc.Append("SIO COMM");
                     break;
 
-                case 5:
+                case SCPDLL.TRAN_SRC_SIO_CT:
                     tranSrc = tranSrc.Append("SIO CABINET TAMPER");
                     break;
 
-                case 6:
+                case SCPDLL.TRAN_SRC_SIO_PWR:
                     tranSrc = tranSrc.Append("SIO POWER MONITOR");
                     break;
 
-                case 7:
+                case SCPDLL.TRAN_SRC_MP:
                     tranSrc = tranSrc.Append("MONITOR POINT");
                     break;
 
-                case 8:
+                case SCPDLL.TRAN_SRC_RELAY:
                     tranSrc = tranSrc.Append("CONTROL POINT");
                     break;
 
-                case 9:
+                case SCPDLL.TRAN_SRC_ACR:
                     tranSrc = tranSrc.Append("ACCESS READER");
                     break;
 
-                case 10:
+                case SCPDLL.TRAN_SRC_ACR_RT:
                     tranSrc = tranSrc.Append("READER TAMPER");
                     break;
 
-                case 11:
+                case SCPDLL.TRAN_SRC_ACR_DS:
                     tranSrc = tranSrc.Append("DOOR SENSOR");
                     break;
 
-                case 12:
+                case SCPDLL.TRAN_SRC_ACR_BS:
                     tranSrc = tranSrc.Append("BOLT SENSOR");
                     break;
 
-                case 13:
+                case SCPDLL.TRAN_SRC_ACR_RX0:
                     tranSrc = tranSrc.Append("REX-0");
                     break;
 
-                case 14:
+                case SCPDLL.TRAN_SRC_ACR_RX1:
                     tranSrc = tranSrc.Append("REX-1");
                     break;
 
-                case 15:
+                case SCPDLL.TRAN_SRC_TZ:
                     tranSrc = tranSrc.Append("TIMEZONE");
                     break;
 
-                case 16:
+                case SCPDLL.TRAN_SRC_PR:
                     tranSrc = tranSrc.Append("PROCEDURE");
                     break;
 
-                case 17:
+                case SCPDLL.TRAN_SRC_TRIGR:
                     tranSrc = tranSrc.Append("TRIGGER");
                     break;
 
-                case 18:
+                case SCPDLL.TRAN_SRC_TVAR:
                     tranSrc = tranSrc.Append("TRIGGER VARIABLE");
                     break;
 
-                case 19:
+                case SCPDLL.TRAN_SRC_MPG:
                     tranSrc = tranSrc.Append("MP GROUP");
                     break;
 
-                case 20:
+                case SCPDLL.TRAN_SRC_AREA:
                     tranSrc = tranSrc.Append("ACCESS AREA");
                     break;
                 
-                case 21:
+                case SCPDLL.TRAN_SRC_SIO_ALT_RT:
                     tranSrc = tranSrc.Append("ALT-READER TAMPER");
                     break;
 
-                case 22:
+                case SCPDLL.TRAN_SRC_IPS:
                     tranSrc = tranSrc.Append("IPS GROUP");
                     break;
 
@@ -514,34 +514,34 @@ namespace MercuryCim
             
             switch (nTranType)
             {
-                case 1:    //#define TT_SYS        1   
+                case SCPDLL.TRAN_TYPE_SYS:    //#define TT_SYS        1   
                     switch (nTranCode)
                     {
-                        case 1:
+                        case SCPDLL.SCP_STARTUP:
                             tranCode = tranCode.Append(" 1 - SCP power-up diagnostics ");
                             break;
 
-                        case 2:
+                        case SCPDLL.SCP_COMM_OFF:
                             tranCode = tranCode.Append(" 2 - host comm, off-line ");
                             break;
 
-                        case 3:
+                        case SCPDLL.SCP_COMM_ON:
                             tranCode = tranCode.Append(" 3 - host comm, on-line  ");
                             break;
 
-                        case 4:
+                        case SCPDLL.SCP_MEMORY:
                             tranCode = tranCode.Append(" 4 - Transaction count exceeds the preset limit ");
                             break;
 
-                        case 5:
+                        case SCPDLL.SCP_AUTOSAVE:
                             tranCode = tranCode.Append(" 5 - Autosave Configuration save complete");
                             break;
 
-                        case 6:
+                        case SCPDLL.SCP_AUTOSAVE_DB:
                             tranCode = tranCode.Append(" 6 - Autosave Database save complete");
                             break;
 
-                        case 7:
+                        case SCPDLL.SCP_DBLOST:
                             tranCode = tranCode.Append(" 7 - Oops we lost your database...sooorrrryyyy");
                             break;
 
@@ -554,22 +554,22 @@ namespace MercuryCim
 
                     break;
 
-                case 2:   // #define TT_SIO_COMM   2  
+                case SCPDLL.TRAN_TYPE_S_COMM:   // #define TT_SIO_COMM   2  
                     switch (nTranCode)
                     {
-                        case 1:
+                        case SCPDLL.SIO_COMM_OFF:
                             tranCode = tranCode.Append(" 1 - comm disabled (result of host command) ");
                             break;
 
-                        case 2:
+                        case SCPDLL.SIO_OFFLINE_TO:
                             tranCode = tranCode.Append(" 2 - off-line: timeout (no/bad response from unit ");
                             break;
 
-                        case 3:
+                        case SCPDLL.SIO_OFFLINE_ID:
                             tranCode = tranCode.Append(" 3 - off-line: invalid identification from SIO  ");
                             break;
 
-                        case 4:
+                        case SCPDLL.SIO_OFFLINE_ENC:
                             tranCode = tranCode.Append(" 4 - off-line: Encryption could not be established ");
                             break;
 
@@ -577,7 +577,7 @@ namespace MercuryCim
                             tranCode = tranCode.Append(" 5 - on-line: normal connection  ");
                             break;
 
-                        case 6:
+                        case SCPDLL.SIO_LOADED:
                             tranCode = tranCode.Append(" 6 - hexLoad report: ser_num is address loaded (-1 == last record) ");
                             break;
 
@@ -591,18 +591,18 @@ namespace MercuryCim
 
                     break;
 
-                case 3:   //#define TT_CARD_BIN   3      /* access card, bi-tonal, raw reader output  */
+                case SCPDLL.TRAN_TYPE_C_BIN:   //#define TT_CARD_BIN   3      /* access card, bi-tonal, raw reader output  */
                     tranInfo = tranInfo.Append("TypeCardBin: 1 - access denied, invalid card format");
                     break;
 
-                case 4: //#define TT_CARD_BCD   4      /* access card, BCD, raw reader output       */
+                case SCPDLL.TRAN_TYPE_C_BCD: //#define TT_CARD_BCD   4      /* access card, BCD, raw reader output       */
                     switch (nTranCode)
                     {
-                        case 1:
+                        case SCPDLL.TRAN_BCD_FRWD:
                             tranCode = tranCode.Append(" 1 - access denied, invalid card format, forward read ");
                             break;
 
-                        case 2:
+                        case SCPDLL.TRAN_BCD_REV:
                             tranCode = tranCode.Append(" 2 - access denied, invalid card format, reverse read ");
                             break;
 
@@ -614,63 +614,63 @@ namespace MercuryCim
                     tranInfo = tranInfo.AppendFormat("TypeCardBcd:{0}", tranCode);
                     break;
 
-                case 5: //#define TT_CARD_FULL  5      /* access card, original 40 bit (5X8) format */
+                case SCPDLL.TRAN_TYPE_C_FULL: //#define TT_CARD_FULL  5      /* access card, original 40 bit (5X8) format */
                     tranInfo = tranInfo.AppendFormat("TypeCardFull:{0}", GetCardFullTranText(nTranCode));
                     break;
 
-                case 21: //#define TYPE_DBL_CARD_FULL  21
+                case SCPDLL.TRAN_TYPE_C_FULL_DBL: //#define TYPE_DBL_CARD_FULL  21
                     tranInfo = tranInfo.AppendFormat("TypeDblCardFull:{0}", GetCardFullTranText(nTranCode));
                     break;
 
-                case 37: //#define TYPE_I64_CARD_FULL  37
+                case SCPDLL.TRAN_TYPE_C_FULL_I64: //#define TYPE_I64_CARD_FULL  37
                     tranInfo = tranInfo.AppendFormat("TypeI64CardFull:{0}", GetCardFullTranText(nTranCode));
                     break;
 
-                case 53: //#define TYPE_I64_CARD_IC32_FULL  53      /* access card, with 32 bit issue code */
+                case SCPDLL.TRAN_TYPE_C_FULL_I64_IC32: //#define TYPE_I64_CARD_IC32_FULL  53      /* access card, with 32 bit issue code */
                     tranInfo = tranInfo.AppendFormat("TypeI64CardFullIc32:{0}", GetCardFullTranText(nTranCode));
                     break;
 
-                case 6: //#define TT_CARD_ID    6      /* ID only, no facility code or issue code   */
+                case SCPDLL.TRAN_TYPE_C_ID: //#define TT_CARD_ID    6      /* ID only, no facility code or issue code   */
                     tranInfo = tranInfo.AppendFormat("TypeCardId:{0}", GetCardIDText(nTranCode));
                     break;
 
-                case 22: //#define TYPE_DBL_CARD_ID    22      /* ID only, no facility code or issue code   */
+                case SCPDLL.TRAN_TYPE_C_ID_DBL: //#define TYPE_DBL_CARD_ID    22      /* ID only, no facility code or issue code   */
                     tranInfo = tranInfo.AppendFormat("TypeDblCardId:{0}", GetCardIDText(nTranCode));
                     break;
 
-                case 38: //#define TYPE_I64_CARD_ID    38      /* ID only, no facility code or issue code   */
+                case SCPDLL.TRAN_TYPE_C_ID_I64: //#define TYPE_I64_CARD_ID    38      /* ID only, no facility code or issue code   */
                     tranInfo = tranInfo.AppendFormat("TypeI64CardId:{0}", GetCardIDText(nTranCode));
                     break;
 
 
-                case 7: //#define TT_COS        7      /* input change of state, disconnect,change  */
+                case SCPDLL.TRAN_TYPE_COS: //#define TT_COS        7      /* input change of state, disconnect,change  */
                     switch (nTranCode)
                     {
-                        case 1:
+                        case SCPDLL.COS_IP_OFFLINE:
                             tranCode = tranCode.Append(" 1 - disconnected (from an input point ID) ");
                             break;
 
-                        case 2:
+                        case SCPDLL.COS_IP_TO:
                             tranCode = tranCode.Append(" 2 - unknown (off-line): no report from the ID ");
                             break;
 
-                        case 3:
+                        case SCPDLL.COS_IP_SECURE:
                             tranCode = tranCode.Append(" 3 - secure (or de-activate relay)  ");
                             break;
 
-                        case 4:
+                        case SCPDLL.COS_IP_ALARM:
                             tranCode = tranCode.Append(" 4 - alarm (or activated relay: perm or temp) ");
                             break;
 
-                        case 5:
+                        case SCPDLL.COS_IP_FAULT:
                             tranCode = tranCode.Append(" 5 -  fault   ");
                             break;
 
-                        case 6:
+                        case SCPDLL.COS_IP_EXIT:
                             tranCode = tranCode.Append(" 6 - exit delay in progress  ");
                             break;
 
-                        case 7:
+                        case SCPDLL.COS_IP_ENTRY:
                             tranCode = tranCode.Append(" 7  - entry delay in progress  ");
                             break;
 
@@ -683,36 +683,36 @@ namespace MercuryCim
 
                     break;
 
-                case 8: //#define TT_REX        8      /* exit request                              */
+                case SCPDLL.TRAN_TYPE_REX: //#define TT_REX        8      /* exit request                              */
                     switch (nTranCode)
                     {
-                        case 1:
+                        case SCPDLL.REX_USE_UNV:
                             tranCode = tranCode.Append(" 1 - exit cycle: door use not verified");
                             break;
 
-                        case 2:
+                        case SCPDLL.REX_USE_FALSE:
                             tranCode = tranCode.Append(" 2 - exit cycle: door not used ");
                             break;
 
-                        case 3:
+                        case SCPDLL.REX_USE_TRUE:
                             tranCode = tranCode.Append(" 3 - exit cycle: door used  ");
                             break;
 
-                        case 4:
+                        case SCPDLL.REX_HOST_UNV:
                             tranCode = tranCode.Append(" 4 - host initiated reqest: door use not verified");
                             break;
 
-                        case 5:
+                        case SCPDLL.REX_HOST_FALSE:
                             tranCode = tranCode.Append(" 5 - host initiated request: door not used ");
                             break;
 
-                        case 6:
+                        case SCPDLL.REX_HOST_TRUE:
                             tranCode = tranCode.Append(" 6 - host initiated reqest: door used ");
                             break;
-                        case 7:
+                        case SCPDLL.REX_NA:
                             tranCode = tranCode.Append(" 7 - Exit Request Denied ");
                             break;
-                        case 8:
+                        case SCPDLL.REX_BAL_AIRLOCK:
                             tranCode = tranCode.Append(" 8 - host request: Cannot complete due to Airlock Busy.");
                             break;
 
@@ -725,7 +725,7 @@ namespace MercuryCim
 
                     break;
 
-                case 9: //#define TT_COS_DOOR   9      /* door sensor change of state               */
+                case SCPDLL.TRAN_TYPE_DOOR: //#define TT_COS_DOOR   9      /* door sensor change of state               */
                     switch (nTranCode)
                     {
                         case 1:
@@ -756,42 +756,42 @@ namespace MercuryCim
                     tranInfo = tranInfo.AppendFormat("TypeCoSDoor:{0}", tranCode);
                     break;
 
-                case 10: //#define TT_PROCEDURE 10      /* procedure started or stopped              */
+                case SCPDLL.TRAN_TYPE_PR: //#define TT_PROCEDURE 10      /* procedure started or stopped              */
                     switch (nTranCode)
                     {
-                        case 1:
+                        case SCPDLL.PR_CANCEL:
                             tranCode = tranCode.Append(" 1 - cancel (abort delay) ");
                             break;
 
-                        case 2:
+                        case SCPDLL.PR_EXECUTE:
                             tranCode = tranCode.Append(" 2 - execute (start new)");
                             break;
 
-                        case 3:
+                        case SCPDLL.PR_RESUME:
                             tranCode = tranCode.Append(" 3 - resume, if paused ");
                             break;
 
-                        case 4:
+                        case SCPDLL.PR_EXECUTE_A256:
                             tranCode = tranCode.Append(" 4 - execute (prefix  256 actions) ");
                             break;
 
-                        case 5:
+                        case SCPDLL.PR_EXECUTE_A512:
                             tranCode = tranCode.Append(" 5 - execute (prefix  512 actions)  ");
                             break;
 
-                        case 6:
+                        case SCPDLL.PR_EXECUTE_A1024:
                             tranCode = tranCode.Append(" 6 - execute (prefix 1024 actions) ");
                             break;
 
-                        case 7:
+                        case SCPDLL.PR_RESUME_A256:
                             tranCode = tranCode.Append(" 7 - resume  (prefix  256 actions) ");
                             break;
 
-                        case 8:
+                        case SCPDLL.PR_RESUME_A512:
                             tranCode = tranCode.Append(" 8 - resume  (prefix  512 actions) ");
                             break;
 
-                        case 9:
+                        case SCPDLL.PR_RESUME_A1024:
                             tranCode = tranCode.Append(" 9 - resume  (prefix 1024 actions)  ");
                             break;
                         case 10:
@@ -805,11 +805,11 @@ namespace MercuryCim
                     tranInfo = tranInfo.AppendFormat("TypeProcedure:{0}", tranCode);
                     break;
 
-                case 11: //#define TT_USERCMND  11    /* procedure has called "CallMeister()"      */
+                case SCPDLL.TRAN_TYPE_USRCMND: //#define TT_USERCMND  11    /* procedure has called "CallMeister()"      */
                     tranInfo = tranInfo.Append("TypeUserCmnd: 1 - command entered by the user... ");
                     break;
 
-                case 18: //#define TT_USERCMNDX 18    /* Controller result of host sent user cmd TC 11   */
+                case SCPDLL.TRAN_TYPE_USRCMNDX: //#define TT_USERCMNDX 18    /* Controller result of host sent user cmd TC 11   */
                     switch (nTranCode)
                     {
                         case 1:
@@ -836,18 +836,18 @@ namespace MercuryCim
                     tranInfo = tranInfo.AppendFormat("TypeUserCmndX: {0}", tranCode);
                     break;
 
-                case 19: //#define TT_USELIMIT  19    /* ACR use limit report                      */
+                case SCPDLL.TRAN_TYPE_USELIMIT: //#define TT_USELIMIT  19    /* ACR use limit report                      */
                     tranInfo = tranInfo.Append("TypeUseLimit: No tran codes defined");
                     break;
 
-                case 12: //#define TT_ACTV      12    /* on/off line (was activity count was sw) */
+                case SCPDLL.TRAN_TYPE_ACT: //#define TT_ACTV      12    /* on/off line (was activity count was sw) */
                     switch (nTranCode)
                     {
-                        case 1:
+                        case SCPDLL.ACT_INACTIVE:
                             tranCode = tranCode.Append(" 1 - became inactive ");
                             break;
 
-                        case 2:
+                        case SCPDLL.ACT_ACTIVE:
                             tranCode = tranCode.Append(" 2 - became active");
                             break;
 
@@ -859,42 +859,42 @@ namespace MercuryCim
                     tranInfo = tranInfo.AppendFormat("TypeActivate:{0}", tranCode);
                     break;
 
-                case 126: //#define TT_ASCI      126   /* ASCII message from CallMeister()          */
+                case SCPDLL.TRAN_TYPE_ASCI: //#define TT_ASCI      126   /* ASCII message from CallMeister()          */
                     tranInfo = tranInfo.Append("TypeAsci");
                     break;
 
-                case 13: //#define TT_ACR       13    /* ACR mode change, procedures only          */
+                case SCPDLL.TRAN_TYPE_ACR: //#define TT_ACR       13    /* ACR mode change, procedures only          */
                     switch (nTranCode)
                     {
-                        case 1:
+                        case SCPDLL.ACR_MODE_DEACT:
                             tranCode = tranCode.Append(" 1 - disabled  ");
                             break;
 
-                        case 2:
+                        case SCPDLL.ACR_MODE_UNLOCKED:
                             tranCode = tranCode.Append(" 2 - unlocked ");
                             break;
 
-                        case 3:
+                        case SCPDLL.ACR_MODE_LOCKED:
                             tranCode = tranCode.Append(" 3 -  locked (exit request enabled) ");
                             break;
 
-                        case 4:
+                        case SCPDLL.ACR_MODE_FC:
                             tranCode = tranCode.Append(" 4 - facility code only  ");
                             break;
 
-                        case 5:
+                        case SCPDLL.ACR_MODE_CARD:
                             tranCode = tranCode.Append(" 5 - card only ");
                             break;
 
-                        case 6:
+                        case SCPDLL.ACR_MODE_PIN:
                             tranCode = tranCode.Append(" 6 - PIN only ");
                             break;
 
-                        case 7:
+                        case SCPDLL.ACR_MODE_CARD_PIN:
                             tranCode = tranCode.Append(" 7 - card and PIN  ");
                             break;
 
-                        case 8:
+                        case SCPDLL.ACR_MODE_CARD_OR_PIN:
                             tranCode = tranCode.Append(" 8 - PIN or card ");
                             break;
 
@@ -910,50 +910,50 @@ namespace MercuryCim
                     tranInfo = tranInfo.Append("TypeSioDiag: ");
                     break;
 
-                case 14: //#define TT_MPG       14    /* mask procedure group */
+                case SCPDLL.TRAN_TYPE_MPG: //#define TT_MPG       14    /* mask procedure group */
                     switch (nTranCode)
                     {
-                        case 1:
+                        case SCPDLL.MPG_DISARM:
                             tranCode = tranCode.Append(" 1 - first disarm command executed (mask_count was 0, all MPs got masked) ");
                             break;
 
-                        case 2:
+                        case SCPDLL.MPG_DSRM_ALREADY:
                             tranCode = tranCode.Append(" 2 - subsequent disarm command executed (mask_count incremented, MPs already masked) ");
                             break;
 
-                        case 3:
+                        case SCPDLL.MPG_ARM:
                             tranCode = tranCode.Append(" 3 -  override command: armed (mask_count cleard, all points unmasked) ");
                             break;
 
-                        case 4:
+                        case SCPDLL.MPG_DISARM_OVRDE:
                             tranCode = tranCode.Append(" 4 - override command: disarmed (mask_count set, unmasked all points)  ");
                             break;
 
-                        case 5:
+                        case SCPDLL.MPG_FORCE_ARM:
                             tranCode = tranCode.Append(" 5 - force arm command, MPG armed, (may have active zones, mask_count is now zero)  ");
                             break;
 
-                        case 6:
+                        case SCPDLL.MPG_NO_FORCE_ARM:
                             tranCode = tranCode.Append(" 6 - force arm command, MPG not armed (mask_count decremented) ");
                             break;
 
-                        case 7:
+                        case SCPDLL.MPG_STD_ARM:
                             tranCode = tranCode.Append(" 7 - standard arm command, MPG armed (did not have active zones, mask_count is now zero) ");
                             break;
 
-                        case 8:
+                        case SCPDLL.MPG_NO_STD_ARM:
                             tranCode = tranCode.Append(" 8 - standard arm command, MPG did not arm, (had active zones, mask_count unchanged)  ");
                             break;
 
-                        case 9:
+                        case SCPDLL.MPG_ERR_STD_ARM:
                             tranCode = tranCode.Append(" 9 - standard arm command, MPG still armed, (mask_count decremented)  ");
                             break;
 
-                        case 10:
+                        case SCPDLL.MPG_ARM_OVRDE:
                             tranCode = tranCode.Append(" 10 - override arm command, MPG armed (mask_count is now zero) ");
                             break;
 
-                        case 11:
+                        case SCPDLL.MPG_ERR_OVRDE:
                             tranCode = tranCode.Append(" 11 - override arm command, MPG did not arm, (mask_count decremented) ");
                             break;
 
@@ -966,46 +966,46 @@ namespace MercuryCim
                     break;
 
 
-                case 23:  //#define TT_MPG_IPS   23	       /* mask_procedure_group (20 special states) */
+                case SCPDLL.TRAN_TYPE_MPG_IPS:  //#define TT_MPG_IPS   23	       /* mask_procedure_group (20 special states) */
                     switch (nTranCode)
                     {
-                        case 1:   //#define AS_DISARMED		              1  /* ips_gStat values: */ 	
+                        case SCPDLL.IPS_DISARMED:   //#define AS_DISARMED		              1  /* ips_gStat values: */ 	
                             tranCode = tranCode.Append(" 1 - DISARMED all points normal (no zones in fault/trouble state)  ");
                             break;
 
-                        case 2:   //#define AS_DISARMED_TROUBLE           	  2 
+                        case SCPDLL.IPS_DSRM_FAULT:   //#define AS_DISARMED_TROUBLE           	  2 
                             tranCode = tranCode.Append(" 2 - DISARMED, some points in fault state (supervisory fault or point is off-line)");
                             break;
 
-                        case 3:   //#define AS_ARMED_AWAY			              3
+                        case SCPDLL.IPS_ARMED_AWAY:   //#define AS_ARMED_AWAY			              3
                             tranCode = tranCode.Append(" 3 - ARMED_AWAY ");
                             break;
 
-                        case 4:   //#define AS_ARMED_STAY			              4
+                        case SCPDLL.IPS_ARMED_STAY:   //#define AS_ARMED_STAY			              4
                             tranCode = tranCode.Append(" 4 - ARMED_STAY  ");
                             break;
 
-                        case 5:   //#define AS_ARMED_INSTANT		              5
+                        case SCPDLL.IPS_ARMED_INSTANT:   //#define AS_ARMED_INSTANT		              5
                             tranCode = tranCode.Append(" 5 - ARMED_INSTANT  ");
                             break;
 
-                        case 6:   //#define AS_ENTRY_DELAY			              6
+                        case SCPDLL.IPS_ENTRY_DELAY:   //#define AS_ENTRY_DELAY			              6
                             tranCode = tranCode.Append(" 6 - ARMED, entry delay is in progress ");
                             break;
 
-                        case 7:   //#define AS_EXIT_DELAY			              7
+                        case SCPDLL.IPS_EXIT_DELAY:   //#define AS_EXIT_DELAY			              7
                             tranCode = tranCode.Append(" 7 - ARMING, exit delay is in progress  ");
                             break;
 
-                        case 8:   //#define AS_ALARM				              8
+                        case SCPDLL.IPS_NEW_ALARM:   //#define AS_ALARM				              8
                             tranCode = tranCode.Append(" 8 - NEW_ALARM ");
                             break;
 
-                        case 9:   //#define AS_ALARM_CANCELLED		              9
+                        case SCPDLL.IPS_DISARMING:   //#define AS_ALARM_CANCELLED		              9
                             tranCode = tranCode.Append(" 9 - ALARM_CANCELLED ");
                             break;
 
-                        case 10:  //#define AS_ALARM_GPS7X11		              10
+                        case SCPDLL.IPS_POINT_SET:  //#define AS_ALARM_GPS7X11		              10
                             tranCode = tranCode.Append(" 10 - PointSet  ");
                             break;
 
@@ -1018,38 +1018,38 @@ namespace MercuryCim
 
                     break;
 
-                case 15:   //#define TT_AREA      15	  /* SMS database area */
+                case SCPDLL.TRAN_TYPE_AREA:   //#define TT_AREA      15	  /* SMS database area */
                     switch (nTranCode)
                     {
-                        case 1:
+                        case SCPDLL.ACA_DISABLED:
                             tranCode.Append(" 1\t- area disabled  ");
                             break;
 
-                        case 2:
+                        case SCPDLL.ACA_ENABLED:
                             tranCode.Append(" 2 - area enabled ");
                             break;
 
-                        case 3:
+                        case SCPDLL.ACA_OCC_ZERO:
                             tranCode.Append(" 3 - occupancy count reached zero ");
                             break;
 
-                        case 4:
+                        case SCPDLL.ACA_OCC_DOWN:
                             tranCode.Append(" 4 - occupancy count reached the \"downward-limit\" ");
                             break;
 
-                        case 5:
+                        case SCPDLL.ACA_OCC_UP:
                             tranCode.Append(" 5 - occupancy count reached the \"upward-limit\"  ");
                             break;
 
-                        case 6:
+                        case SCPDLL.ACA_OCC_MAX:
                             tranCode.Append(" 6 -occupancy count reached the \"max-occupancy-limit\" ");
                             break;
 
-                        case 7:
+                        case SCPDLL.ACA_MODE_CNG:
                             tranCode.Append(" 7 - multi-occupancy mode change  ");
                             break;
 
-                        case 8:
+                        case SCPDLL.ACA_NOCH_CNG:
                             tranCode.Append(" 8 - multi-occupance mode change could not be made - the area is not empty  ");
                             break;
 
@@ -1061,20 +1061,20 @@ namespace MercuryCim
                     tranInfo = tranInfo.AppendFormat("TypeArea:{0}", tranCode);
                     break;
 
-                case 16:
+                case SCPDLL.TRAN_TYPE_ASSET:
 
                     tranInfo = tranInfo.AppendFormat("TypeAsset:{0}", GetAssetTranText(nTranCode));
 
                     break;
 
 
-                case 32:   // Asset 64 bit Assets
+                case SCPDLL.TRAN_TYPE_ASSET_I64:   // Asset 64 bit Assets
                     tranInfo = tranInfo.AppendFormat("TypeAssetI64:{0}", GetAssetTranText(nTranCode));
                     break;
 
 
-                case 17:   //  #define TYPE_BIO_1       0x11 /*, */
-                case 33:  // #define TYPE_BIO1_I64    0x21 /* V8.1, Biometric template. */
+                case SCPDLL.TRAN_TYPE_BIO1:   //  #define TYPE_BIO_1       0x11 /*, */
+                case SCPDLL.TRAN_TYPE_BIO1_I64:  // #define TYPE_BIO1_I64    0x21 /* V8.1, Biometric template. */
 
                     tranInfo = tranInfo.AppendFormat("TypeBio1I64:{0}", GetBioTranText(nTranCode));
 
@@ -1139,43 +1139,43 @@ namespace MercuryCim
 
             switch (TCmd)
             {
-                case 1:
+                case SCPDLL.CARD_FULL_LOCKED:
                     return SpecialCode.ToString() + " 1 - request rejected: access point locked ";
 
-                case 2:
+                case SCPDLL.CARD_FULL_UNLOCKED:
                     return SpecialCode.ToString() + " 2 - request accepted: access point unlocked ";
 
-                case 3:
+                case SCPDLL.CARD_FULL_FC_INVALID:
                     return SpecialCode.ToString() + " 3 - request rejected: invalid facility code ";
 
-                case 4:
+                case SCPDLL.CARD_FULL_EXT_INVALID:
                     return SpecialCode.ToString() + " 4 - request rejected: invalid f/c extension ";
 
-                case 5:
+                case SCPDLL.CARD_FULL_NOCARD:
                     return SpecialCode.ToString() + " 5 - request rejected: not in card file  ";
 
-                case 6:
+                case SCPDLL.CARD_FULL_ISSUE_INVALID:
                     return SpecialCode.ToString() + " 6 - request rejected: invalid issue code ";
 
-                case 7:
+                case SCPDLL.CARD_FULL_OPEN_UNV:
                     return SpecialCode.ToString() + " 7 - request granted: f/c verified, not used ";
 
-                case 8:
+                case SCPDLL.CARD_FULL_OPEN_USE:
                     return SpecialCode.ToString() + " 8 - request granted: f/c verified, door used ";
 
-                case 9:
+                case SCPDLL.CARD_FULL_REQHOST:
                     return SpecialCode.ToString() + " 9 - access denied - asked for host approval, then timed out ";
 
-                case 10:
+                case SCPDLL.CARD_FULL_CRD_ACK:
                     return SpecialCode.ToString() + " 10 - reporting that this card is \"about to get access granted\" (expecting C_329 Host Response) ";
 
-                case 11:
+                case SCPDLL.CARD_FULL_DNLIMIT:
                     return SpecialCode.ToString() + " 11 - access denied count exceeded  ";
 
-                case 12:
+                case SCPDLL.CARD_FULL_HOST_REJ:
                     return SpecialCode.ToString() + " 12 - access denied - asked for host approval, then host denied ";
 
-                case 13:
+                case SCPDLL.CARD_FULL_TOO_BUSY:
                     return SpecialCode.ToString() + " 13 - request rejected: Airlock is Busy";
                 default:
                     break;
