@@ -587,25 +587,25 @@ namespace MercuryCim
 
             switch (nNakCode)
             {
-                case 0:
+                case SCPDLL.NAKC_HdrErr:
                     sb = sb.Append("invalid packet header");
                     break;
-                case 1:
+                case SCPDLL.NAKC_CfgErr:
                     sb = sb.Append("invalid command type");
                     break;
-                case 2:
+                case SCPDLL.NAKC_ReqErr:
                     sb = sb.Append("invalid command extension");
                     break;
-                case 3:
+                case SCPDLL.NAKC_LenErr:
                     sb = sb.Append("invalid spec block or record size");
                     break;
-                case 4:
+                case SCPDLL.NAKC_DatErr:
                     sb = sb.Append("Command content error / invalid data");
                     break;
-                case 5:
+                case SCPDLL.NAKC_Locked:
                     sb = sb.Append("Cannot execute - requires password logon / command requires LOG-ON");
                     break;
-                case 6:
+                case SCPDLL.NAKC_StdbyError:
                     sb = sb.Append("This port is in standby mode and cannot execute this command");
                     break;
                 case 7:
@@ -626,31 +626,31 @@ namespace MercuryCim
             StringBuilder sb = new StringBuilder();
             switch (reason)
             {
-                case 0:
+                case (int)enSCPCommErr.COMM_ERR_NONE:
                     sb = sb.Append("No error");
                     break;
-                case 1:
+                case (int)enSCPCommErr.COMM_ERR_TIMEOUT:
                     sb = sb.Append("Timeout");
                     break;
-                case 2:
+                case (int)enSCPCommErr.COMM_ERR_BIG:
                     sb = sb.Append("Reply too long");
                     break;
-                case 3:
+                case (int)enSCPCommErr.COMM_ERR_SMAL:
                     sb = sb.Append("Command too long");
                     break;
-                case 4:
+                case (int)enSCPCommErr.COMM_ERR_CRC:
                     sb = sb.Append("CRC Error");
                     break;
-                case 5:
+                case (int)enSCPCommErr.COMM_ERR_SEQ:
                     sb = sb.Append("Sequence mumber");
                     break;
-                case 6:
+                case (int)enSCPCommErr.COMM_DETACHED:
                     sb = sb.Append("Detached");
                     break;
-                case 7:
+                case (int)enSCPCommErr.COMM_DELETED:
                     sb = sb.Append("Deleted");
                     break;
-                case 8:
+                case (int)enSCPCommErr.COMM_ERR_SSL:
                     sb = sb.Append("Cipher Error");
                     break;
                 default:
