@@ -60,7 +60,7 @@ namespace MercuryCim
         bool ignoreAtCim = mscIgnoredTranTuples.Found(rpyObject.tran.tran_type, rpyObject.tran.tran_code);
         if (IsPlainSchlageIpbPress(rpyObject)) CheckForLockDownOrResetViaSchlageIpb(rpyObject, scpId);
 
-        if (rpyObject.tran.source_type == 17 && rpyObject.tran.tran_type == 12 && rpyObject.tran.tran_code == 2)
+        if (rpyObject.tran.source_type == SCPDLL.TRAN_SRC_TRIGR && rpyObject.tran.tran_type == SCPDLL.TRAN_TYPE_ACT && rpyObject.tran.tran_code == SCPDLL.ACT_ACTIVE)
         {
           // Fires when a trigger is active
           verbose = false;
@@ -83,7 +83,7 @@ namespace MercuryCim
           rpyObject.Deferred = true;
         }
 
-        if (rpyObject.tran != null && rpyObject.tran.source_type == 4 && rpyObject.tran.tran_type == 2)
+        if (rpyObject.tran != null && rpyObject.tran.source_type == SCPDLL.TRAN_SRC_SIO && rpyObject.tran.tran_type == SCPDLL.TRAN_TYPE_S_COMM)
         {
           // Calculated by Mercury system, can be unreliable, so here we lookup nProductId instead, by source_number
           DataSet sioDataSet = scpIdList.Dset(mudi);
@@ -141,7 +141,7 @@ namespace MercuryCim
 
           // DeviceID and CardholderID not available to Mercury API.  This stuff is all matched by the system.
 
-          cmdStoreAndDigest.Parameters.Add("@tranTimeScpLocal", SqlDbType.DateTime).Value = rpyObject.tran.tran_type == 999 ? DateTime.Now : rpyObject.LocalTime;
+          cmdStoreAndDigest.Parameters.Add("@tranTimeScpLocal", SqlDbType.DateTime).Value = rpyObject.tran.tran_type == TranTypeMcimOriginated ? DateTime.Now : rpyObject.LocalTime;
           cmdStoreAndDigest.Parameters.Add("@content", SqlDbType.Xml).Value = xDom.ToString();
           cmdStoreAndDigest.Parameters.Add("@justStoreIt", SqlDbType.Bit).Value = justStoreIt;
 
