@@ -204,6 +204,10 @@ namespace MercuryCim {
                                      + "  To enable, assign a value to LMSetting mCIM/GrowingTablesCleanupDailyTime", false);
             }
 
+            if (!okToStart) {
+                return false;
+            }
+
             ReplyMessageTask = Task.Run(() => MercuryScp.ProcessScpRMQueues());  // spawned thread for digesting the RMQs based on a separate queue
                                                                                  // ->this task is a placeholder even when the thread has been started
             MercurySCP.AsynchronouslyProcessRawReplyMessageQueues(ReplyMessageTask);
