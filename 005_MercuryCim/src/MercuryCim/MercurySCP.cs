@@ -278,10 +278,10 @@ namespace MercuryCim
                 "CardEnabled", procName);
         }
 
-        private int LookupARODeviceID(short scpId, short aro_number)
+        private int? LookupARODeviceID(short scpId, short aro_number)
         {
             string procName = MethodBase.GetCurrentMethod().Name;
-            return (int)FetchScpDataTableColumn(scpId, tnAROs,
+            return (int?)FetchScpDataTableColumn(scpId, tnAROs,
                 "aro_number = " + aro_number,
                 "DeviceID", procName);
         }

@@ -249,9 +249,10 @@ namespace MercuryCim
         if (isCardEnabled.Value)
         {
           var readerDeviceID = LookupARODeviceID(scpId, triggerSerNum);
+          if (readerDeviceID == null) return;
           LogMsg(mudi, $"{methodName}: ThreadSleep: {sleepTimeMs}ms");
           Thread.Sleep(sleepTimeMs);
-          var doIt = CheckTrnHisForClutchRelaxedFollowingScpReset(readerDeviceID);
+          var doIt = CheckTrnHisForClutchRelaxedFollowingScpReset(readerDeviceID.Value);
           if (doIt)
           {
             var returnToUnlockedProcedure = triggerSerNum + 2;
